@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Core.Enums
+{
+    public enum BaseConfigKey
+    {
+        ShowRateUsPanelAfterEveryLevel,
+        Version,
+        OtherGames,
+        OtherGamesData
+    }
+}

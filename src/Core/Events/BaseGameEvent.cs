@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Core.Events
+{
+    public enum BaseGameEvent
+    {
+        SaveGame,
+    }
+}

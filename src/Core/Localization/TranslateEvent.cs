@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Core.Localization
+{
+    public enum TranslateEvent
+    {
+        KeyChanged,
+        Start
+    }
+}

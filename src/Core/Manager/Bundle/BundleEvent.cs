@@ -1,0 +1,8 @@
+namespace Assets.Scripts.Core.Manager.Bundle
+{
+    public enum BundleEvent
+    {
+        Loaded,
+        Error
+    }
+}

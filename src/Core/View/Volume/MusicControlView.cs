@@ -1,0 +1,7 @@
+namespace Assets.Scripts.Core.View.Volume
+{
+    public class MusicControlView : VolumeControlView
+    {
+
+    }
+}

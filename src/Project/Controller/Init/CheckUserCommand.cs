@@ -1,0 +1,25 @@
+using Assets.Scripts.Project.Events;
+using Assets.Scripts.Project.Model.Player;
+using strange.extensions.command.impl;
+using UnityEngine;
+
+namespace Assets.Scripts.Project.Controller.Init
+{
+	/// <summary>
+	/// Sets IsNewUser from whether a key named after the app identifier exists in PlayerPrefs.
+	/// </summary>
+	public class CheckUserCommand : EventCommand
+	{
+		[Inject]
+		public IPlayerModel playerModel { get; set; }
+
+		public override void Execute()
+		{
+			// All PlayerPrefs are wiped before the check, so the key lookup runs against empty
+			// prefs.
+			PlayerPrefs.DeleteAll();
+			playerModel.IsNewUser = !PlayerPrefs.HasKey(Application.identifier);
+			dispatcher.Dispatch(SystemEvent.UserChecked);
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using Assets.Scripts.Project.Events;
+using Assets.Scripts.Project.Model.Inventory;
+using Assets.Scripts.Project.Model.Item;
+using Assets.Scripts.Project.Model.Mission;
+using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.Model.Trooper;
+using strange.extensions.command.impl;
+
+namespace Assets.Scripts.Project.Controller.Init
+{
+	/// <summary>
+	/// Loads missions, troopers, player and items from local data, then sends InitGame.
+	/// </summary>
+	public class LoadGameDataCommand : EventCommand
+	{
+		[Inject]
+		public IMissionModel missionModel { get; set; }
+
+		[Inject]
+		public ITrooperModel trooperModel { get; set; }
+
+		[Inject]
+		public IItemModel itemModel { get; set; }
+
+		[Inject]
+		public IInventoryModel inventoryModel { get; set; }
+
+		[Inject]
+		public IPlayerModel playerModel { get; set; }
+
+		public override void Execute()
+		{
+			// The loads run in order and finish before InitGame, which the later init steps count
+			// on.
+			missionModel.Load();
+			trooperModel.Load();
+			playerModel.Load();
+			itemModel.Load();
+
+			dispatcher.Dispatch(SystemEvent.InitGame);
+		}
+	}
+
+
+
+
+}

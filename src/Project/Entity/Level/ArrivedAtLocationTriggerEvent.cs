@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Project.Entity.Level
+{
+    /// <summary>
+    /// Raised when a trooper enters the trigger area.
+    /// </summary>
+    public enum ArrivedAtLocationTriggerEvent
+    {
+        EnteredTrooper
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Project.Entity.Level
+{
+    /// <summary>
+    /// Raised when a collectible is picked up.
+    /// </summary>
+    public enum CollectibleEvent
+    {
+        Collected
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Project.Entity.Tire
+{
+    /// <summary>
+    /// Raised when the tire is done.
+    /// </summary>
+    public enum TireEvent
+    {
+        Completed
+    }
+}

@@ -1,0 +1,17 @@
+namespace Assets.Scripts.Project.Enums
+{
+    /// <summary>
+    /// Keys used to look up audio clips; the values, not the names, must match the clip keys.
+    /// </summary>
+    public class AudioClipKey
+    {
+        public const string Button = "button";
+        public const string Upgrade = "upgrade";
+        public const string GiveItem = "giveItem";
+        public const string Locked = "locked";
+        public const string Explosion = "boom";
+        public const string Chest = "chest";
+        public const string MissionComplate = "missionComplate";
+        public const string Damage = "damage";
+    }
+}

@@ -1,0 +1,13 @@
+namespace Assets.Scripts.Project.Enums
+{
+	/// <summary>
+	/// The stats a trooper skill upgrade can raise.
+	/// </summary>
+	public enum SkillValueType{
+		Health,
+		Speed,
+		Attack,
+		Range,
+		Accuracy
+	}
+}

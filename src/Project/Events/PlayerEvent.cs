@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Project.Events
+{
+    /// <summary>
+    /// Player progress events.
+    /// </summary>
+    public enum PlayerEvent {
+        LevelUp,
+        XpChanged
+    }
+}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Assets.Scripts.Project.Enums;
+
+namespace Assets.Scripts.Project.Model.Trooper
+{
+    /// <summary>
+    /// Static data for troopers, enemies and civilians.
+    /// </summary>
+    public interface ITrooperModel
+    {
+        void Load();
+        void Load(TrooperGroupVo vo);
+        List<TrooperVo> List { get; }
+        /// <summary>
+        /// The parameter is named id but is a key.
+        /// </summary>
+        TrooperVo GetByKey(string id);
+        /// <summary>
+        /// Suit data is looked up by style, enemy type or civil type.
+        /// </summary>
+        TrooperSuitVo GetSuitData(SuitStyle type);
+        EnemySuitVo GetEnemyData(EnemyType type);
+        CivilSuitVo GetCivilData(CivilType type);
+        void Reset();
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+
+namespace Assets.Scripts.Project.Model.Vo
+{
+	/// <summary>
+	/// Named counters, empty by default.
+	/// </summary>
+	[Serializable]
+	public class StatsVo
+	{
+		public Dictionary<string, int> Map = new Dictionary<string, int>();
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Assets.Scripts.Project.Services.Vo.Response
+{
+	[Serializable]
+	public class LoginResponseVo
+	{
+		//***** FIELDS ***** //
+		public bool Update;
+	}
+}

@@ -1,0 +1,14 @@
+namespace Assets.Scripts.Project.View.Map
+{
+    /// <summary>
+    /// Actions on the map screen.
+    /// </summary>
+    public enum MapScreenEvent
+    {
+        Back,
+        Abort,
+        Restart,
+        Setting,
+        BuyGrenade
+    }
+}

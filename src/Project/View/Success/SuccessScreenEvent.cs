@@ -1,0 +1,11 @@
+namespace Assets.Scripts.Project.View.Success
+{
+    /// <summary>
+    /// Success screen events.
+    /// </summary>
+    public enum SuccessScreenEvent
+    {
+        Confirm,
+        PlayMusic
+    }
+}

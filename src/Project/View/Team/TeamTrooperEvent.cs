@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Project.View.Team
+{
+    /// <summary>
+    /// Raised to swap the trooper in a squad slot.
+    /// </summary>
+    public enum TeamTrooperEvent
+    {
+        OnChangeTrooper
+    }
+}

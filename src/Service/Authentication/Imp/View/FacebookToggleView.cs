@@ -1,0 +1,26 @@
+using Assets.Scripts.Core.Localization;
+using strange.extensions.mediation.impl;
+using TMPro;
+using UnityEngine;
+
+namespace Assets.Scripts.Service.Authentication.Imp.View
+{
+    /// <summary>
+    /// Forwards button clicks to the mediator. SetKey needs a Translate component on Label's
+    /// GameObject.
+    /// </summary>
+    public class FacebookToggleView : EventView
+    {
+        public TextMeshProUGUI Label;
+
+        public void OnButtonClick()
+        {
+            dispatcher.Dispatch(FacebookToggleEvent.Click);
+        }
+
+        public void SetKey(string key)
+        {
+            Label.gameObject.GetComponent<Translate>().SetKey(key);
+        }
+    }
+}
