@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.Core.Controller.Common;
 using Assets.Scripts.Project.Entity.Level;
 using JetBrains.Annotations;
 using UnityEngine;

@@ -2,7 +2,6 @@ using UnityEngine;
 using strange.extensions.context.api;
 using strange.extensions.context.impl;
 
-using Assets.Scripts.Core.Manager.Permission;
 using Assets.Scripts.Project.Entity.Level;
 using Assets.Scripts.Project.Controller.Lobby;
 using Assets.Scripts.Project.Controller.Level;
@@ -18,7 +17,6 @@ using Assets.Scripts.Project.Entity.Civil;
 using Assets.Scripts.Project.Entity.Hostage;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Manager.Quest;
-using Assets.Scripts.Project.Controller.Quest;
 using Assets.Scripts.Project.Entity.Sikorsky;
 using Assets.Scripts.Project.Entity.Arrow;
 using Assets.Scripts.Project.Entity.Drone;

@@ -7,6 +7,7 @@ namespace Assets.Scripts.Project.Enums
     public enum PurchaseType
     {
         Bullet,
-        Coin
+        Coin,
+        Ad
     }
 }

@@ -1,6 +1,5 @@
 using Assets.Scripts.Project.Behaviour;
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Project.Manager.Parabola;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Utils;

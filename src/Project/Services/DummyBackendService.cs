@@ -1,5 +1,4 @@
 using Assets.Scripts.Project.Enums;
-using SmartLocalization;
 using UnityEngine;
 
 namespace Assets.Scripts.Project.Services

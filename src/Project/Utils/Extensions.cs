@@ -6,7 +6,7 @@ namespace Assets.Scripts.Project.Utils
 {
 	public static class Extensions
 	{
-		public static List<ItemVo> CopyList(List<ItemVo> target)
+		public static List<ItemVo> CopyList(this List<ItemVo> target)
 		{
 			var aux = new List<ItemVo>();
 			foreach (var item in target)

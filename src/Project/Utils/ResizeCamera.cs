@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Experimental.UIElements;
 using Assets.Scripts.Project.Config;
 
 namespace Assets.Scripts.Project.Utils

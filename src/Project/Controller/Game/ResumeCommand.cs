@@ -1,5 +1,4 @@
 using Assets.Scripts.Core.Manager.Screen;
-using Assets.Scripts.Core.Manager.Sound.Vo;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using strange.extensions.command.impl;

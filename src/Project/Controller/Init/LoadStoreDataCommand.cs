@@ -1,3 +1,4 @@
+using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.Purchase;
 using Assets.Scripts.Service.Purchase;
 using strange.extensions.command.impl;

@@ -51,7 +51,7 @@ namespace Assets.Scripts.Project.Entity.Enemy
 
         private void OnDropItem()
         {
-            if (view.DropItemType != CollectibleType.Null)
+            if (view.DropItemType != CollectibleType.Empty)
             {
                 // Only enemies with a drop type send a collectible, and the Id is always "Boss".
                 dispatcher.Dispatch(GamePlayEvent.SendCollectible, new CollectItemData()

@@ -52,7 +52,7 @@ namespace Assets.Scripts.Project.Entity.Level
 
             foreach (var item in QD)
             {
-                if (item.Char != CinematicPeople.None)
+                if (item.Char != CharEnum.None)
                 {
                     // Keys are replaced by their text in place, so the same list must not be
                     // dispatched twice.

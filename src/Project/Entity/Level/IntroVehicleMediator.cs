@@ -1,12 +1,7 @@
-using Assets.Scripts.Constants.Tutorial;
-using Assets.Scripts.Core.Enum;
 using Assets.Scripts.Core.Manager.Audio;
 using Assets.Scripts.Project.Entity.Level;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Manager.Quest;
-using Assets.Scripts.Service.Google.Analytics;
-using Assets.Scripts.Service.Google.Analytics.AnalyticsEvents;
-using Assets.Scripts.Utils.Constants;
 using strange.extensions.mediation.impl;
 
 namespace Assets.Scripts.Project.Entity.Level

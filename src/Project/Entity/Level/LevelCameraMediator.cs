@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Manager.Input;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Team;

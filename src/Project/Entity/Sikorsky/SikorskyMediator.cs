@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Manager.Main;
 using strange.extensions.mediation.impl;
 
 // ReSharper disable once CheckNamespace

@@ -5,7 +5,6 @@ using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Item;
-using Assets.Scripts.Project.Model.Location;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Trooper;

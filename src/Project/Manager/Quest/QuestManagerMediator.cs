@@ -12,7 +12,6 @@ using Assets.Scripts.Service.Localization;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
 using UnityEngine;
-using EventType = Assets.Scripts.Project.Controller.Level.EventType;
 
 namespace Assets.Scripts.Project.Manager.Quest
 {

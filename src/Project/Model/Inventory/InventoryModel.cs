@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Project.Enums;
-using Assets.Scripts.Project.Events.Notification;
 using Assets.Scripts.Project.Model.Item;
 using Assets.Scripts.Project.Model.Player;
 using strange.extensions.context.api;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Scripts.Project.Controller.Purchase;
 using Assets.Scripts.Project.Enums;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Project.Audio;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.Vo;
 using UnityEngine;

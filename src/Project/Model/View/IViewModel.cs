@@ -10,11 +10,11 @@ namespace Assets.Scripts.Project.Model.View
     {
         void PlayAudio(string key);
         void ChangeScreen(string key);
-        void ChangeTopBar(TopBarElements[] topBarElements);
+        void ChangeTopBar(params TopBarElements[] topBarElements);
         /// <summary>
         /// Gets the text for a key, filling in args when they are given. The args default to null.
         /// </summary>
-        string GetText(string key, object[] args = null);
+        string GetText(string key, params object[] args);
         /// <summary>
         /// The lobby camera, which is registered here so other views can reach it.
         /// </summary>

@@ -47,12 +47,12 @@ namespace Assets.Scripts.Project.Model.View
 
 		public LobbyCameraView LobbyCamera { get; set; }
 
-		public void ChangeTopBar(TopBarElements[] topBarElements)
+		public void ChangeTopBar(params TopBarElements[] topBarElements)
 		{
 			dispatcher.Dispatch(GamePlayEvent.UpdatePlayerDetail, topBarElements);
 		}
 
-		public string GetText(string key, object[] args = null)
+		public string GetText(string key, params object[] args)
 		{
 			return localizationService.GetText(key, args);
 		}

@@ -1,5 +1,4 @@
 using System;
-using LoLSDK;
 using Newtonsoft.Json;
 
 namespace Assets.Scripts.Project.Model.Vo

@@ -1,6 +1,5 @@
 using System;
 using Assets.Scripts.Core.Model.Vo;
-using LoLSDK;
 using Newtonsoft.Json;
 
 namespace Assets.Scripts.Project.Model.Vo

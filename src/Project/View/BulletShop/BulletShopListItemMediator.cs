@@ -3,7 +3,6 @@ using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Service.Localization;
 using Assets.Scripts.Service.Purchase;
-using Assets.Scripts.Service.Purchase.Impl;
 using Assets.Scripts.Core.View.Confirm;
 using strange.extensions.mediation.impl;
 

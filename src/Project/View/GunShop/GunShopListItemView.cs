@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.DataModel.Vo.Meta;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Model.Item;
 using strange.extensions.mediation.impl;

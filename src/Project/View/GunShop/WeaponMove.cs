@@ -5,7 +5,6 @@ using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.View.Trooper;
 using DG.Tweening;
 using Facebook.Unity;
-using Net.Through.Netmage;
 using UnityEngine;
 using Assets.Scripts.Project.Model.View;
 using TMPro;

@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.Core.Controller.Command;
 using Assets.Scripts.Core.Manager.Audio;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Model.Mission;

@@ -1,5 +1,4 @@
 using Assets.Scripts.Project.Events;
-using Assets.Scripts.Core.Controller.Command;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Model;
 using Assets.Scripts.Project.Model.Team;

@@ -13,7 +13,7 @@ namespace Assets.Scripts.Project.View.Lobby
 	public class LobbyMediator : EventMediator
 	{
 		[Inject]
-		public global::Lobby view { get; set; }
+		public Lobby view { get; set; }
 
 		[Inject]
 		public ITeamModel teamModel { get; set; }

@@ -1,7 +1,6 @@
 using System.Collections;
 using Assets.Scripts.Core.Manager.Audio;
 using Assets.Scripts.Core.Manager.Screen;
-using Assets.Scripts.Core.Util;
 using Assets.Scripts.Core.View.Confirm;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
@@ -10,7 +9,6 @@ using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Vo;
 using Assets.Scripts.Project.View.TopBar;
-using Assets.Scripts.Project.View.WeaponSelect;
 using Assets.Scripts.Service.Ad.Enums;
 using Assets.Scripts.Service.Ad.Interfaces;
 using Assets.Scripts.Service.Tracking;

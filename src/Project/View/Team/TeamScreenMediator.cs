@@ -11,7 +11,6 @@ using Assets.Scripts.Project.Services;
 using Assets.Scripts.Project.View.Map;
 using Assets.Scripts.Project.View.TopBar;
 using Assets.Scripts.Project.View.Trooper;
-using Assets.Scripts.Service.Backend.Model;
 using Assets.Scripts.Service.Tracking;
 using UnityEngine;
 using strange.extensions.dispatcher.eventdispatcher.api;

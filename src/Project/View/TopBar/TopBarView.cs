@@ -61,7 +61,7 @@ namespace Assets.Scripts.Project.View.TopBar
 		/// Only Gold and Bullet have labels; other currency types are ignored.
 		/// </summary>
 		public void SetCurrency(CurrencyType type,int amount){
-            if(type == CurrencyType.Gold)
+            if(type == CurrencyType.Coin)
                 SoftLabel.text = amount.ToString();
             if(type == CurrencyType.Bullet)
                 HardLabel.text = amount.ToString();

@@ -1,3 +1,4 @@
+using AOT;
 using Assets.Scripts.Project.Services.Vo;
 using Assets.Scripts.Service.Authentication;
 using Newtonsoft.Json;

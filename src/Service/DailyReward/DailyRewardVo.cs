@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Service.DailyReward
+{
+    /// <summary>
+    /// The daily reward tied to an achievement. Nothing reads or fills it yet.
+    /// </summary>
+    public class DailyRewardVo
+    {
+    }
+}

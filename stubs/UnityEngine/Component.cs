@@ -1,0 +1,128 @@
+// Stand-in for UnityEngine.Component: something attached to a GameObject; its name, tag and
+// GetComponent* calls forward to that GameObject.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Component : Object
+    {
+        internal GameObject gameObjectRef;
+        internal bool awoken;
+        internal bool started;
+        internal bool enableState;
+
+        public GameObject gameObject
+        {
+            get { return gameObjectRef; }
+        }
+
+        public Transform transform
+        {
+            get { return gameObjectRef?.transform; }
+        }
+
+        internal override string GetObjectName()
+        {
+            return gameObjectRef != null ? gameObjectRef.name : base.GetObjectName();
+        }
+
+        internal override void SetObjectName(string value)
+        {
+            if (gameObjectRef != null)
+            {
+                gameObjectRef.name = value;
+            }
+            else
+            {
+                base.SetObjectName(value);
+            }
+        }
+
+        public string tag
+        {
+            get { return gameObjectRef.tag; }
+            set { gameObjectRef.tag = value; }
+        }
+
+        public bool CompareTag(string tag)
+        {
+            return gameObjectRef.tag == tag;
+        }
+
+        public T GetComponent<T>()
+        {
+            return gameObjectRef.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return gameObjectRef.GetComponent(type);
+        }
+
+        public T[] GetComponents<T>()
+        {
+            return gameObjectRef.GetComponents<T>();
+        }
+
+        public Component[] GetComponents(Type type)
+        {
+            return gameObjectRef.GetComponents(type);
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            return gameObjectRef.GetComponentInChildren<T>();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return gameObjectRef.GetComponentInChildren<T>(includeInactive);
+        }
+
+        public Component GetComponentInChildren(Type type)
+        {
+            return gameObjectRef.GetComponentInChildren(type);
+        }
+
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            return gameObjectRef.GetComponentInChildren(type, includeInactive);
+        }
+
+        public T[] GetComponentsInChildren<T>()
+        {
+            return gameObjectRef.GetComponentsInChildren<T>();
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return gameObjectRef.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        public Component[] GetComponentsInChildren(Type type)
+        {
+            return gameObjectRef.GetComponentsInChildren(type);
+        }
+
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            return gameObjectRef.GetComponentsInChildren(type, includeInactive);
+        }
+
+        public T GetComponentInParent<T>()
+        {
+            return gameObjectRef.GetComponentInParent<T>();
+        }
+
+        public T GetComponentInParent<T>(bool includeInactive)
+        {
+            return gameObjectRef.GetComponentInParent<T>(includeInactive);
+        }
+
+        public Component GetComponentInParent(Type type)
+        {
+            return gameObjectRef.GetComponentInParent(type);
+        }
+    }
+}
