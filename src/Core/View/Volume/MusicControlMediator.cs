@@ -1,47 +1,19 @@
-using Assets.Scripts.Core.Model;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using strange.extensions.mediation.impl;
-
 namespace Assets.Scripts.Core.View.Volume
 {
     /// <summary>
-    /// Shows the music level of the settings and keeps the settings and the mixer's music volume
-    /// in step with the control.
+    /// Keeps the music level of the settings and the mixer's music volume in step with the control.
     /// </summary>
-    public class MusicControlMediator : EventMediator
+    public class MusicControlMediator : VolumeControlMediator
     {
-        /// <summary>
-        /// The mixer parameter exposed for the music group.
-        /// </summary>
-        private const string MixerParameter = "MusicVolume";
-
-        [Inject]
-        public IVolumeControlView view { get; set; }
-
-        [Inject]
-        public IBasePlayerModel playerModel { get; set; }
-
-        public override void OnRegister()
+        protected override string MixerParameter
         {
-            view.dispatcher.AddListener(VolumeControlEvent.Update, OnUpdate);
-            view.Level = playerModel.Settings.Music;
-            SetMixer();
+            get { return "MusicVolume"; }
         }
 
-        private void OnUpdate(IEvent payload)
+        protected override float Volume
         {
-            playerModel.Settings.Music = view.Level;
-            SetMixer();
-        }
-
-        private void SetMixer()
-        {
-            view.Mixer.SetFloat(MixerParameter, view.LinearToDecibel(playerModel.Settings.Music));
-        }
-
-        public override void OnRemove()
-        {
-            view.dispatcher.RemoveListener(VolumeControlEvent.Update, OnUpdate);
+            get { return playerModel.Settings.Music; }
+            set { playerModel.Settings.Music = value; }
         }
     }
 }

@@ -7,7 +7,10 @@ namespace Assets.Scripts.Service.Tracking.Imp
     /// </summary>
     public class UnityTrackingService : ITrackingService
     {
-        private const string Tag = "[Unity Analytics] ";
+        protected virtual string Tag
+        {
+            get { return "[Unity Analytics] "; }
+        }
 
         public void Earn(string source, string currency, float price)
         {
