@@ -33,7 +33,29 @@ namespace Example
             SceneManager.LoadScene(scene);
             int ran = Engine.Run(frames);
             Console.WriteLine("Stopped after " + ran + " frames" + (Engine.QuitRequested ? " (Application.Quit)." : "."));
+            for (int i = 0; i < SceneManager.sceneCount; i++)
+            {
+                Scene loaded = SceneManager.GetSceneAt(i);
+                Console.WriteLine("Scene " + loaded.name + ":");
+                foreach (GameObject root in loaded.GetRootGameObjects())
+                {
+                    Print(root.transform, 1);
+                }
+            }
             return 0;
+        }
+
+        // Prints the object tree four levels deep: what is on screen when the run stops.
+        private static void Print(Transform node, int depth)
+        {
+            Console.WriteLine(new string(' ', depth * 2) + node.name + (node.gameObject.activeSelf ? "" : " (inactive)"));
+            if (depth < 4)
+            {
+                foreach (Transform child in node)
+                {
+                    Print(child, depth + 1);
+                }
+            }
         }
     }
 }

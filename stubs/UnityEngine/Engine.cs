@@ -27,7 +27,8 @@ namespace UnityEngine
         public static string DataPath { get; set; } = AppContext.BaseDirectory;
 
         // Destroys every object and scene (without messages), clears coroutines, caches and time,
-        // sets Application.persistentDataPath (argument, else GAME_PERSISTENT_DATA_PATH, else
+        // sets the scripts' static fields back as a new process would, sets
+        // Application.persistentDataPath (argument, else GAME_PERSISTENT_DATA_PATH, else
         // <base directory>/PersistentData) and reloads PlayerPrefs from there.
         public static void Reset(string persistentDataPath = null)
         {
@@ -48,6 +49,42 @@ namespace UnityEngine
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.persistentDataPath = DefaultPersistentDataPath(persistentDataPath);
             PlayerPrefs.Reload();
+            ReloadScriptStatics();
+        }
+
+        // A restart starts the scripts' static state over, as Unity's domain reload does: in every
+        // loaded assembly built against the engine, each static field that is not readonly goes
+        // back to its default and the static constructor runs again to set its initial value.
+        private static void ReloadScriptStatics()
+        {
+            string engine = typeof(Engine).Assembly.GetName().Name;
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (assembly.GetName().Name == engine || !Array.Exists(assembly.GetReferencedAssemblies(), a => a.Name == engine))
+                {
+                    continue;
+                }
+                foreach (Type type in assembly.GetTypes())
+                {
+                    if (type.ContainsGenericParameters)
+                    {
+                        continue;
+                    }
+                    bool reset = false;
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!field.IsInitOnly && !field.IsLiteral)
+                        {
+                            field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                            reset = true;
+                        }
+                    }
+                    if (reset && type.TypeInitializer != null)
+                    {
+                        type.TypeInitializer.Invoke(null, null);
+                    }
+                }
+            }
         }
 
         internal static string DefaultPersistentDataPath(string given)

@@ -105,6 +105,16 @@ namespace UnityEngine.SceneManagement
             }
         }
 
+        public static int sceneCount
+        {
+            get { return scenes.Count; }
+        }
+
+        public static Scene GetSceneAt(int index)
+        {
+            return new Scene(scenes[index]);
+        }
+
         public static Scene GetActiveScene()
         {
             return new Scene(ActiveSceneData);

@@ -15,9 +15,6 @@ namespace Assets.Scripts.Project.Controller.Init
 
 		public override void Execute()
 		{
-			// All PlayerPrefs are wiped before the check, so the key lookup runs against empty
-			// prefs.
-			PlayerPrefs.DeleteAll();
 			playerModel.IsNewUser = !PlayerPrefs.HasKey(Application.identifier);
 			dispatcher.Dispatch(SystemEvent.UserChecked);
 		}

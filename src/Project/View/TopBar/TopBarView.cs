@@ -58,7 +58,7 @@ namespace Assets.Scripts.Project.View.TopBar
         }
 
 		/// <summary>
-		/// Only Gold and Bullet have labels; other currency types are ignored.
+		/// Only Coin and Bullet have labels; other currency types are ignored.
 		/// </summary>
 		public void SetCurrency(CurrencyType type,int amount){
             if(type == CurrencyType.Coin)

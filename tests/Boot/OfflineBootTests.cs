@@ -1,0 +1,79 @@
+// Tests of the offline start: the Main scene boots, as the example loads it, to the lobby screen,
+// and a restart on the same PlayerPrefs file resumes the saved player.
+using System;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Core.Events;
+using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Project.Enums;
+using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.Model.Team;
+using Assets.Scripts.Project.Model.Vo;
+using Assets.Scripts.Project.Model.Wallet;
+using Assets.Scripts.Project.View.Lobby;
+using Assets.Scripts.Service.Save;
+using strange.extensions.context.impl;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests.Boot
+{
+    public class OfflineBootTests
+    {
+        // Loads the boot scene on the given save folder and runs the game until the lobby screen
+        // is up, or fails after 20 s of game time.
+        private static void BootToLobby(string folder)
+        {
+            Engine.Reset(folder);
+            SceneManager.LoadScene("Main");
+            for (var frame = 0; frame < 1200 && Get<IScreenModel>().Current != "LobbyScreen"; frame++)
+            {
+                Engine.Step();
+            }
+            Assert.Equal("LobbyScreen", Get<IScreenModel>().Current);
+        }
+
+        private static T Get<T>()
+        {
+            return MVCSContext.firstContext.injectionBinder.GetInstance<T>();
+        }
+
+        // The player as the save service reads it back from PlayerPrefs.
+        private static IPlayerModel Saved()
+        {
+            var saveService = Get<ISaveService>();
+            saveService.LoadData();
+            return saveService.GetData<IPlayerModel>();
+        }
+
+        [Fact]
+        public void BootReachesTheLobbyAndSavesTheNewPlayer()
+        {
+            BootToLobby(Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N")));
+
+            Assert.True(Get<IPlayerModel>().IsNewUser);
+            var placed = UnityEngine.Object.FindObjectsOfType<LobbyTrooperView>();
+            Assert.Equal(Get<ITeamModel>().List.Count, placed.Length);
+            Assert.All(placed, t => Assert.NotNull(t.transform.parent.GetComponent<Assets.Tests.Lobby.Scripts.LobbySlot>()));
+
+            var saved = Saved();
+            Assert.Equal(100000, saved.Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Coin).Amount);
+            Assert.Equal(8, saved.Player.UserTroopers.Count);
+        }
+
+        [Fact]
+        public void SecondBootResumesTheSavedPlayer()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
+            BootToLobby(folder);
+            Get<IWalletModel>().Withdraw(new CurrencyVo(CurrencyType.Coin, 2500));
+            MVCSContext.firstContext.dispatcher.Dispatch(BaseGameEvent.SaveGame);
+
+            BootToLobby(folder);
+
+            Assert.False(Get<IPlayerModel>().IsNewUser);
+            Assert.Equal(97500, Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+        }
+    }
+}
