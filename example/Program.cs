@@ -30,6 +30,11 @@ namespace Example
             // The game's assembly is loaded before the scene names its scripts.
             System.Reflection.Assembly.Load("Game");
             Engine.Reset();
+            if (scene == "Server")
+            {
+                // The online game's backend: the stand-in game server, answering in-process.
+                GameServer.Backend.Register();
+            }
             SceneManager.LoadScene(scene);
             int ran = Engine.Run(frames);
             Console.WriteLine("Stopped after " + ran + " frames" + (Engine.QuitRequested ? " (Application.Quit)." : "."));

@@ -8,7 +8,7 @@
 //
 // Sessions: the client sends no session header, token or cookie after "login", so the server
 // takes the account of the last successful login or register as the session; "logout" ends it.
-// Commands other than login and register answer 401 without a session.
+// Commands other than login, register and logout answer 401 without a session.
 //
 // responseCode: 100 done; 102 login with an unknown account (the client then registers); 400
 // request data missing or wrong; 401 no session; 402 balance short; 404 no such item, trooper,
@@ -108,7 +108,7 @@ namespace GameServer
             Reply reply;
             lock (gate)
             {
-                reply = command == "login" || command == "register" || session != null
+                reply = session != null || command == "login" || command == "register" || command == "logout"
                     ? Commands[command](body ?? new JObject())
                     : Fail(401, "not logged in");
                 if (reply.success)
@@ -123,7 +123,7 @@ namespace GameServer
         private static readonly Dictionary<string, Func<JObject, Reply>> Commands = new Dictionary<string, Func<JObject, Reply>>
         {
             { "login", Login },
-            { "register", Register },
+            { "register", RegisterAccount },
             { "logout", Logout },
             { "link", Link },
             { "init", Init },
@@ -156,7 +156,7 @@ namespace GameServer
                 : state.Accounts.FirstOrDefault(a => a.Links.TryGetValue(type, out string id) && id == externalId);
             if (account == null)
             {
-                return new Reply { success = false, errorMessage = "unknown account", responseCode = 102, entity = "{\"Update\":false}" };
+                return Fail(102, "unknown account", new JObject { ["Update"] = false });
             }
             session = account;
             return Done(new JObject { ["Update"] = false });
@@ -164,7 +164,7 @@ namespace GameServer
 
         // RegisterRequestVo {Type, ExternalId (the device id), LanguageCode}: a new account with a
         // new player's record, and a session for it.
-        private static Reply Register(JObject body)
+        private static Reply RegisterAccount(JObject body)
         {
             string deviceId = (string)body["ExternalId"];
             if (string.IsNullOrEmpty(deviceId))
@@ -253,7 +253,7 @@ namespace GameServer
             JObject entry = session.InventoryEntry(id);
             int oldId = (int?)trooper?["WeaponInventoryId"] ?? 0;
             JObject answer = new JObject { ["NewItemId"] = id, ["OldItemId"] = oldId };
-            if (trooper == null || entry == null || data.Item((string)entry["ItemKey"])?["ItemType"]?.ToString() != "Weapon")
+            if (trooper == null || entry == null)
             {
                 return Fail(404, "no such trooper or weapon", answer);
             }

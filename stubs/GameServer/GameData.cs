@@ -3,7 +3,6 @@
 // PurchaseData and BulletData .json) and hands them out in the shapes of the client's "init" reply.
 // It also builds a new player's record, the same start the offline game gives (InitUserDataCommand).
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -81,7 +82,13 @@ namespace UnityEngine
                     }
                     if (reset && type.TypeInitializer != null)
                     {
-                        type.TypeInitializer.Invoke(null, null);
+                        // Invoking a type initializer by reflection does not run it again, a call
+                        // emitted to it does.
+                        DynamicMethod rerun = new DynamicMethod("Rerun" + type.Name, null, Type.EmptyTypes, type.Module, true);
+                        ILGenerator il = rerun.GetILGenerator();
+                        il.Emit(OpCodes.Call, type.TypeInitializer);
+                        il.Emit(OpCodes.Ret);
+                        rerun.Invoke(null, null);
                     }
                 }
             }
