@@ -1,8 +1,9 @@
 // Stand-in for DOTween's core: Tween / Tweener, DOTween.To, the settings chain (SetEase,
-// SetDelay, SetLoops, SetUpdate, SetAutoKill, OnStart, OnUpdate, OnComplete) and Kill. Tweens
-// really run on the stand-in engine loop: a hidden "[DOTween]" object ticks them every frame by
-// Time.deltaTime (or Time.unscaledDeltaTime after SetUpdate(true)). A tween reads its start value
-// when it starts, after its delay; a tween whose target object was destroyed is dropped silently.
+// SetDelay, SetLoops, SetUpdate, SetAutoKill, OnStart, OnUpdate, OnComplete) and the killing
+// behind DOKill. Tweens really run on the stand-in engine loop: a hidden "[DOTween]" object ticks
+// them every frame by Time.deltaTime (or Time.unscaledDeltaTime after SetUpdate(true)). A tween
+// reads its start value when it starts, after its delay; a tween whose target object was
+// destroyed is dropped silently.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -305,15 +306,6 @@ namespace DG.Tweening
         {
             t.onComplete = action;
             return t;
-        }
-    }
-
-    public static class TweenExtensions
-    {
-        // complete: jumps to the end (running OnComplete) before killing.
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            t.KillNow(complete);
         }
     }
 

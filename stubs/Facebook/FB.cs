@@ -16,9 +16,7 @@ namespace Facebook.Unity
 
     public enum HttpMethod
     {
-        GET,
-        POST,
-        DELETE
+        GET
     }
 
     public interface IResult
@@ -28,8 +26,6 @@ namespace Facebook.Unity
         bool Cancelled { get; }
 
         IDictionary<string, object> ResultDictionary { get; }
-
-        string RawResult { get; }
     }
 
     public interface ILoginResult : IResult
@@ -42,18 +38,10 @@ namespace Facebook.Unity
 
     public class AccessToken
     {
-        internal AccessToken(string tokenString, string userId)
-        {
-            TokenString = tokenString;
-            UserId = userId;
-        }
-
         // The token of the signed-in session: none, as the stand-in never signs in.
         public static AccessToken CurrentAccessToken { get; internal set; }
 
-        public string TokenString { get; private set; }
-
-        public string UserId { get; private set; }
+        public string TokenString { get; }
     }
 
     public static class FB
@@ -118,7 +106,6 @@ namespace Facebook.Unity
             {
                 Error = error;
                 ResultDictionary = new Dictionary<string, object>();
-                RawResult = "";
             }
 
             public string Error { get; private set; }
@@ -129,8 +116,6 @@ namespace Facebook.Unity
             }
 
             public IDictionary<string, object> ResultDictionary { get; private set; }
-
-            public string RawResult { get; private set; }
         }
     }
 }

@@ -75,11 +75,6 @@ namespace GameServer
             UnityWebRequest.RegisterHandler(Host, Handle);
         }
 
-        public static void Unregister()
-        {
-            UnityWebRequest.UnregisterHandler(Host);
-        }
-
         private static (long code, byte[] body) Handle(UnityWebRequest request)
         {
             string command = new Uri(request.url).AbsolutePath.Trim('/');

@@ -9,9 +9,6 @@ namespace AOT
     {
         public MonoPInvokeCallbackAttribute(Type type)
         {
-            this.type = type;
         }
-
-        public Type type { get; private set; }
     }
 }

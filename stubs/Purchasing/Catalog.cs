@@ -1,10 +1,10 @@
 // Stand-in for Unity IAP's product catalogue (UnityEngine.Purchasing.ProductCatalog,
 // ProductCatalogItem, StoreID): LoadDefaultCatalog reads the store catalogue data file
 // Resources/IAPProductCatalog.json through Resources.Load<TextAsset>("IAPProductCatalog"); a
-// missing file gives an empty catalogue. Read from it: "products": [{ "id", "type" (0/1/2 or
-// Consumable/NonConsumable/Subscription), "storeIDs": [{ "store", "id" }], "defaultDescription":
-// { "title", "description" }, "googlePrice": { "num" } or "udpPrice": { "num" } or "price", and
-// optionally "isoCurrencyCode" }]; anything else in the file is ignored.
+// missing file gives an empty catalogue. Read from it: "products": [{ "id", "type" (0 or
+// Consumable), "storeIDs": [{ "store", "id" }], "defaultDescription": { "title" }, "googlePrice":
+// { "num" } or "udpPrice": { "num" } or "price", and optionally "isoCurrencyCode" }]; anything
+// else in the file is ignored.
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
@@ -30,7 +30,6 @@ namespace UnityEngine.Purchasing
 
         internal readonly List<StoreID> storeIDs = new List<StoreID>();
         internal string title = "";
-        internal string description = "";
         internal decimal price;
         internal string isoCurrencyCode;
 
@@ -83,7 +82,6 @@ namespace UnityEngine.Purchasing
                 if (item["defaultDescription"] is JObject text)
                 {
                     product.title = (string)text["title"] ?? "";
-                    product.description = (string)text["description"] ?? "";
                 }
                 product.price = ReadPrice(item);
                 product.isoCurrencyCode = (string)item["isoCurrencyCode"];

@@ -16,34 +16,24 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NoProductsAvailable
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
         ExistingPurchasePending,
         ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public class ProductDefinition
@@ -56,14 +46,11 @@ namespace UnityEngine.Purchasing
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
-            this.type = type;
         }
 
         public string id { get; private set; }
 
         public string storeSpecificId { get; private set; }
-
-        public ProductType type { get; private set; }
     }
 
     public class ProductMetadata
@@ -72,7 +59,6 @@ namespace UnityEngine.Purchasing
         {
             localizedPriceString = priceString;
             localizedTitle = title;
-            localizedDescription = description;
             isoCurrencyCode = currencyCode;
             this.localizedPrice = localizedPrice;
         }
@@ -80,8 +66,6 @@ namespace UnityEngine.Purchasing
         public string localizedPriceString { get; private set; }
 
         public string localizedTitle { get; private set; }
-
-        public string localizedDescription { get; private set; }
 
         public string isoCurrencyCode { get; private set; }
 
@@ -104,11 +88,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; internal set; }
 
         public string receipt { get; internal set; }
-
-        public bool hasReceipt
-        {
-            get { return !string.IsNullOrEmpty(receipt); }
-        }
     }
 
     public class ProductCollection
@@ -332,7 +311,7 @@ namespace UnityEngine.Purchasing
             string currency = string.IsNullOrEmpty(item.isoCurrencyCode) ? "USD" : item.isoCurrencyCode;
             string amount = item.price.ToString("0.00", CultureInfo.InvariantCulture);
             string priceString = currency == "USD" ? "$" + amount : amount + " " + currency;
-            return new ProductMetadata(priceString, item.title, item.description, currency, item.price);
+            return new ProductMetadata(priceString, item.title, "", currency, item.price);
         }
 
         // The controller handed to the listener; also its extension provider.

@@ -62,11 +62,6 @@ namespace strange.extensions.context.impl
             keys.Add(key);
         }
 
-        public void Unbind(object key)
-        {
-            keys.Remove(key);
-        }
-
         internal bool Relays(object key)
         {
             return keys.Contains(key);
@@ -209,7 +204,7 @@ namespace strange.extensions.context.impl
 
             public override void Dispatch(object eventType, object data)
             {
-                IEvent evt = new DispatchedEvent(eventType, this, data);
+                IEvent evt = new DispatchedEvent(eventType, data);
                 owner.Receive(evt);
                 if (!owner.bridge.Relays(eventType))
                 {

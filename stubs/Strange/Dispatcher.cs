@@ -25,8 +25,6 @@ namespace strange.extensions.dispatcher.eventdispatcher.api
     {
         object type { get; set; }
 
-        object target { get; set; }
-
         object data { get; set; }
     }
 
@@ -46,16 +44,13 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
 {
     public class DispatchedEvent : IEvent
     {
-        public DispatchedEvent(object type, object target, object data)
+        public DispatchedEvent(object type, object data)
         {
             this.type = type;
-            this.target = target;
             this.data = data;
         }
 
         public object type { get; set; }
-
-        public object target { get; set; }
 
         public object data { get; set; }
     }
@@ -91,7 +86,7 @@ namespace strange.extensions.dispatcher.eventdispatcher.impl
 
         public virtual void Dispatch(object eventType, object data)
         {
-            Notify(new DispatchedEvent(eventType, this, data));
+            Notify(new DispatchedEvent(eventType, data));
         }
 
         // Calls the listeners present when the event was sent; one removed meanwhile is skipped.

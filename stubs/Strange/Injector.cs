@@ -15,8 +15,6 @@ namespace strange.extensions.injector.api
         IInjectionBinding Bind<T>();
 
         T GetInstance<T>();
-
-        T GetInstance<T>(object name);
     }
 
     public interface IInjectionBinding
@@ -141,11 +139,6 @@ namespace strange.extensions.injector.impl
         public T GetInstance<T>()
         {
             return (T)GetInstance(typeof(T), null);
-        }
-
-        public T GetInstance<T>(object name)
-        {
-            return (T)GetInstance(typeof(T), name);
         }
 
         // Own bindings first, then the shared cross-context ones; a later binding wins.

@@ -1,5 +1,5 @@
 // Stand-in for TextMeshPro's TMP_Text, TextMeshProUGUI (UI text) and TextMeshPro (3D text):
-// components holding their state (text with its rich-text tags as given, color, alpha and font
+// components holding their state (text with its rich-text tags as given, color and font
 // material). Nothing is laid out or drawn.
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,18 +14,6 @@ namespace TMPro
         {
             get { return textValue; }
             set { textValue = value; }
-        }
-
-        // The color's alpha.
-        public float alpha
-        {
-            get { return color.a; }
-            set
-            {
-                Color c = color;
-                c.a = value;
-                color = c;
-            }
         }
 
         // The material shared by the texts using the font.

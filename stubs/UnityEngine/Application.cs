@@ -20,8 +20,6 @@ namespace UnityEngine
             internal set { persistentPath = value; }
         }
 
-        public static string dataPath => Engine.DataPath;
-
         public static string productName => (Assembly.GetEntryAssembly()?.GetName().Name) ?? "Game";
 
         public static string identifier => "local." + productName;
@@ -47,10 +45,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool isEditor => false;
-
-        public static bool isMobilePlatform => false;
-
         public static int targetFrameRate { get; set; } = -1;
 
         // Settable by tests (stand-in only); Engine.Reset puts it back to a local network.
@@ -75,20 +69,15 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
     }
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
-        WebGLPlayer = 17
+        LinuxPlayer = 13
     }
 }

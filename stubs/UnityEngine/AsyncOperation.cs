@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AsyncOperation and ResourceRequest: work that completes on a later
-// frame of the engine loop (Engine.Step), then raises `completed`; coroutines can yield it.
+// frame of the engine loop (Engine.Step); coroutines can yield it.
 using System;
 using System.Collections.Generic;
 
@@ -10,29 +10,9 @@ namespace UnityEngine
         private static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
         private Action work;
         private int startFrame;
-        private Action<AsyncOperation> completedHandlers;
 
         public bool isDone { get; private set; }
-        public float progress { get; private set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-
-        // A handler added after completion runs at once, as in Unity.
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (isDone)
-                {
-                    value?.Invoke(this);
-                }
-                else
-                {
-                    completedHandlers += value;
-                }
-            }
-            remove { completedHandlers -= value; }
-        }
 
         // Queues the operation: `work` runs when it completes, on a frame after this one.
         internal void Begin(Action work)
@@ -52,7 +32,6 @@ namespace UnityEngine
                 }
                 if (!op.allowSceneActivation)
                 {
-                    op.progress = 0.9f;
                     continue;
                 }
                 pending.Remove(op);
@@ -71,24 +50,6 @@ namespace UnityEngine
                 Debug.LogException(e);
             }
             isDone = true;
-            progress = 1f;
-            Action<AsyncOperation> handlers = completedHandlers;
-            completedHandlers = null;
-            if (handlers == null)
-            {
-                return;
-            }
-            foreach (Action<AsyncOperation> handler in handlers.GetInvocationList())
-            {
-                try
-                {
-                    handler(this);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
-            }
         }
 
         internal static void ClearAll()

@@ -1,8 +1,5 @@
 // Stand-in for UnityEngine.Component: something attached to a GameObject; its name, tag and
 // GetComponent* calls forward to that GameObject.
-using System;
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -55,19 +52,9 @@ namespace UnityEngine
             return gameObjectRef.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return gameObjectRef.GetComponent(type);
-        }
-
         public T[] GetComponents<T>()
         {
             return gameObjectRef.GetComponents<T>();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return gameObjectRef.GetComponents(type);
         }
 
         public T GetComponentInChildren<T>()
@@ -75,54 +62,14 @@ namespace UnityEngine
             return gameObjectRef.GetComponentInChildren<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return gameObjectRef.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return gameObjectRef.GetComponentInChildren(type);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return gameObjectRef.GetComponentInChildren(type, includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return gameObjectRef.GetComponentsInChildren<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return gameObjectRef.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return gameObjectRef.GetComponentsInChildren(type);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            return gameObjectRef.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return gameObjectRef.GetComponentInParent<T>();
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return gameObjectRef.GetComponentInParent<T>(includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return gameObjectRef.GetComponentInParent(type);
         }
     }
 }

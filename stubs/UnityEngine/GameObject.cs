@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.GameObject: a named, tagged, layered object holding components, with
 // SetActive (running OnEnable/OnDisable, and Awake on first activation), AddComponent (with
-// RequireComponent), the GetComponent* searches (interface types allowed) and the Find searches.
+// RequireComponent), the GetComponent* searches (interface types allowed) and Find.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -23,14 +23,6 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, false)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         internal GameObject(string name, bool template)
@@ -70,11 +62,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public Scene scene
-        {
-            get { return new Scene(transformComponent.root.gameObject.sceneData); }
-        }
-
         public bool activeSelf
         {
             get { return activeSelfValue; }
@@ -103,11 +90,6 @@ namespace UnityEngine
             Engine.RefreshActivation(this);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         // ---- components ----
 
         public T AddComponent<T>() where T : Component
@@ -133,15 +115,13 @@ namespace UnityEngine
             {
                 foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
                 {
-                    foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                    Type needed = req.m_Type0;
+                    if (needed != null && !needed.IsAbstract && GetComponent(needed) == null)
                     {
-                        if (needed != null && !needed.IsAbstract && GetComponent(needed) == null)
+                        Component extra = AddComponentUnawake(needed, true);
+                        if (!isTemplate)
                         {
-                            Component extra = AddComponentUnawake(needed, true);
-                            if (!isTemplate)
-                            {
-                                Engine.RefreshComponent(extra);
-                            }
+                            Engine.RefreshComponent(extra);
                         }
                     }
                 }
@@ -213,16 +193,6 @@ namespace UnityEngine
             return (T)(object)GetComponentInChildren(typeof(T), false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy)
@@ -257,18 +227,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> result = new List<Component>();
-            CollectInChildren(type, includeInactive, result);
-            return result.ToArray();
-        }
-
         private void CollectInChildren<T>(Type type, bool includeInactive, List<T> result)
         {
             if (!includeInactive && !activeInHierarchy)
@@ -285,16 +243,6 @@ namespace UnityEngine
         public T GetComponentInParent<T>()
         {
             return (T)(object)GetComponentInParent(typeof(T), false);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return GetComponentInParent(type, false);
         }
 
         public Component GetComponentInParent(Type type, bool includeInactive)
@@ -351,36 +299,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> result = new List<GameObject>();
-            foreach (GameObject go in Engine.LiveObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy)
-                {
-                    result.Add(go);
-                }
-            }
-            return result.ToArray();
         }
     }
 }

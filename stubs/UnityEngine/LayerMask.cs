@@ -13,17 +13,6 @@ namespace UnityEngine
         };
         private static int nextLayer = 8;
 
-        private int mask;
-
-        public int value
-        {
-            get { return mask; }
-            set { mask = value; }
-        }
-
-        public static implicit operator int(LayerMask mask) => mask.mask;
-        public static implicit operator LayerMask(int intVal) => new LayerMask { mask = intVal };
-
         public static int NameToLayer(string layerName)
         {
             if (string.IsNullOrEmpty(layerName))
@@ -40,18 +29,6 @@ namespace UnityEngine
                 layers[layerName] = layer;
             }
             return layer;
-        }
-
-        public static string LayerToName(int layer)
-        {
-            foreach (KeyValuePair<string, int> pair in layers)
-            {
-                if (pair.Value == layer)
-                {
-                    return pair.Key;
-                }
-            }
-            return "";
         }
 
         public static int GetMask(params string[] layerNames)

@@ -29,10 +29,5 @@ namespace UnityEngine
         {
             Coroutines.Stop(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
     }
 }

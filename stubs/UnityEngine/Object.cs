@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Object: the base of every engine object, with a name, an instance id,
 // Unity's "fake null" (a destroyed object compares equal to null and is false as a bool),
-// Instantiate (deep copy with inner references remapped), Destroy and the FindObjectOfType searches.
-using System;
+// Instantiate (deep copy with inner references remapped), Destroy and FindObjectsOfType.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -79,33 +78,6 @@ namespace UnityEngine
             return !IsNull(o);
         }
 
-        // ---- Instantiate ----
-
-        public static Object Instantiate(Object original)
-        {
-            return ObjectCloner.Instantiate(original, null, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return ObjectCloner.Instantiate(original, parent, false, null, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return ObjectCloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return ObjectCloner.Instantiate(original, null, false, position, rotation);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return ObjectCloner.Instantiate(original, parent, false, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)ObjectCloner.Instantiate(original, null, false, null, null);
@@ -114,21 +86,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)ObjectCloner.Instantiate(original, parent, false, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)ObjectCloner.Instantiate(original, parent, worldPositionStays, null, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)ObjectCloner.Instantiate(original, null, false, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)ObjectCloner.Instantiate(original, parent, false, position, rotation);
         }
 
         // ---- Destroy ----
@@ -147,20 +104,6 @@ namespace UnityEngine
             Engine.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj))
-            {
-                return;
-            }
-            Engine.DestroyNow(obj);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -169,27 +112,6 @@ namespace UnityEngine
                 return;
             }
             SceneManagement.SceneManager.MoveToDontDestroyOnLoad(go.transform.root.gameObject);
-        }
-
-        // ---- Find ----
-
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (Object o in Engine.FindObjects(type))
-            {
-                return o;
-            }
-            return null;
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return Engine.FindObjects(type).ToArray();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

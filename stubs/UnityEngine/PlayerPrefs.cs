@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: int, float and string values by key, kept in
+// Stand-in for UnityEngine.PlayerPrefs: int and string values by key, kept in
 // <persistentDataPath>/PlayerPrefs.json and written on every change, so a save outlives a restart.
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +11,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> Ints = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats = new Dictionary<string, float>();
             public Dictionary<string, string> Strings = new Dictionary<string, string>();
         }
 
@@ -39,17 +38,12 @@ namespace UnityEngine
 
         public static bool HasKey(string key)
         {
-            return Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
+            return Data.Ints.ContainsKey(key) || Data.Strings.ContainsKey(key);
         }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
             return Data.Ints.TryGetValue(key, out int v) ? v : defaultValue;
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return Data.Floats.TryGetValue(key, out float v) ? v : defaultValue;
         }
 
         public static string GetString(string key, string defaultValue = "")
@@ -61,13 +55,6 @@ namespace UnityEngine
         {
             DeleteQuietly(key);
             Data.Ints[key] = value;
-            Save();
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            DeleteQuietly(key);
-            Data.Floats[key] = value;
             Save();
         }
 
@@ -84,12 +71,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static void DeleteAll()
-        {
-            store = new Store();
-            Save();
-        }
-
         public static void Save()
         {
             Directory.CreateDirectory(Application.persistentDataPath);
@@ -99,7 +80,6 @@ namespace UnityEngine
         private static void DeleteQuietly(string key)
         {
             Data.Ints.Remove(key);
-            Data.Floats.Remove(key);
             Data.Strings.Remove(key);
         }
     }

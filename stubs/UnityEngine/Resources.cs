@@ -21,11 +21,6 @@ namespace UnityEngine
             cache.Clear();
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static T Load<T>(string path) where T : Object
         {
             return Load(path, typeof(T)) as T;
@@ -60,16 +55,6 @@ namespace UnityEngine
                 cache[key] = asset;
             }
             return asset;
-        }
-
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return LoadAsync(path, typeof(Object));
-        }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            return LoadAsync(path, typeof(T));
         }
 
         public static ResourceRequest LoadAsync(string path, Type type)

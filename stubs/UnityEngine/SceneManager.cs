@@ -10,8 +10,6 @@ namespace UnityEngine.SceneManagement
     {
         internal int handle;
         internal string name;
-        internal string path;
-        internal bool isLoaded;
     }
 
     public enum LoadSceneMode
@@ -30,14 +28,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name => data?.name;
-        public string path => data?.path;
-        public bool isLoaded => data != null && data.isLoaded;
-        public int handle => data?.handle ?? 0;
-
-        public bool IsValid()
-        {
-            return data != null;
-        }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -52,8 +42,6 @@ namespace UnityEngine.SceneManagement
             return roots.ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) => a.data == b.data;
-        public static bool operator !=(Scene a, Scene b) => a.data != b.data;
         public override bool Equals(object other) => other is Scene s && s.data == data;
         public override int GetHashCode() => data?.handle ?? 0;
     }
@@ -86,7 +74,7 @@ namespace UnityEngine.SceneManagement
 
         private static SceneData NewScene(string name)
         {
-            SceneData data = new SceneData { handle = ++nextHandle, name = name, path = "Scenes/" + name + ".json", isLoaded = true };
+            SceneData data = new SceneData { handle = ++nextHandle, name = name };
             scenes.Add(data);
             return data;
         }
@@ -95,7 +83,7 @@ namespace UnityEngine.SceneManagement
         {
             if (dontDestroyOnLoad == null)
             {
-                dontDestroyOnLoad = new SceneData { handle = ++nextHandle, name = "DontDestroyOnLoad", isLoaded = true };
+                dontDestroyOnLoad = new SceneData { handle = ++nextHandle, name = "DontDestroyOnLoad" };
             }
             List<GameObject> tree = new List<GameObject>();
             Engine.CollectTree(root, tree);
@@ -113,11 +101,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetSceneAt(int index)
         {
             return new Scene(scenes[index]);
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene(ActiveSceneData);
         }
 
         public static Scene GetSceneByName(string name)
@@ -141,11 +124,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             LoadNow(sceneName, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
@@ -183,7 +161,6 @@ namespace UnityEngine.SceneManagement
             {
                 Engine.DestroyNow(root);
             }
-            data.isLoaded = false;
             scenes.Remove(data);
             if (active == data)
             {

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.ScriptableObject (a data asset; Resources fills it from JSON) and
 // TextAsset (a text file's contents).
 using System;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -10,11 +9,6 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             return (ScriptableObject)Activator.CreateInstance(type, true);
-        }
-
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
         }
     }
 
@@ -32,8 +26,6 @@ namespace UnityEngine
         }
 
         public string text => content;
-
-        public byte[] bytes => Encoding.UTF8.GetBytes(content);
 
         public override string ToString()
         {

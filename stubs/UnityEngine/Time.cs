@@ -10,11 +10,8 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
 
-        public static float time => (float)scaledTime;
-        public static float unscaledTime => (float)unscaledTimeValue;
         public static float realtimeSinceStartup => (float)unscaledTimeValue;
 
         internal static double timeAsDouble => scaledTime;
@@ -37,7 +34,6 @@ namespace UnityEngine
             unscaledDeltaTime = 0f;
             frameCount = 0;
             timeScale = 1f;
-            fixedDeltaTime = 0.02f;
         }
     }
 }

@@ -262,11 +262,6 @@ namespace UnityEngine
             get { return rotation * Vector3.right; }
         }
 
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 inParent = localPositionValue + localRotationValue * Vector3.Scale(localScaleValue, point);

@@ -1,7 +1,6 @@
 // Stand-in for Unity's yield instructions: YieldInstruction, WaitForSeconds (scaled time),
-// WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction,
-// WaitUntil and WaitWhile. The coroutine scheduler (Coroutines.cs) interprets them.
-using System;
+// WaitForSecondsRealtime, WaitForEndOfFrame, WaitForFixedUpdate and CustomYieldInstruction. The
+// coroutine scheduler (Coroutines.cs) interprets them.
 using System.Collections;
 
 namespace UnityEngine
@@ -53,45 +52,12 @@ namespace UnityEngine
 
         public WaitForSecondsRealtime(float time)
         {
-            waitTime = time;
             until = Time.realtimeAsDouble + time;
         }
-
-        public float waitTime { get; set; }
 
         public override bool keepWaiting
         {
             get { return Time.realtimeAsDouble < until; }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
         }
     }
 }

@@ -1,50 +1,29 @@
-// Stand-in for UnityEngine.AI's NavMeshAgent, NavMesh, NavMeshPath, NavMeshHit and
-// NavMeshPathStatus. There is no baked mesh: the whole world is walkable, so a path is the straight
-// line to its end, a sampled position is the position itself, and an agent walks straight to its
-// destination at its speed (turning toward its heading at its angular speed) in its own Update.
+// Stand-in for UnityEngine.AI's NavMeshAgent, NavMesh, NavMeshPath and NavMeshHit. There is no
+// baked mesh: the whole world is walkable, so a path is the straight line to its end, a sampled
+// position is the position itself, and an agent walks straight to its destination at its speed
+// (turning toward its heading at its angular speed) in its own Update.
 using System;
 
 namespace UnityEngine.AI
 {
-    public enum NavMeshPathStatus
-    {
-        PathComplete = 0,
-        PathPartial = 1,
-        PathInvalid = 2
-    }
-
     public sealed class NavMeshPath
     {
         private Vector3[] cornersValue = new Vector3[0];
-
-        public NavMeshPath()
-        {
-            status = NavMeshPathStatus.PathInvalid;
-        }
 
         public Vector3[] corners
         {
             get { return (Vector3[])cornersValue.Clone(); }
         }
 
-        public NavMeshPathStatus status { get; private set; }
-
         internal void SetStraight(Vector3 from, Vector3 to)
         {
             cornersValue = new[] { from, to };
-            status = NavMeshPathStatus.PathComplete;
         }
     }
 
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
-
-        public Vector3 normal { get; set; }
-
-        public float distance { get; set; }
-
-        public bool hit { get; set; }
     }
 
     public static class NavMesh
@@ -61,13 +40,7 @@ namespace UnityEngine.AI
 
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit
-            {
-                position = sourcePosition,
-                normal = Vector3.up,
-                distance = 0f,
-                hit = true
-            };
+            hit = new NavMeshHit { position = sourcePosition };
             return true;
         }
     }
@@ -96,17 +69,6 @@ namespace UnityEngine.AI
             get { return isActiveAndEnabled; }
         }
 
-        public Vector3 destination
-        {
-            get { return hasPath ? destinationValue : transform.position; }
-            set { SetDestination(value); }
-        }
-
-        public float remainingDistance
-        {
-            get { return hasPath ? Vector3.Distance(transform.position, destinationValue) : 0f; }
-        }
-
         public bool SetDestination(Vector3 target)
         {
             if (!isOnNavMesh)
@@ -116,19 +78,6 @@ namespace UnityEngine.AI
             }
             destinationValue = target;
             hasPath = true;
-            return true;
-        }
-
-        public void ResetPath()
-        {
-            hasPath = false;
-            velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            ResetPath();
             return true;
         }
 

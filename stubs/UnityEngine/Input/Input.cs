@@ -94,11 +94,6 @@ namespace UnityEngine
             return touchList[index];
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return held.Contains(key) || down.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return down.Contains(key);

@@ -19,7 +19,6 @@ namespace UnityEngine.Networking
         private static readonly Dictionary<string, Func<UnityWebRequest, (long code, byte[] body)>> handlers =
             new Dictionary<string, Func<UnityWebRequest, (long code, byte[] body)>>(StringComparer.OrdinalIgnoreCase);
 
-        private readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private bool sent;
         private bool disposed;
 
@@ -52,12 +51,6 @@ namespace UnityEngine.Networking
             }
         }
 
-        // Stand-in only: forgets the handler of this host.
-        public static void UnregisterHandler(string host)
-        {
-            handlers.Remove(host);
-        }
-
         public string url { get; set; }
 
         public string method { get; set; }
@@ -74,20 +67,12 @@ namespace UnityEngine.Networking
 
         public string error { get; private set; }
 
-        public long responseCode { get; private set; }
-
         public void SetRequestHeader(string name, string value)
         {
             if (sent)
             {
                 throw new InvalidOperationException("UnityWebRequest has already been sent; its request headers cannot be altered");
             }
-            requestHeaders[name] = value;
-        }
-
-        public string GetRequestHeader(string name)
-        {
-            return requestHeaders.TryGetValue(name, out string value) ? value : null;
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -97,7 +82,7 @@ namespace UnityEngine.Networking
                 throw new InvalidOperationException("UnityWebRequest has already been sent; a request can be sent only once");
             }
             sent = true;
-            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation(this);
+            UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation();
             operation.Begin(Perform);
             return operation;
         }
@@ -122,7 +107,6 @@ namespace UnityEngine.Networking
                 }
                 if (url != null && url.StartsWith(BundleScheme, StringComparison.OrdinalIgnoreCase))
                 {
-                    responseCode = 200;
                     string bundleName = url.Substring(BundleScheme.Length);
                     if (downloadHandler is DownloadHandlerAssetBundle bundleHandler)
                     {
@@ -155,7 +139,6 @@ namespace UnityEngine.Networking
                     Debug.LogException(e);
                     answer = (500, new byte[0]);
                 }
-                responseCode = answer.code;
                 if (answer.code >= 400)
                 {
                     isHttpError = true;
@@ -183,7 +166,6 @@ namespace UnityEngine.Networking
         {
             isNetworkError = true;
             error = message;
-            responseCode = 0;
         }
 
         private static string ReasonPhrase(long code)
@@ -201,12 +183,9 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        internal UnityWebRequestAsyncOperation(UnityWebRequest request)
+        internal UnityWebRequestAsyncOperation()
         {
-            webRequest = request;
         }
-
-        public UnityWebRequest webRequest { get; private set; }
     }
 
     // Stand-in for UploadHandler: the body sent with a request.

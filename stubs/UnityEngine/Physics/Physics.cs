@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Physics and its query types (Ray, RaycastHit, QueryTriggerInteraction,
-// ForceMode): ray and sphere queries tested against the enabled box, sphere and capsule colliders
-// that exist in the world (none by default), and the gravity the rigidbody step uses.
+// ForceMode): ray and sphere queries tested against the enabled colliders that exist in the world
+// (none by default), and the gravity the rigidbody step uses.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -28,11 +28,6 @@ namespace UnityEngine
             set { directionValue = value.normalized; }
         }
 
-        public Vector3 GetPoint(float distance)
-        {
-            return originValue + directionValue * distance;
-        }
-
         public override string ToString()
         {
             return "Origin: " + originValue + ", Dir: " + directionValue;
@@ -45,8 +40,6 @@ namespace UnityEngine
 
         public Vector3 point { get; set; }
 
-        public Vector3 normal { get; set; }
-
         public float distance { get; set; }
 
         public Collider collider
@@ -58,17 +51,11 @@ namespace UnityEngine
         {
             get { return colliderValue != null ? colliderValue.transform : null; }
         }
-
-        public Rigidbody rigidbody
-        {
-            get { return colliderValue != null ? colliderValue.attachedRigidbody : null; }
-        }
     }
 
     public enum QueryTriggerInteraction
     {
         UseGlobal = 0,
-        Ignore = 1,
         Collide = 2
     }
 
@@ -101,15 +88,6 @@ namespace UnityEngine
 
         public static bool queriesHitTriggers { get; set; } = true;
 
-        // ---- Raycast ----
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return Raycast(origin, direction, out hit, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
@@ -126,31 +104,10 @@ namespace UnityEngine
             return found;
         }
 
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            RaycastHit hit;
-            return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, queryTriggerInteraction);
-        }
-
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity,
-            int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            List<RaycastHit> hits = CastAll(origin, direction, maxDistance, layerMask, queryTriggerInteraction);
-            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
-            return hits.ToArray();
-        }
-
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers,
-            QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
-        {
-            return RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, queryTriggerInteraction);
         }
 
         // ---- OverlapSphere ----
@@ -191,14 +148,13 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (collider.Shape().Raycast(origin, dir, out float distance, out Vector3 normal) && distance <= maxDistance)
+                if (collider.Shape().Raycast(origin, dir, out float distance) && distance <= maxDistance)
                 {
                     hits.Add(new RaycastHit
                     {
                         colliderValue = collider,
                         distance = distance,
-                        point = origin + dir * distance,
-                        normal = normal
+                        point = origin + dir * distance
                     });
                 }
             }

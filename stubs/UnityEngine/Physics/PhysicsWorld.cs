@@ -135,17 +135,9 @@ namespace UnityEngine
             else
             {
                 string message = enter ? "OnCollisionEnter" : "OnCollisionExit";
-                Vector3 va = Velocity(contact.A);
-                Vector3 vb = Velocity(contact.B);
-                SendTo(contact.A, message, new Collision(contact.B, vb - va));
-                SendTo(contact.B, message, new Collision(contact.A, va - vb));
+                SendTo(contact.A, message, new Collision(contact.B));
+                SendTo(contact.B, message, new Collision(contact.A));
             }
-        }
-
-        private static Vector3 Velocity(Collider collider)
-        {
-            Rigidbody body = collider.attachedRigidbody;
-            return body != null ? body.velocity : Vector3.zero;
         }
 
         // Sends to the collider's object and, when the rigidbody sits on another object, to that one too.
@@ -255,12 +247,11 @@ namespace UnityEngine
         internal abstract Vector3 Closest(Vector3 p);
 
         // Entry distance along a normalized direction; a ray starting inside does not hit, as in Unity.
-        internal abstract bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal);
+        internal abstract bool Raycast(Vector3 origin, Vector3 dir, out float distance);
 
-        protected static bool RaySphere(Vector3 origin, Vector3 dir, Vector3 center, float radius, out float distance, out Vector3 normal)
+        protected static bool RaySphere(Vector3 origin, Vector3 dir, Vector3 center, float radius, out float distance)
         {
             distance = 0f;
-            normal = Vector3.zero;
             Vector3 m = origin - center;
             float b = Vector3.Dot(m, dir);
             float c = Vector3.Dot(m, m) - radius * radius;
@@ -274,20 +265,7 @@ namespace UnityEngine
                 return false;
             }
             distance = -b - (float)Math.Sqrt(disc);
-            normal = (origin + dir * distance - center).normalized;
             return distance >= 0f;
-        }
-
-        protected static Vector3 ClosestOnSegment(Vector3 p, Vector3 a, Vector3 b)
-        {
-            Vector3 ab = b - a;
-            float len2 = ab.sqrMagnitude;
-            if (len2 < 1e-12f)
-            {
-                return a;
-            }
-            float t = Mathf.Clamp01(Vector3.Dot(p - a, ab) / len2);
-            return a + ab * t;
         }
     }
 
@@ -314,169 +292,9 @@ namespace UnityEngine
             return d <= radius ? p : center + v * (radius / d);
         }
 
-        internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+        internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance)
         {
-            return RaySphere(origin, dir, center, radius, out distance, out normal);
-        }
-    }
-
-    internal sealed class BoxShape : WorldShape
-    {
-        private readonly Vector3 center;
-        private readonly Quaternion rotation;
-        private readonly Quaternion inverse;
-        private readonly Vector3 half;
-
-        internal BoxShape(Vector3 center, Quaternion rotation, Vector3 half)
-        {
-            this.center = center;
-            this.rotation = rotation;
-            inverse = Quaternion.Inverse(rotation);
-            this.half = half;
-        }
-
-        internal override Vector3 Center
-        {
-            get { return center; }
-        }
-
-        internal override Vector3 Closest(Vector3 p)
-        {
-            Vector3 local = inverse * (p - center);
-            Vector3 clamped = new Vector3(
-                Mathf.Clamp(local.x, -half.x, half.x),
-                Mathf.Clamp(local.y, -half.y, half.y),
-                Mathf.Clamp(local.z, -half.z, half.z));
-            return center + rotation * clamped;
-        }
-
-        internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
-        {
-            distance = 0f;
-            normal = Vector3.zero;
-            Vector3 o = inverse * (origin - center);
-            Vector3 d = inverse * dir;
-            float tMin = float.NegativeInfinity;
-            float tMax = float.PositiveInfinity;
-            int axis = -1;
-            for (int i = 0; i < 3; i++)
-            {
-                float oi = i == 0 ? o.x : i == 1 ? o.y : o.z;
-                float di = i == 0 ? d.x : i == 1 ? d.y : d.z;
-                float hi = i == 0 ? half.x : i == 1 ? half.y : half.z;
-                if (Math.Abs(di) < 1e-9f)
-                {
-                    if (oi < -hi || oi > hi)
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (-hi - oi) / di;
-                float t2 = (hi - oi) / di;
-                if (t1 > t2)
-                {
-                    float swap = t1;
-                    t1 = t2;
-                    t2 = swap;
-                }
-                if (t1 > tMin)
-                {
-                    tMin = t1;
-                    axis = i;
-                }
-                tMax = Math.Min(tMax, t2);
-                if (tMin > tMax)
-                {
-                    return false;
-                }
-            }
-            if (axis < 0 || tMin < 0f)
-            {
-                return false;
-            }
-            float sign = (axis == 0 ? d.x : axis == 1 ? d.y : d.z) > 0f ? -1f : 1f;
-            Vector3 localNormal = axis == 0 ? new Vector3(sign, 0f, 0f) : axis == 1 ? new Vector3(0f, sign, 0f) : new Vector3(0f, 0f, sign);
-            distance = tMin;
-            normal = rotation * localNormal;
-            return true;
-        }
-    }
-
-    internal sealed class CapsuleShape : WorldShape
-    {
-        private readonly Vector3 p0;
-        private readonly Vector3 p1;
-        private readonly float radius;
-
-        internal CapsuleShape(Vector3 p0, Vector3 p1, float radius)
-        {
-            this.p0 = p0;
-            this.p1 = p1;
-            this.radius = radius;
-        }
-
-        internal override Vector3 Center
-        {
-            get { return (p0 + p1) * 0.5f; }
-        }
-
-        internal override Vector3 Closest(Vector3 p)
-        {
-            Vector3 q = ClosestOnSegment(p, p0, p1);
-            Vector3 v = p - q;
-            float d = v.magnitude;
-            return d <= radius ? p : q + v * (radius / d);
-        }
-
-        internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
-        {
-            distance = float.PositiveInfinity;
-            normal = Vector3.zero;
-            if ((origin - ClosestOnSegment(origin, p0, p1)).sqrMagnitude <= radius * radius)
-            {
-                return false;
-            }
-            bool hit = false;
-            float t;
-            Vector3 n;
-            if (RaySphere(origin, dir, p0, radius, out t, out n) && t < distance)
-            {
-                distance = t;
-                normal = n;
-                hit = true;
-            }
-            if (RaySphere(origin, dir, p1, radius, out t, out n) && t < distance)
-            {
-                distance = t;
-                normal = n;
-                hit = true;
-            }
-            Vector3 axisVector = p1 - p0;
-            float length = axisVector.magnitude;
-            if (length > 1e-6f)
-            {
-                Vector3 axis = axisVector / length;
-                Vector3 m = origin - p0;
-                Vector3 dp = dir - axis * Vector3.Dot(dir, axis);
-                Vector3 mp = m - axis * Vector3.Dot(m, axis);
-                float a = Vector3.Dot(dp, dp);
-                float b = 2f * Vector3.Dot(mp, dp);
-                float c = Vector3.Dot(mp, mp) - radius * radius;
-                float disc = b * b - 4f * a * c;
-                if (a > 1e-12f && disc >= 0f)
-                {
-                    t = (-b - (float)Math.Sqrt(disc)) / (2f * a);
-                    float s = Vector3.Dot(m + dir * t, axis);
-                    if (t >= 0f && s >= 0f && s <= length && t < distance)
-                    {
-                        distance = t;
-                        normal = (origin + dir * t - (p0 + axis * s)).normalized;
-                        hit = true;
-                    }
-                }
-            }
-            return hit;
+            return RaySphere(origin, dir, center, radius, out distance);
         }
     }
 }

@@ -24,11 +24,6 @@ namespace UnityEngine
 
         public float angularDrag { get; set; } = 0.05f;
 
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
-        }
-
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic)

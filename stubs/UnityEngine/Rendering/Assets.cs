@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's rendering assets: Texture, Texture2D (a pixel buffer that encodes to
-// and loads from PNG), RenderTexture, Sprite (a rectangle of a texture), Material (colour, shader,
-// texture and named properties), Shader (found by name) and Mesh (a named placeholder). Art loaded
-// from prefab data is a blank placeholder of these with a name.
+// and loads from PNG), RenderTexture, Sprite (a rectangle of a texture), Material (colour, shader
+// and named colours), Shader (found by name) and Mesh (a named placeholder). Art loaded from
+// prefab data is a blank placeholder of these with a name.
 using System;
 using System.Collections.Generic;
 
@@ -95,31 +95,12 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
-            this.format = format;
-        }
-
-        public int depth { get; set; }
-
-        public RenderTextureFormat format { get; set; }
-
-        public bool IsCreated()
-        {
-            return created;
         }
 
         public bool Create()
         {
-            created = true;
             return true;
         }
-
-        public void Release()
-        {
-            created = false;
-        }
-
-        private bool created;
     }
 
     public sealed class Sprite : Object
@@ -128,16 +109,10 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D texture { get; private set; }
-
         public Rect rect { get; private set; }
-
-        // In pixels from the rectangle's bottom-left corner.
-        public Vector2 pivot { get; private set; }
 
         public float pixelsPerUnit { get; private set; } = 100f;
 
-        // pivot is given relative to the rectangle (0..1).
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             if (texture == null)
@@ -146,9 +121,7 @@ namespace UnityEngine
             }
             return new Sprite
             {
-                texture = texture,
                 rect = rect,
-                pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
                 pixelsPerUnit = pixelsPerUnit,
                 name = texture.name
             };
@@ -196,11 +169,6 @@ namespace UnityEngine
         {
         }
 
-        public Material(Shader shader)
-        {
-            shaderValue = shader;
-        }
-
         public Material(Material source)
         {
             shaderValue = source.shaderValue;
@@ -227,12 +195,6 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
         public void SetColor(string propertyName, Color value)
         {
             SetProperty(propertyName, value);
@@ -242,28 +204,6 @@ namespace UnityEngine
         {
             object value;
             return properties.TryGetValue(propertyName, out value) && value is Color c ? c : Color.white;
-        }
-
-        public void SetFloat(string propertyName, float value)
-        {
-            SetProperty(propertyName, value);
-        }
-
-        public float GetFloat(string propertyName)
-        {
-            object value;
-            return properties.TryGetValue(propertyName, out value) && value is float f ? f : 0f;
-        }
-
-        public void SetTexture(string propertyName, Texture value)
-        {
-            SetProperty(propertyName, value);
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            object value;
-            return properties.TryGetValue(propertyName, out value) ? value as Texture : null;
         }
     }
 

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public float farClipPlane { get; set; } = 1000f;
 
-        public float depth { get; set; }
-
         public RenderTexture targetTexture { get; set; }
 
         public static Camera main
@@ -71,11 +69,6 @@ namespace UnityEngine
             set { aspectOverride = value; }
         }
 
-        public void ResetAspect()
-        {
-            aspectOverride = null;
-        }
-
         // ---- projections ----
 
         // Half the view's height and width at distance 1 (perspective) or in world units (orthographic).
@@ -105,26 +98,6 @@ namespace UnityEngine
         public Vector3 ScreenToViewportPoint(Vector3 position)
         {
             return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
-        }
-
-        // position.z is the distance in front of the camera.
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            float halfHeight = HalfHeight;
-            float halfWidth = halfHeight * aspect;
-            float scale = orthographic ? 1f : position.z;
-            Vector3 local = new Vector3((position.x * 2f - 1f) * halfWidth * scale, (position.y * 2f - 1f) * halfHeight * scale, position.z);
-            return transform.position + transform.rotation * local;
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
         }
 
         // The ray starts on the near plane, as in Unity.
@@ -171,13 +144,10 @@ namespace UnityEngine
 
         public static int height { get; private set; } = DefaultHeight;
 
-        public static bool fullScreen { get; set; } = true;
-
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Renderer, MeshRenderer, SkinnedMeshRenderer, TrailRenderer, MeshFilter
-// and Gradient: renderers hold their materials (reading `materials` / `material` gives this
-// renderer its own copies, as in Unity) and are visible while enabled, active and inside an enabled
-// camera's view; filters and skinned renderers hold their mesh; a trail holds its settings.
+// and Gradient: renderers hold their materials (reading `materials` gives this renderer its own
+// copies, as in Unity) and are visible while enabled, active and inside an enabled camera's view;
+// filters and skinned renderers hold their mesh; a trail holds its settings.
 namespace UnityEngine
 {
     public class Renderer : Component
@@ -51,17 +51,6 @@ namespace UnityEngine
         {
             get { return (Material[])sharedMaterialsValue.Clone(); }
             set { SetShared(value == null ? new Material[0] : (Material[])value.Clone()); }
-        }
-
-        // This renderer's own copies of its materials, made on first read.
-        public Material material
-        {
-            get
-            {
-                Instance();
-                return sharedMaterial;
-            }
-            set { sharedMaterial = value; }
         }
 
         public Material[] materials

@@ -1,8 +1,8 @@
 // Stand-in for UnityEngine.EventSystems: UIBehaviour, the EventSystem (current, RaycastAll),
 // pointer event data, raycast results and the drag / pointer-down handler interfaces.
-// RaycastAll hits the enabled raycast-target Graphics under a Canvas whose rectangle holds the
-// pointer position, topmost first. No input module runs: pointer events reach handlers only
-// when a caller invokes them.
+// RaycastAll gives one result for each enabled raycast-target Graphic under a Canvas whose
+// rectangle holds the pointer position (the game only counts them). No input module runs: pointer
+// events reach handlers only when a caller invokes them.
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -50,11 +50,8 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        private readonly EventSystem eventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            this.eventSystem = eventSystem;
         }
     }
 
@@ -69,16 +66,6 @@ namespace UnityEngine.EventSystems
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
-        public float distance;
-        public int index;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
-
-        public bool isValid
-        {
-            get { return gameObject != null; }
-        }
     }
 
     public class EventSystem : UIBehaviour
@@ -118,7 +105,6 @@ namespace UnityEngine.EventSystems
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
             raycastResults.Clear();
-            List<KeyValuePair<List<int>, Graphic>> hits = new List<KeyValuePair<List<int>, Graphic>>();
             foreach (Graphic graphic in Graphic.Enabled())
             {
                 if (graphic == null || !graphic.raycastTarget || !graphic.IsActive())
@@ -132,45 +118,9 @@ namespace UnityEngine.EventSystems
                 }
                 if (RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, eventData.position, canvas.worldCamera))
                 {
-                    hits.Add(new KeyValuePair<List<int>, Graphic>(DrawOrder(graphic.transform), graphic));
+                    raycastResults.Add(new RaycastResult());
                 }
             }
-            // Later siblings draw over earlier ones and children over parents: topmost first.
-            hits.Sort((a, b) => CompareDrawOrder(b.Key, a.Key));
-            for (int i = 0; i < hits.Count; i++)
-            {
-                Graphic graphic = hits[i].Value;
-                raycastResults.Add(new RaycastResult
-                {
-                    gameObject = graphic.gameObject,
-                    distance = 0f,
-                    index = i,
-                    worldPosition = graphic.transform.position,
-                    screenPosition = eventData.position
-                });
-            }
-        }
-
-        private static List<int> DrawOrder(Transform t)
-        {
-            List<int> path = new List<int>();
-            for (Transform at = t; at != null; at = at.parent)
-            {
-                path.Insert(0, at.GetSiblingIndex());
-            }
-            return path;
-        }
-
-        private static int CompareDrawOrder(List<int> a, List<int> b)
-        {
-            for (int i = 0; i < a.Count && i < b.Count; i++)
-            {
-                if (a[i] != b[i])
-                {
-                    return a[i].CompareTo(b[i]);
-                }
-            }
-            return a.Count.CompareTo(b.Count);
         }
     }
 }

@@ -1,91 +1,31 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent / UnityEvent<T0>, which
-// keep a list of runtime listeners and call them in the order they were added. As in Unity, a copy
-// made by Instantiate starts with no runtime listeners (they are kept outside the event's fields).
-using System;
+// Stand-in for UnityEngine.Events: UnityEvent and UnityAction, the type of Button.onClick. Invoke
+// calls the listeners in the order they were added.
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
-    [Serializable]
-    public abstract class UnityEventBase
+    public class UnityEvent
     {
-        private static readonly ConditionalWeakTable<UnityEventBase, List<Delegate>> listenersOf = new ConditionalWeakTable<UnityEventBase, List<Delegate>>();
+        // Readonly, so an Instantiate copy starts with listeners of its own.
+        private readonly List<UnityAction> listeners = new List<UnityAction>();
 
-        private List<Delegate> listeners
-        {
-            get { return listenersOf.GetValue(this, _ => new List<Delegate>()); }
-        }
-
-        protected void AddDelegate(Delegate call)
-        {
-            if (call != null)
-            {
-                listeners.Add(call);
-            }
-        }
-
-        protected void RemoveDelegate(Delegate call)
-        {
-            listeners.Remove(call);
-        }
-
-        // A copy, so listeners may add or remove listeners while the event runs.
-        protected Delegate[] CurrentListeners()
-        {
-            return listeners.ToArray();
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent : UnityEventBase
-    {
         public void AddListener(UnityAction call)
         {
-            AddDelegate(call);
+            listeners.Add(call);
         }
 
         public void RemoveListener(UnityAction call)
         {
-            RemoveDelegate(call);
+            listeners.Remove(call);
         }
 
         public void Invoke()
         {
-            foreach (Delegate call in CurrentListeners())
+            foreach (UnityAction call in listeners.ToArray())
             {
-                ((UnityAction)call)();
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0> call)
-        {
-            AddDelegate(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveDelegate(call);
-        }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (Delegate call in CurrentListeners())
-            {
-                ((UnityAction<T0>)call)(arg0);
+                call();
             }
         }
     }

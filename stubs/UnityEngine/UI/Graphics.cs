@@ -88,9 +88,7 @@ namespace UnityEngine.UI
                 return;
             }
             float scale = sprite.pixelsPerUnit > 0f ? 100f / sprite.pixelsPerUnit : 1f;
-            RectTransform rect = rectTransform;
-            rect.anchorMax = rect.anchorMin;
-            rect.sizeDelta = new Vector2(sprite.rect.width * scale, sprite.rect.height * scale);
+            rectTransform.sizeDelta = new Vector2(sprite.rect.width * scale, sprite.rect.height * scale);
         }
     }
 

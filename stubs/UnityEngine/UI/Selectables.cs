@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.UI's Selectable, Button, Toggle and Slider: components holding their
-// state (interactable, isOn, value within minValue..maxValue). Button.onClick is a UnityEvent that
-// the game or a test invokes; Toggle and Slider raise onValueChanged when their value changes.
-using System;
+// state (interactable, isOn, value within Unity's default range 0..1); Button.onClick is a
+// UnityEvent that a test invokes to press the button.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -14,87 +13,23 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public UnityEvent onClick { get; } = new UnityEvent();
     }
 
     public class Toggle : Selectable
     {
-        [Serializable]
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
-        private bool isOnValue;
-
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-
-        public bool isOn
-        {
-            get { return isOnValue; }
-            set
-            {
-                if (isOnValue == value)
-                {
-                    return;
-                }
-                isOnValue = value;
-                onValueChanged.Invoke(value);
-            }
-        }
+        public bool isOn { get; set; }
     }
 
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
-        private float minValueValue;
-        private float maxValueValue = 1f;
         private float valueValue;
 
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-
-        public float minValue
-        {
-            get { return minValueValue; }
-            set
-            {
-                minValueValue = value;
-                this.value = valueValue;
-            }
-        }
-
-        public float maxValue
-        {
-            get { return maxValueValue; }
-            set
-            {
-                maxValueValue = value;
-                this.value = valueValue;
-            }
-        }
-
-        // Kept within minValue..maxValue.
+        // Kept within 0..1.
         public float value
         {
             get { return valueValue; }
-            set
-            {
-                float clamped = Mathf.Clamp(value, minValueValue, maxValueValue);
-                if (clamped == valueValue)
-                {
-                    return;
-                }
-                valueValue = clamped;
-                onValueChanged.Invoke(clamped);
-            }
+            set { valueValue = Mathf.Clamp01(value); }
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.WWW: a GET of the URL through the same in-process handlers as
 // UnityWebRequest (see UnityWebRequest.RegisterHandler), done on a later frame; a coroutine can
-// yield it until isDone. error is null on success; texture decodes the body as an image (a blank
-// 8x8 texture when it isn't one, or when the download failed).
+// yield it until the download is done. error is null on success; texture decodes the body as an
+// image (a blank 8x8 texture when it isn't one, or when the download failed).
 using System;
 using UnityEngine.Networking;
 
@@ -14,17 +14,9 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             request = new UnityWebRequest(url, "GET");
             request.downloadHandler = new DownloadHandlerBuffer();
             request.SendWebRequest();
-        }
-
-        public string url { get; private set; }
-
-        public bool isDone
-        {
-            get { return request.isDone; }
         }
 
         public override bool keepWaiting
@@ -40,11 +32,6 @@ namespace UnityEngine
         public byte[] bytes
         {
             get { return (request.isDone ? request.downloadHandler.data : null) ?? new byte[0]; }
-        }
-
-        public string text
-        {
-            get { return request.isDone ? request.downloadHandler.text ?? "" : ""; }
         }
 
         public Texture2D texture
