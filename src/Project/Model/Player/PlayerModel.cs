@@ -273,7 +273,7 @@ namespace Assets.Scripts.Project.Model.Player
         /// </summary>
         public float GetCurrentXpPercentage()
         {
-            int lastXp = Player.Level > 1 ? _upgradeVos[Player.Level - 2].Xp : 0;
+            int lastXp = Player.Level > 1 ? _upgradeVos[Player.Level - 1].Xp : 0;
 
             int requiredXp = GetRequiredXp();
             return ((Player.Xp - lastXp) / (requiredXp - lastXp)) * 100;
