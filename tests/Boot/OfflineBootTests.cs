@@ -75,5 +75,18 @@ namespace Game.Tests.Boot
             Assert.False(Get<IPlayerModel>().IsNewUser);
             Assert.Equal(97500, Get<IWalletModel>().GetBalance(CurrencyType.Coin));
         }
+
+        [Fact]
+        public void XpPercentageRunsFromThePreviousLevelsThreshold()
+        {
+            BootToLobby(Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N")));
+            var player = Get<IPlayerModel>();
+
+            // PlayerData: 200 XP leaves level 1 and 500 leaves level 2.
+            player.Player.Level = 2;
+            player.Player.Xp = 350;
+
+            Assert.Equal(50f, player.GetCurrentXpPercentage());
+        }
     }
 }
