@@ -2,6 +2,8 @@
 // Usage: dotnet run --project example [-- [server] [frames]]
 //   server  boots the online scene "Server" (ServerBootstrap) instead of "Main" (MainBootstrap)
 //   frames  stops after that many frames (default 600, 10 s of game time); 0 runs until Application.Quit
+// With standard input redirected, after those frames it reads the player's commands, one a line
+// (see Host.Execute), until the input ends.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -36,31 +38,23 @@ namespace Example
                 GameServer.Backend.Register();
             }
             SceneManager.LoadScene(scene);
-            int ran = Engine.Run(frames);
-            Console.WriteLine("Stopped after " + ran + " frames" + (Engine.QuitRequested ? " (Application.Quit)." : "."));
-            for (int i = 0; i < SceneManager.sceneCount; i++)
+            Engine.Run(frames);
+            if (Console.IsInputRedirected)
             {
-                Scene loaded = SceneManager.GetSceneAt(i);
-                Console.WriteLine("Scene " + loaded.name + ":");
-                foreach (GameObject root in loaded.GetRootGameObjects())
+                string line;
+                while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
                 {
-                    Print(root.transform, 1);
+                    Console.WriteLine("> " + line);
+                    string error = Host.Execute(line);
+                    if (error != null)
+                    {
+                        Console.WriteLine(error);
+                    }
                 }
             }
+            Console.WriteLine("Stopped after " + Time.frameCount + " frames" + (Engine.QuitRequested ? " (Application.Quit)." : "."));
+            Host.Show();
             return 0;
-        }
-
-        // Prints the object tree four levels deep: what is on screen when the run stops.
-        private static void Print(Transform node, int depth)
-        {
-            Console.WriteLine(new string(' ', depth * 2) + node.name + (node.gameObject.activeSelf ? "" : " (inactive)"));
-            if (depth < 4)
-            {
-                foreach (Transform child in node)
-                {
-                    Print(child, depth + 1);
-                }
-            }
         }
     }
 }

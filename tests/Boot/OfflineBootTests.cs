@@ -21,22 +21,14 @@ namespace Game.Tests.Boot
 {
     public class OfflineBootTests
     {
-        // Loads the boot scene on the given save folder and runs the game until the lobby screen
-        // is up, or fails after 20 s of game time.
         private static void BootToLobby(string folder)
         {
-            Engine.Reset(folder);
-            SceneManager.LoadScene("Main");
-            for (var frame = 0; frame < 1200 && Get<IScreenModel>().Current != "LobbyScreen"; frame++)
-            {
-                Engine.Step();
-            }
-            Assert.Equal("LobbyScreen", Get<IScreenModel>().Current);
+            Play.BootToLobby("Main", folder);
         }
 
         private static T Get<T>()
         {
-            return MVCSContext.firstContext.injectionBinder.GetInstance<T>();
+            return Play.Get<T>();
         }
 
         // The player as the save service reads it back from PlayerPrefs.

@@ -1,0 +1,86 @@
+// Test helper: drives the game as a player would, through the example host's own commands: boots a
+// scene on a fresh save folder (offline Main, or online Server with the stand-in game server),
+// steps frames, and taps what a player taps.
+using System;
+using System.IO;
+using Assets.Scripts.Core.Manager.Screen;
+using Example;
+using strange.extensions.context.impl;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public static class Play
+    {
+        // A new save folder, as a device's first start.
+        public static string NewFolder()
+        {
+            return Path.Combine(Path.GetTempPath(), "play-" + Guid.NewGuid().ToString("N"));
+        }
+
+        // Starts the game on that save folder (a new one if null) and runs it until the lobby screen
+        // is up. scene is "Main" (offline) or "Server" (online, with the stand-in game server).
+        public static void BootToLobby(string scene = "Main", string folder = null)
+        {
+            Engine.Reset(folder ?? NewFolder());
+            if (scene == "Server")
+            {
+                GameServer.Backend.Register();
+            }
+            SceneManager.LoadScene(scene);
+            Assert.True(RunUntil(() => Get<IScreenModel>().Current == "LobbyScreen"), "the lobby screen did not open");
+        }
+
+        public static T Get<T>()
+        {
+            return MVCSContext.firstContext.injectionBinder.GetInstance<T>();
+        }
+
+        // Steps frames until the condition holds (true) or maxFrames ran (false).
+        public static bool RunUntil(Func<bool> condition, int maxFrames = 1200)
+        {
+            for (var frame = 0; frame < maxFrames; frame++)
+            {
+                if (condition())
+                {
+                    return true;
+                }
+                Engine.Step();
+            }
+            return condition();
+        }
+
+        public static void Run(int frames)
+        {
+            Engine.Run(frames);
+        }
+
+        // Taps the public method on the object at that path (from the scene root), then steps a frame.
+        public static void Tap(string path, string method, int? argument = null)
+        {
+            Assert.Null(Host.Tap(path, method, argument == null ? null : argument.ToString()));
+            Engine.Step();
+        }
+
+        // Presses a key for one frame.
+        public static void Key(KeyCode key)
+        {
+            Assert.Null(Host.Execute("key " + key));
+        }
+
+        public static GameObject Find(string path)
+        {
+            return Host.Find(path);
+        }
+
+        // The component of type T on the object at that path.
+        public static T At<T>(string path) where T : Component
+        {
+            var found = Host.Find(path);
+            Assert.True(found != null, "no object at " + path);
+            return found.GetComponent<T>();
+        }
+    }
+}
