@@ -131,10 +131,11 @@ namespace Assets.Scripts.Project.Config
             injectionBinder.Bind<ITrackingService>().To<DummyTrackingService>().ToSingleton().CrossContext();
             injectionBinder.Bind<IBackendService>().To<DummyBackendService>().ToSingleton().CrossContext();
 
-            // Two implementations share one interface, so they are told apart only by name;
-            // injection points must name ServiceType.Facebook or ServiceType.GameCenter.
+            // Three implementations share one interface, so they are told apart only by name;
+            // injection points must name ServiceType.Facebook, GameCenter or GooglePlay.
             injectionBinder.Bind<IAuthenticationService>().To<FacebookAuthService>().ToSingleton().CrossContext().ToName(ServiceType.Facebook);
             injectionBinder.Bind<IAuthenticationService>().To<GameCenterPlayAuthService>().ToSingleton().CrossContext().ToName(ServiceType.GameCenter);
+            injectionBinder.Bind<IAuthenticationService>().To<DummyAuthService>().ToSingleton().CrossContext().ToName(ServiceType.GooglePlay);
 
             // Both volume views mediate through the IVolumeControlView abstraction, so each
             // mediator is injected the interface rather than the concrete view.
@@ -261,6 +262,10 @@ namespace Assets.Scripts.Project.Config
                     .To<QuitCommand>();
 
             commandBinder.Bind(BaseGameEvent.SaveGame)
+                    .To<SaveCommand>();
+
+            // Offline, the settings the server would be sent are kept with the save.
+            commandBinder.Bind(ServerEvent.ChangeSettings)
                     .To<SaveCommand>();
 
             commandBinder.Bind(SystemEvent.RateUsRequest)

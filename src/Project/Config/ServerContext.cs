@@ -138,10 +138,11 @@ namespace Assets.Scripts.Project.Config
             injectionBinder.Bind<ITrackingService>().To<TrackingService>().ToSingleton().CrossContext();
             injectionBinder.Bind<IBackendService>().To<BackendService>().ToSingleton().CrossContext();
             injectionBinder.Bind<ILocalizationService>().To<SmartLocalizationService>().ToSingleton().CrossContext();
-            // Two implementations share IAuthenticationService, so each one is told apart by its
+            // Three implementations share IAuthenticationService, so each one is told apart by its
             // ServiceType name. Injection points have to ask for the name they want.
             injectionBinder.Bind<IAuthenticationService>().To<FacebookAuthService>().ToSingleton().CrossContext().ToName(ServiceType.Facebook);
             injectionBinder.Bind<IAuthenticationService>().To<GameCenterPlayAuthService>().ToSingleton().CrossContext().ToName(ServiceType.GameCenter);
+            injectionBinder.Bind<IAuthenticationService>().To<DummyAuthService>().ToSingleton().CrossContext().ToName(ServiceType.GooglePlay);
             //***********************************
 
 

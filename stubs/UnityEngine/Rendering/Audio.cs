@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine's AudioSource and AudioClip: nothing is heard; Play logs the clip it
-// plays.
+// plays and the mixer group it plays through.
+using UnityEngine.Audio;
+
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -13,9 +15,12 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
 
+        public AudioMixerGroup outputAudioMixerGroup { get; set; }
+
         public void Play()
         {
-            Debug.Log("AudioSource '" + name + "' plays " + (clip != null ? "'" + clip.name + "'" : "no clip"));
+            Debug.Log("AudioSource '" + name + "' plays " + (clip != null ? "'" + clip.name + "'" : "no clip")
+                + (outputAudioMixerGroup != null ? " through mixer group '" + outputAudioMixerGroup.name + "'" : ""));
         }
     }
 }

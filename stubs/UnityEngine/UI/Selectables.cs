@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.UI's Selectable, Button, Toggle and Slider: components holding their
 // state (interactable, isOn, value within Unity's default range 0..1); Button.onClick is a
-// UnityEvent that a test invokes to press the button.
+// UnityEvent that a test invokes to press the button; Slider.DragTo moves a slider.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -30,6 +30,12 @@ namespace UnityEngine.UI
         {
             get { return valueValue; }
             set { valueValue = Mathf.Clamp01(value); }
+        }
+
+        // Stand-in only: a player's drag to that percentage of the range, as the example taps it.
+        public void DragTo(int percent)
+        {
+            value = percent / 100f;
         }
     }
 }

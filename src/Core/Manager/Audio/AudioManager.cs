@@ -4,12 +4,19 @@ using UnityEngine;
 namespace Assets.Scripts.Core.Manager.Audio
 {
     /// <summary>
-    /// Plays the sound clips of the game through one AudioSource. A clip is asked for by its name.
+    /// Plays the sound clips of the game through one AudioSource, and the music through another. A
+    /// clip is asked for by its name.
     /// </summary>
     public class AudioManager : EventView
     {
         public AudioSource Source;
         public AudioClip[] Clips;
+        public AudioSource MusicSource;
+        /// <summary>
+        /// The lobby's song and the song of a level under way.
+        /// </summary>
+        public AudioClip ThemeSong;
+        public AudioClip GameplaySong;
 
         /// <summary>
         /// A name no clip carries only logs a warning.
@@ -27,6 +34,20 @@ namespace Assets.Scripts.Core.Manager.Audio
             }
 
             Debug.LogWarning("No audio clip: " + clipName);
+        }
+
+        /// <summary>
+        /// The song already playing goes on rather than starting over.
+        /// </summary>
+        public void PlayMusic(AudioClip song)
+        {
+            if (MusicSource.clip == song)
+            {
+                return;
+            }
+
+            MusicSource.clip = song;
+            MusicSource.Play();
         }
     }
 }

@@ -91,7 +91,7 @@ namespace Assets.Scripts.Service.Authentication.Imp.View
         {
             Debug.Log("-RESPONSED-: GameCenter link response json: " + vo.Data);
 
-            Project.Services.Vo.GenericResponseVo e = vo.GetData<Project.Services.Vo.GenericResponseVo>();
+            Project.Services.Vo.GenericResponseVo e = vo.Response;
             if(e.success)
             {
                 Debug.Log("GameCenter Connected!");
