@@ -242,9 +242,6 @@ namespace Assets.Scripts.Project.Config
             commandBinder.Bind(GamePlayEvent.Pause)
                     .To<PauseCommand>();
 
-            commandBinder.Bind(GamePlayEvent.TutorialFinished)
-                    .To<TutorialFinishedCommand>();
-
             commandBinder.Bind(GamePlayEvent.Resume)
                     .To<ResumeCommand>();
 
@@ -253,6 +250,9 @@ namespace Assets.Scripts.Project.Config
 
             commandBinder.Bind(GamePlayEvent.TryAgain)
                 .To<TryAgainCommand>();
+
+            commandBinder.Bind(GamePlayEvent.CalculateGrenade)
+                .To<CalculateGrenadeCommand>();
 
             commandBinder.Bind(SystemEvent.OpenMissionScreen)
                     .To<OpenMissionScreenCommand>();

@@ -7,7 +7,7 @@ using strange.extensions.command.impl;
 namespace Assets.Scripts.Project.Controller.Game
 {
     /// <summary>
-    /// Adds each trooper that unlocks at the player's next level, then announces the level and XP
+    /// Adds each trooper that unlocks at the player's new level, then announces the level and XP
     /// change.
     /// </summary>
     public class PlayerLevelUpCommand : EventCommand {
@@ -22,9 +22,9 @@ namespace Assets.Scripts.Project.Controller.Game
         {
             foreach (TrooperVo vo in trooperModel.List)
             {
-                // Compares against Level + 1, so this has to run before the player's level is
-                // incremented. For example, at level 4 it adds the troopers with UnlockLevel 5.
-                if (vo.UnlockLevel == playerModel.Player.Level + 1)
+                // PlayerModel.LevelUp raises the level before this runs. For example, reaching
+                // level 5 adds the troopers with UnlockLevel 5.
+                if (vo.UnlockLevel == playerModel.Player.Level)
                 {
                     teamModel.Add(vo);
                 } 
