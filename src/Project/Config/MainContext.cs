@@ -243,9 +243,6 @@ namespace Assets.Scripts.Project.Config
             commandBinder.Bind(GamePlayEvent.Pause)
                     .To<PauseCommand>();
 
-            commandBinder.Bind(GamePlayEvent.TutorialFinished)
-                    .To<TutorialFinishedCommand>();
-
             commandBinder.Bind(GamePlayEvent.Resume)
                     .To<ResumeCommand>();
 
@@ -254,6 +251,9 @@ namespace Assets.Scripts.Project.Config
 
             commandBinder.Bind(GamePlayEvent.TryAgain)
                 .To<TryAgainCommand>();
+
+            commandBinder.Bind(GamePlayEvent.CalculateGrenade)
+                .To<CalculateGrenadeCommand>();
 
             commandBinder.Bind(SystemEvent.OpenMissionScreen)
                     .To<OpenMissionScreenCommand>();
