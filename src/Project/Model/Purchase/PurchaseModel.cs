@@ -112,6 +112,12 @@ namespace Assets.Scripts.Project.Model.Purchase
             
             foreach (var item in bulletDataSo.List)
             {
+                // As in the server's list, the offer rewarding grenades is the coin price of one.
+                if (item.Reward.Type == CurrencyType.Grenade)
+                {
+                    _grenadePrice = new CurrencyVo(CurrencyType.Coin, item.Price);
+                    continue;
+                }
                 List.Add(item);
             }
 

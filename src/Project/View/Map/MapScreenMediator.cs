@@ -47,9 +47,10 @@ namespace Assets.Scripts.Project.View.Map
 		public IPurchaseModel purchaseModel { get; set; }
 		
 		/// <summary>
-		/// Grenades bought during this one pause; reset on each register and delivered on resume.
+		/// Grenades bought since the last resume, kept over a visit to the settings and delivered
+		/// on resume.
 		/// </summary>
-		private int _boughtGrenadeCount;
+		private static int _boughtGrenadeCount;
 
 		public override void OnRegister()
 		{
@@ -88,8 +89,6 @@ namespace Assets.Scripts.Project.View.Map
 
 			// Timescale 0 pauses gameplay for as long as the map is open.
 			dispatcher.Dispatch(GamePlayEvent.SetTimescale, 0);
-			
-			_boughtGrenadeCount = 0;
 		}
 
 		private void OnRestart(IEvent payload)
@@ -138,8 +137,7 @@ namespace Assets.Scripts.Project.View.Map
 
 			view.GrenadeCount.text = _boughtGrenadeCount.ToString();
 
-			// Sends the running total for this pause, not just 1.
-			dispatcher.Dispatch(ServerEvent.BuyGrenade, _boughtGrenadeCount);
+			dispatcher.Dispatch(ServerEvent.BuyGrenade, 1);
 		}
 
 		private void OnResume(IEvent payload)
@@ -155,6 +153,7 @@ namespace Assets.Scripts.Project.View.Map
 					Count = _boughtGrenadeCount,
 					Type = CollectibleType.Grenade,
 				});
+				_boughtGrenadeCount = 0;
 			}
 		}
 
