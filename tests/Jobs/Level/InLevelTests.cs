@@ -42,30 +42,35 @@ namespace Game.Tests.Jobs.Level
 
         private static IEventDispatcher Dispatcher => MVCSContext.firstContext.dispatcher;
 
+        // Runs until that screen is up and its view has registered.
+        private static void Opens(string screen)
+        {
+            Assert.True(Play.RunUntil(() => Current == screen), screen + " did not open");
+            Play.Run(2);
+        }
+
         // Lobby -> map -> level 1 -> team -> start, then the level root once the level scene has
         // loaded; returns when the HUD is up.
         private static GameObject StartLevel()
         {
             Play.BootToLobby();
-            Play.Run(5);
+            Play.Run(2);
             Play.Tap(Screens + "LobbyScreen(Clone)", "OnGameStartClicked");
-            Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
+            Opens("LevelScreen");
             Play.Run(60);
             Play.Tap(Screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
             Play.Tap(Screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
-            Assert.True(Play.RunUntil(() => Current == "TeamScreen"));
-            Play.Run(60);
+            Opens("TeamScreen");
             Play.Tap(Screens + "TeamScreen(Clone)", "OnStartGameClick");
             Assert.True(Play.RunUntil(() => SceneManager.GetSceneByName("Level1").name == "Level1"), "the level scene did not load");
             var level = new GameObject("Level1");
             level.AddComponent<LevelBootstrap>();
-            Assert.True(Play.RunUntil(() => Current == "HudScreen"), "the HUD did not open");
-            Play.Run(5);
+            Opens("HudScreen");
             return level;
         }
 
         // Stands in for the level's TrooperSpawner: a trooper object per assigned trooper, with the
-        // parts its template carries, then TeamCreated.
+        // parts of its template that a revive touches, then TeamCreated.
         private static void SpawnSquad()
         {
             foreach (var assigned in Play.Get<ITeamModel>().AssignedList)
@@ -86,6 +91,10 @@ namespace Game.Tests.Jobs.Level
                 assigned.NormalizedHealth = 1f;
             }
             Play.Run(1);
+            // As the spawner counts the squad and the chopper's GetOff marks the level camera ready.
+            var game = Play.Get<IGameModel>();
+            game.TeamCount = Play.Get<ITeamModel>().AssignedList.Count;
+            game.LevelCameraReady = true;
             Dispatcher.Dispatch(TrooperEvent.TeamCreated);
             Play.Run(60);
         }
@@ -125,5 +134,214 @@ namespace Game.Tests.Jobs.Level
             Assert.Equal(3, Object.FindObjectsOfType<Bubble>().Length);
             Assert.Equal("HudScreen", Current);
         }
-    }
+    
+        [Fact]
+        public void HudShowsTheSquadTheQuestMessageAndTheTimer()
+        {
+            StartLevel();
+            var timeOuts = Record(GamePlayEvent.TimeOut);
+
+            SpawnSquad();
+            Dispatcher.Dispatch(GamePlayEvent.ShowQuestMessage, new QuestMessage("ClearTheRoad", false, 0));
+            Dispatcher.Dispatch(GamePlayEvent.StartTimer, 2f);
+            Play.Run(60);
+
+            var names = Play.Get<ITeamModel>().AssignedList.Count;
+            Assert.Equal(3, names);
+            for (var i = 1; i <= 3; i++)
+            {
+                Assert.True(Play.Find(Hud + "/Chars/Char" + i).activeSelf);
+                Assert.NotEmpty(Label(Hud + "/Chars/Char" + i + "/NameLayer/Name"));
+                Assert.False(Play.Find(Hud + "/Chars/Char" + i + "/Revive").activeSelf);
+            }
+            Assert.False(Play.Find(Hud + "/Chars/Char4").activeSelf);
+            Assert.True(Play.Find(Hud + "/Pause").activeSelf);
+            Assert.True(Play.Find(Hud + "/Map").activeSelf);
+            Assert.Equal("Clear the road<sprite name=checkbox_False>", Label(Hud + "/QuestListItem/Message"));
+            Assert.True(Play.Find(Hud + "/ClockPanel").activeSelf);
+            Assert.Empty(timeOuts);
+
+            Play.Run(60);
+            Assert.Single(timeOuts);
+        }
+
+        [Fact]
+        public void PauseStopsTimeAndResumeGivesTheHudBack()
+        {
+            StartLevel();
+            SpawnSquad();
+
+            Play.Tap(Hud, "OnPauseClick");
+            Opens("PauseScreen");
+            Assert.Equal(0f, Time.timeScale);
+
+            Play.Tap(Screens + "PauseScreen(Clone)", "OnResumeClick");
+            Opens("HudScreen");
+            Assert.Equal(1f, Time.timeScale);
+            Play.Run(60);
+            Assert.True(Play.Find(Hud + "/Chars/Char1").activeSelf);
+        }
+
+        [Fact]
+        public void PauseQuitGoesToTheLobbyAndClearsTheLevel()
+        {
+            StartLevel();
+            Play.Tap(Hud, "OnPauseClick");
+            Opens("PauseScreen");
+
+            Play.Tap(Screens + "PauseScreen(Clone)", "OnQuitGameClick");
+
+            Opens("LobbyScreen");
+            Play.Run(60);
+            Assert.Equal("Lobby", SceneManager.GetSceneByName("Lobby").name);
+            Assert.Null(SceneManager.GetSceneByName("Level1").name);
+            Assert.Empty(Play.Get<ITeamModel>().AssignedList);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void PauseTryAgainAsksThenPaysAndReloadsTheLevel()
+        {
+            StartLevel();
+            var wallet = Play.Get<IWalletModel>();
+            var bullets = wallet.GetBalance(CurrencyType.Bullet);
+            var loads = Record(GamePlayEvent.LoadLevel);
+            Play.Tap(Hud, "OnPauseClick");
+            Opens("PauseScreen");
+
+            Play.Tap(Screens + "PauseScreen(Clone)", "OnTryAgainClick");
+            Assert.True(Play.RunUntil(() => Play.Find("Main/ScreenManager/Panels/ConfirmPanel(Clone)") != null));
+            Play.Run(2);
+            Assert.Equal("Restart the mission for 50?", Label("Main/ScreenManager/Panels/ConfirmPanel(Clone)/Description"));
+            Assert.Empty(loads);
+            Play.Tap("Main/ScreenManager/Panels/ConfirmPanel(Clone)", "OnConfirmClick");
+
+            Assert.True(Play.RunUntil(() => loads.Count == 1));
+            Assert.Equal(bullets - 50, wallet.GetBalance(CurrencyType.Bullet));
+            Assert.Equal(3, Play.Get<ITeamModel>().AssignedList.Count);
+            Assert.True(Play.RunUntil(() => SceneManager.GetSceneByName("Level1").name == "Level1"));
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void MapSellsGrenadesKeptOverTheSettingsAndDropsThemOnResume()
+        {
+            StartLevel();
+            SpawnSquad();
+            var wallet = Play.Get<IWalletModel>();
+            var coins = wallet.GetBalance(CurrencyType.Coin);
+            var sent = Record(ServerEvent.BuyGrenade);
+            var drops = Record(GamePlayEvent.SendCollectibleForPachute);
+            const string map = Screens + "MapScreen(Clone)";
+
+            Play.Tap(Hud, "OnMapClick");
+            Opens("MapScreen");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("Destroy the fuel tanks", Label(map + "/Objectives/Objective1/Label"));
+            Assert.Equal("Go to the extraction point", Label(map + "/Objectives/Objective2/Label"));
+            Assert.Equal("500<sprite name=coin_white>", Label(map + "/Grenade/Price"));
+
+            Play.Tap(map, "OnBuyGrenadeClick");
+            Assert.Equal("1", Label(map + "/Grenade/Count"));
+            Play.Tap(map, "OnSettingClick");
+            Opens("SettingsScreen");
+            Play.Tap(Screens + "SettingsScreen(Clone)", "OnBackClick");
+            Opens("MapScreen");
+            Play.Tap(map, "OnBuyGrenadeClick");
+            Assert.Equal("2", Label(map + "/Grenade/Count"));
+
+            Assert.Equal(coins - 1000, wallet.GetBalance(CurrencyType.Coin));
+            var save = Play.Get<ISaveService>();
+            save.LoadData();
+            Assert.Equal(coins - 1000, save.GetData<IPlayerModel>().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Coin).Amount);
+            Assert.Equal(new List<object> { 1, 1 }, sent);
+
+            Play.Tap(map, "OnBackClick");
+            Opens("HudScreen");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(2, ((CollectItemData)drops.Single()).Count);
+        }
+
+        [Fact]
+        public void ReviveByRewardedAdCancelsTheFail()
+        {
+            StartLevel();
+            SpawnSquad();
+            var team = Play.Get<ITeamModel>();
+            // The whole squad falls, as TrooperMediator reports each death and then the fail.
+            foreach (var assigned in team.AssignedList)
+            {
+                assigned.IsDead = true;
+                assigned.NormalizedHealth = 0f;
+                Dispatcher.Dispatch(TrooperEvent.Damaged, assigned.PlayerTrooper.TrooperKey);
+            }
+            Dispatcher.Dispatch(GamePlayEvent.Failed);
+            Assert.True(Play.Find(Hud + "/Chars/Char1/Revive").activeSelf);
+
+            Play.Tap(Hud + "/Chars/Char1", "OnRevive");
+            Play.Run(400);
+
+            var revived = team.AssignedList[0];
+            Assert.False(revived.IsDead);
+            Assert.Equal(1f, revived.NormalizedHealth);
+            Assert.True(Play.Get<IGameModel>().ReviveUsed);
+            Assert.False(Play.Find(Hud + "/Chars/Char1/Revive").activeSelf);
+            Assert.False(Play.Find(Hud + "/Chars/Char2/Revive").activeSelf);
+            Assert.Equal("HudScreen", Current);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void QuestsRunInOrderToTheExtractionAndTheLevelCompletes()
+        {
+            var level = StartLevel();
+            var completed = Record(GamePlayEvent.LevelCompleted);
+            AddToLevel<ExtractionPoint>(level, e => e.Model = new GameObject("Model"));
+            var quests = AddToLevel<QuestManager>(level, q => q.QuestObjects = new[]
+            {
+                new QuestObjects { MetaKey = "DestroyFuelTanks", Dialogs = new List<QuestDialog>() },
+                new QuestObjects { Dialogs = new List<QuestDialog>() }
+            });
+            var list = Play.Get<IMissionModel>().CurrentLevel.QuestList;
+            Assert.Equal(new[] { QuestType.Destroy, QuestType.GoTo }, list.Select(q => q.Type));
+
+            // The chopper lets the squad off; the first quest's objects report themselves.
+            Dispatcher.Dispatch(TrooperEvent.CreateTeam);
+            Dispatcher.Dispatch(GamePlayEvent.DestroyObjectBorn, "FuelTank");
+            Dispatcher.Dispatch(GamePlayEvent.DestroyObjectBorn, "Mast");
+            // Arriving at the extraction point before its quest counts for nothing.
+            Dispatcher.Dispatch(GamePlayEvent.EnteredTrooper, "ExtractionPoint");
+            Dispatcher.Dispatch(GamePlayEvent.DestroyedObject, "FuelTank");
+            Assert.False(list[0].IsCompleted);
+            Dispatcher.Dispatch(GamePlayEvent.DestroyedObject, "Mast");
+            Assert.True(list[0].IsCompleted);
+
+            Play.Run(200);
+            Assert.True(quests.GetComponent<QuestManagerMediator>() != null);
+            Assert.False(list[1].IsCompleted);
+            Dispatcher.Dispatch(GamePlayEvent.EnteredTrooper, "ExtractionPoint");
+            Assert.True(list[1].IsCompleted);
+            Assert.Empty(completed);
+
+            Play.Run(200);
+            Assert.Single(completed);
+        }
+
+        [Fact]
+        public void ScoreCountsEnemiesQuestsAndCiviliansIntoTheResult()
+        {
+            var level = StartLevel();
+            AddToLevel<ScoreManager>(level);
+
+            // ScoreMultipliers: EnemyDead 100, QuestCompleted 500, CivilDead 200.
+            Dispatcher.Dispatch(TrooperEvent.EnemyDied, "e1");
+            Dispatcher.Dispatch(TrooperEvent.EnemyDied, "e2");
+            Dispatcher.Dispatch(GamePlayEvent.CivilCount, 3);
+            Dispatcher.Dispatch(TrooperEvent.CivilDied);
+            level.GetComponent<LevelBootstrap>().context.dispatcher.Dispatch(QuestEvent.Completed);
+            Dispatcher.Dispatch(GamePlayEvent.LevelCompleted);
+
+            Assert.Equal(200 + 600 - 200 + 500, Play.Get<IResultModel>().GetById(1).Score);
+        }
+}
 }
