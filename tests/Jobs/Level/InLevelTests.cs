@@ -143,7 +143,8 @@ namespace Game.Tests.Jobs.Level
 
             SpawnSquad();
             Dispatcher.Dispatch(GamePlayEvent.ShowQuestMessage, new QuestMessage("ClearTheRoad", false, 0));
-            Dispatcher.Dispatch(GamePlayEvent.StartTimer, 2f);
+            // The HUD sends TimeOut once less than a second is left.
+            Dispatcher.Dispatch(GamePlayEvent.StartTimer, 3f);
             Play.Run(60);
 
             var names = Play.Get<ITeamModel>().AssignedList.Count;
@@ -161,25 +162,33 @@ namespace Game.Tests.Jobs.Level
             Assert.True(Play.Find(Hud + "/ClockPanel").activeSelf);
             Assert.Empty(timeOuts);
 
-            Play.Run(60);
+            Play.Run(90);
             Assert.Single(timeOuts);
         }
 
         [Fact]
-        public void PauseStopsTimeAndResumeGivesTheHudBack()
+        public void PauseStopsTimeAndResumeGivesTheHudBackWithItsTimer()
         {
             StartLevel();
             SpawnSquad();
+            var timeOuts = Record(GamePlayEvent.TimeOut);
+            Dispatcher.Dispatch(GamePlayEvent.StartTimer, 4f);
+            Play.Run(30);
 
             Play.Tap(Hud, "OnPauseClick");
             Opens("PauseScreen");
             Assert.Equal(0f, Time.timeScale);
+            Play.Run(120);
 
             Play.Tap(Screens + "PauseScreen(Clone)", "OnResumeClick");
             Opens("HudScreen");
             Assert.Equal(1f, Time.timeScale);
-            Play.Run(60);
+            Play.Run(30);
             Assert.True(Play.Find(Hud + "/Chars/Char1").activeSelf);
+            Assert.True(Play.Find(Hud + "/ClockPanel").activeSelf);
+            Assert.Empty(timeOuts);
+            Play.Run(120);
+            Assert.Single(timeOuts);
         }
 
         [Fact]

@@ -38,6 +38,12 @@ namespace Assets.Scripts.Project.View.Hud
         
         [Inject] public ILocalizationService localizationService { get; set; }
 
+        /// <summary>
+        /// Seconds left on the timer when the HUD was last removed (0 if none ran), so the countdown
+        /// goes on in the HUD that a pause or the map gives back.
+        /// </summary>
+        private static float _timerLeft;
+
         public override void OnRegister()
         {
             view.dispatcher.AddListener(HudScreenEvent.Pause, OnPause);
@@ -79,6 +85,8 @@ namespace Assets.Scripts.Project.View.Hud
             }
             else
             {
+                view.Second = _timerLeft;
+                view.TimerActive = _timerLeft > 0;
                 if(missionModel.CurrentLevel.Id ==1000 ) view.PauseButton.gameObject.SetActive(false);
                 if(gameModel.LevelCameraReady) Load();
             }
@@ -242,6 +250,7 @@ namespace Assets.Scripts.Project.View.Hud
 
         public override void OnRemove()
         {
+            _timerLeft = view.TimerActive ? view.Second : 0;
             view.dispatcher.RemoveListener(HudScreenEvent.Pause, OnPause);
             view.dispatcher.RemoveListener(HudScreenEvent.TimeOut, OnTimeOut);
             view.dispatcher.RemoveListener(HudScreenEvent.Map, OnMap);

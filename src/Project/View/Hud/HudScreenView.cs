@@ -37,8 +37,8 @@ namespace Assets.Scripts.Project.View.Hud
         protected override void Start()
         {
             base.Start();
-            // The clock's parent is hidden until a timer starts.
-            Clock.transform.parent.gameObject.SetActive(false);
+            // The clock's parent is hidden until a timer starts (or one runs on after a pause).
+            Clock.transform.parent.gameObject.SetActive(TimerActive);
             HideElements(0f);
         }
 
