@@ -101,11 +101,10 @@ namespace Assets.Scripts.Project.View.Level
             fileText = string.Format(fileText, "\n", (totalMissionCount + 1), totalMissionCount + 1);
             File.GetComponentInChildren<TextMeshProUGUI>().text = fileText;
 
-            ComingSoonText.GetComponentInChildren<TextMeshProUGUI>().text = model.GetText("ComingSoon", null);
-
-
             ComingSoonText.transform.DOKill();
             ComingSoonText.SetActive(true);
+            // Set once the page is active: an inactive object's children give no component.
+            ComingSoonText.GetComponentInChildren<TextMeshProUGUI>().text = model.GetText("ComingSoon", null);
             // The text starts growing after the 0.3 s the markers take to shrink.
             ComingSoonText.transform.DOScale(Vector3.one * 1f, 0.7f).SetDelay(0.3f).SetEase(Ease.OutBack);
 

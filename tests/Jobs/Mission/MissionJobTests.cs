@@ -1,0 +1,262 @@
+// Tests of the lobby-to-mission jobs as a player runs them: the top bar, the lobby's taps (the
+// start button, and the mission table and a trooper through the lobby camera's ray), the mission
+// map with its level buttons and pages, the team screen, and starting a mission through the load
+// chain offline and online, or not starting it when the wallet can't pay.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Project.Enums;
+using Assets.Scripts.Project.Events;
+using Assets.Scripts.Project.Model;
+using Assets.Scripts.Project.Model.Mission;
+using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.Model.Result;
+using Assets.Scripts.Project.Model.Team;
+using Assets.Scripts.Project.Model.Vo;
+using Assets.Scripts.Project.Model.Wallet;
+using Assets.Scripts.Project.View.Level;
+using Assets.Scripts.Project.View.Team;
+using Assets.Scripts.Service.Save;
+using GameServer;
+using Newtonsoft.Json.Linq;
+using strange.extensions.context.impl;
+using strange.extensions.dispatcher.eventdispatcher.api;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests.Jobs.Mission
+{
+    public class MissionJobTests
+    {
+        private string _screens = "Main/ScreenManager/Screens/";
+
+        private static string Current => Play.Get<IScreenModel>().Current;
+
+        // Every screen change the game asks for from now on, in order.
+        private static List<string> ScreenRequests()
+        {
+            var requests = new List<string>();
+            MVCSContext.firstContext.dispatcher.AddListener(ScreenEvent.ChangeScreen, (IEvent e) => requests.Add((string)e.data));
+            return requests;
+        }
+
+        // A press and release of the mouse at the screen point where the lobby camera sees that object.
+        private static void Click(string path)
+        {
+            var camera = Play.At<Camera>("Lobby/Camera");
+            Input.SetMousePosition(camera.WorldToScreenPoint(Play.Find(path).transform.position));
+            Input.SetMouseButton(0, true);
+            Engine.Step();
+            Input.SetMouseButton(0, false);
+            Engine.Step();
+        }
+
+        private LevelButtonView Button(int index)
+        {
+            return Play.At<LevelButtonView>(_screens + "LevelScreen(Clone)/Container/Level" + index);
+        }
+
+        // The start button of the lobby, until the map's buttons are shown.
+        private void OpenMap()
+        {
+            Play.Tap(_screens + "LobbyScreen(Clone)", "OnGameStartClicked");
+            Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
+            Assert.True(Play.RunUntil(() => !Play.At<LevelScreenView>(_screens + "LevelScreen(Clone)").blocked));
+            Play.Run(60);
+        }
+
+        // Level 1 picked on the map (select, then go on), until the team screen is up.
+        private void OpenTeam()
+        {
+            OpenMap();
+            Play.Tap(_screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
+            Play.Tap(_screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
+            Assert.True(Play.RunUntil(() => Current == "TeamScreen"));
+        }
+
+        private static bool LevelSceneLoaded(int id)
+        {
+            return SceneManager.GetSceneByName("Level" + id).name != null;
+        }
+
+        [Fact]
+        public void TopBarShowsTheWalletAndLevelAndOpensTheShopsAndSettings()
+        {
+            Play.BootToLobby();
+            Assert.Equal("2000", Play.At<TextMeshProUGUI>("Main/TopBar/Bullet/Label").text);
+            Assert.Equal("100000", Play.At<TextMeshProUGUI>("Main/TopBar/Coin/Label").text);
+            Assert.Equal("1", Play.At<TextMeshProUGUI>("Main/TopBar/Profile/LevelLabel").text);
+
+            Play.Get<IWalletModel>().Withdraw(new CurrencyVo { Type = CurrencyType.Bullet, Amount = 30 });
+            Assert.Equal("1970", Play.At<TextMeshProUGUI>("Main/TopBar/Bullet/Label").text);
+
+            var requests = ScreenRequests();
+            Play.Tap("Main/TopBar", "OnCoinClick");
+            Play.Tap("Main/TopBar", "OnMedalClick");
+            Play.Tap("Main/TopBar", "OnSettingsClicked");
+            Assert.Equal(new[] { "CoinShopScreen", "BulletShopScreen", "SettingsScreen" }, requests);
+        }
+
+        [Fact]
+        public void LobbyTapsOnTheMissionTableAndATrooperOpenTheMapAndTheTrooperScreen()
+        {
+            Play.BootToLobby();
+            var requests = ScreenRequests();
+            var trooper = Play.Find("Lobby/Lobby/Slots").GetComponentsInChildren<Assets.Scripts.Project.View.Lobby.LobbyTrooperView>()[0];
+            Click("Lobby/Lobby/Slots/" + trooper.transform.parent.name + "/" + trooper.name);
+            Assert.Equal(new[] { "TrooperScreen" }, requests);
+            Assert.Same(Play.Get<ITeamModel>().GetByKey(trooper.Vo.TrooperKey), Play.Get<ITeamModel>().Selected);
+            Assert.False(Play.Get<IGameModel>().ShowActiveSellectTrooper);
+
+            Play.BootToLobby();
+            Click("Lobby/MissionTable");
+            Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
+        }
+
+        [Fact]
+        public void MapButtonsShowLocksStarsAndSelectionAndTheLevelIsPickedOnTheSecondTap()
+        {
+            Play.BootToLobby();
+            var player = Play.Get<IPlayerModel>().Player;
+            player.Results.RemoveAll(r => r.LevelId == 3);
+            player.Results.Single(r => r.LevelId == 2).Star = 2;
+            Play.Get<IResultModel>().Reset();
+            Play.Get<IResultModel>().Load();
+            OpenMap();
+
+            Assert.True(Button(1).Selected);
+            Assert.False(Button(1).Locked);
+            Assert.Equal(new[] { true, true, false }, Button(2).Stars.Cast<Transform>().Select(s => s.gameObject.activeSelf));
+            Assert.True(Button(3).Locked);
+            Assert.False(Button(3).Label.gameObject.activeSelf);
+
+            var teamPicks = 0;
+            MVCSContext.firstContext.dispatcher.AddListener(GamePlayEvent.GoSelectTeamScreen, () => teamPicks++);
+            Play.Tap(_screens + "LevelScreen(Clone)/Container/Level3", "OnClick");
+            Assert.True(Button(1).Selected);
+            Play.Tap(_screens + "LevelScreen(Clone)/Container/Level2", "OnClick");
+            Assert.Equal(2, Play.Get<IMissionModel>().CurrentLevel.Id);
+            Assert.True(Button(2).Selected);
+            Assert.False(Button(1).Selected);
+            Assert.Equal(0, teamPicks);
+            Play.Tap(_screens + "LevelScreen(Clone)/Container/Level2", "OnClick");
+            Assert.Equal(1, teamPicks);
+        }
+
+        [Fact]
+        public void MapPagesThroughTheMissionsAndComingSoonAndAbortsToTheLobby()
+        {
+            Play.BootToLobby();
+            OpenMap();
+            var screen = Play.At<LevelScreenView>(_screens + "LevelScreen(Clone)");
+            var file = Play.At<TextMeshProUGUI>(_screens + "LevelScreen(Clone)/File/Label");
+
+            foreach (var page in new[] { 2, 3 })
+            {
+                Play.Tap(_screens + "LevelScreen(Clone)", "ChangeMission");
+                Assert.True(Play.RunUntil(() => !screen.blocked));
+                Assert.Equal("Mission File\n" + page + "/4", file.text);
+                Assert.Equal(page * 3 - 2, Button(1).Id);
+            }
+            Play.Tap(_screens + "LevelScreen(Clone)", "ChangeMission");
+            Play.Run(90);
+            Assert.True(screen.ComingSoonText.activeSelf);
+            Assert.Equal("Coming Soon", Play.At<TextMeshProUGUI>(_screens + "LevelScreen(Clone)/ComingSoonText/Label").text);
+            Assert.Equal("Mission File\n4/4", file.text);
+            Play.Tap(_screens + "LevelScreen(Clone)", "ChangeMission");
+            Assert.True(Play.RunUntil(() => !screen.blocked));
+            Assert.Equal(1, Button(1).Id);
+
+            // The tutorial load's first command puts the tutorial's own level in place.
+            Play.Tap(_screens + "LevelScreen(Clone)/IntroFlag", "PlayIntro");
+            Assert.Equal(1000, Play.Get<IMissionModel>().CurrentLevel.Id);
+
+            Play.BootToLobby();
+            OpenMap();
+            Play.Tap(_screens + "LevelScreen(Clone)", "OnAbortClick");
+            Assert.True(Play.RunUntil(() => Current == "LobbyScreen"));
+            Assert.True(Play.Find("Lobby/Lobby/Slots").activeSelf);
+        }
+
+        [Fact]
+        public void TeamScreenFillsTheLevelsSquadAndSwapsOrGoesBack()
+        {
+            Play.BootToLobby();
+            OpenTeam();
+            var team = Play.Get<ITeamModel>();
+            Assert.Equal(team.List.Take(3).Select(t => t.TrooperKey), team.AssignedList.Select(a => a.PlayerTrooper.TrooperKey));
+            var slots = Play.Find("Lobby/TeamSlots").GetComponentsInChildren<TeamTrooperView>(true);
+            Assert.Equal(new[] { true, true, true, false }, slots.Select(s => s.gameObject.activeSelf));
+            Assert.Equal(team.List[1], slots[1].Vo);
+            Assert.Equal("Mission cost: 50", Play.At<TextMeshProUGUI>(_screens + "TeamScreen(Clone)/TotalCost").text);
+            Assert.False(Play.Find("Lobby/Lobby/Slots").activeSelf);
+
+            var requests = ScreenRequests();
+            Click("Lobby/TeamSlots/Slot2");
+            Assert.Equal(new[] { "TrooperScreen" }, requests);
+            Assert.Same(team.List[1], team.Selected);
+            Assert.True(Play.Get<IGameModel>().ShowActiveSellectTrooper);
+
+            Play.BootToLobby();
+            OpenTeam();
+            Play.Tap(_screens + "TeamScreen(Clone)", "OnBackClick");
+            Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
+            Assert.Empty(Play.Get<ITeamModel>().AssignedList);
+        }
+
+        [Fact]
+        public void StartingOfflinePaysSavesAndLoadsTheLevel()
+        {
+            Play.BootToLobby();
+            OpenTeam();
+            Play.Tap(_screens + "TeamScreen(Clone)", "OnStartGameClick");
+            Assert.Equal("1950", Play.At<TextMeshProUGUI>("Main/TopBar/Bullet/Label").text);
+            Assert.True(Play.RunUntil(() => LevelSceneLoaded(1)));
+            Assert.Equal("LoadingScreen", Current);
+
+            var saveService = Play.Get<ISaveService>();
+            saveService.LoadData();
+            Assert.Equal(1950, saveService.GetData<IPlayerModel>().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Bullet).Amount);
+        }
+
+        [Fact]
+        public void StartingOnlineSendsTheLevelStartAndLoadsTheLevel()
+        {
+            var folder = Play.NewFolder();
+            Engine.Reset(folder);
+            Backend.Register();
+            SceneManager.LoadScene("Server");
+            Play.Run(300);
+            Play.BootToLobby("Server", folder);
+            _screens = "Server/ScreenManager/Screens/";
+            OpenTeam();
+            Play.Tap(_screens + "TeamScreen(Clone)", "OnStartGameClick");
+            Assert.True(Play.RunUntil(() => LevelSceneLoaded(1)));
+
+            var state = JObject.Parse(File.ReadAllText(Backend.StatePath));
+            Assert.Equal(1950, (int)state.SelectTokens("Accounts[*].Player.Wallet.GroupList[?(@.CurrencyType == 'Bullet')]").Single()["Amount"]);
+        }
+
+        [Fact]
+        public void TooFewBulletsOpenTheBulletShopAndDoNotStart()
+        {
+            Play.BootToLobby();
+            var wallet = Play.Get<IWalletModel>();
+            wallet.Withdraw(new CurrencyVo { Type = CurrencyType.Bullet, Amount = 1960 });
+            OpenTeam();
+            var requests = ScreenRequests();
+            var loads = 0;
+            MVCSContext.firstContext.dispatcher.AddListener(GamePlayEvent.LoadLevel, () => loads++);
+
+            Play.Tap(_screens + "TeamScreen(Clone)", "OnStartGameClick");
+            Play.Run(60);
+            Assert.Equal(new[] { "BulletShopScreen" }, requests);
+            Assert.Equal(40, wallet.GetBalance(CurrencyType.Bullet));
+            Assert.Equal(0, loads);
+            Assert.False(LevelSceneLoaded(1));
+        }
+    }
+}
