@@ -181,6 +181,40 @@ namespace Game.Tests.Jobs.Mission
             Assert.True(Play.Find("Lobby/Lobby/Slots").activeSelf);
         }
 
+        // A mouse drag across the map, high on the screen where the lobby camera's ray hits nothing.
+        private static void Swipe(float fromX, float toX)
+        {
+            Input.SetMousePosition(new Vector3(fromX, 1000, 0));
+            Input.SetMouseButton(0, true);
+            Engine.Step();
+            Input.SetMousePosition(new Vector3(toX, 1000, 0));
+            Engine.Step();
+            Input.SetMouseButton(0, false);
+            Engine.Step();
+        }
+
+        [Fact]
+        public void SwipesPageTheMapOnAndBackButNotBeforeTheFirstMission()
+        {
+            Play.BootToLobby();
+            OpenMap();
+            var screen = Play.At<LevelScreenView>(_screens + "LevelScreen(Clone)");
+
+            Swipe(1200, 400);
+            Assert.True(screen.blocked);
+            Assert.True(Play.RunUntil(() => !screen.blocked));
+            Assert.Equal(4, Button(1).Id);
+            Play.Run(60);
+            Swipe(400, 1200);
+            Assert.True(Play.RunUntil(() => !screen.blocked));
+            Assert.Equal(1, Button(1).Id);
+            Play.Run(60);
+            Swipe(400, 1200);
+            Assert.False(screen.blocked);
+            Swipe(400, 450);
+            Assert.False(screen.blocked);
+        }
+
         [Fact]
         public void TeamScreenFillsTheLevelsSquadAndSwapsOrGoesBack()
         {

@@ -59,7 +59,22 @@ namespace Assets.Scripts.Project.View.Level
                 OnAbortClick();
             }
 
+            // A touch (or the mouse) that ends a tenth of the screen's width from where it began
+            // is a swipe, which OnSwipe turns into a page change.
+            foreach (var touch in InputHelper.GetTouches())
+            {
+                if (touch.phase == TouchPhase.Began)
+                {
+                    _swipeStart = touch.position;
+                }
+                else if (touch.phase == TouchPhase.Ended && Mathf.Abs(touch.position.x - _swipeStart.x) > Screen.width * 0.1f)
+                {
+                    OnSwipe(new SwipeAction { direction = touch.position.x < _swipeStart.x ? SwipeDirection.Left : SwipeDirection.Right });
+                }
+            }
         }
+
+        private Vector2 _swipeStart;
 
         public void OnUpdateMap(MissionVo selectedMission, int totalMissionCount)
         {
