@@ -13,7 +13,7 @@ namespace Example
 {
     public static class Host
     {
-        // Runs one command line (tap, key, run, show [path]: the tree, or that object's whole subtree); returns what went wrong, or null.
+        // Runs one command line (tap, click, key, run, show [path]: the tree, or that object's whole subtree); returns what went wrong, or null.
         public static string Execute(string line)
         {
             string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -59,6 +59,13 @@ namespace Example
                     }
                     Print(shown.transform, 1, int.MaxValue);
                     return null;
+                case "click":
+                    float dx = 0f;
+                    if (words.Length < 2 || words.Length > 3 || (words.Length == 3 && !float.TryParse(words[2], out dx)))
+                    {
+                        return "usage: click <object path> [pixels to drag right]";
+                    }
+                    return Click(words[1], dx);
                 default:
                     return "unknown command: " + words[0];
             }
@@ -97,6 +104,32 @@ namespace Example
                 }
             }
             return "no method " + method + (argument == null ? "()" : "(int)") + " on " + path;
+        }
+
+        // A finger on the screen: presses on the object at that path (its sphere collider's centre, or
+        // its position) as the main camera sees it, drags dx pixels to the right over four frames,
+        // and lifts, a frame each.
+        public static string Click(string path, float dx)
+        {
+            GameObject target = Find(path);
+            if (target == null || Camera.main == null)
+            {
+                return target == null ? "no object at " + path : "no main camera";
+            }
+            SphereCollider sphere = target.GetComponent<SphereCollider>();
+            Vector3 point = Camera.main.WorldToScreenPoint(sphere != null ? target.transform.TransformPoint(sphere.center) : target.transform.position);
+            point.z = 0f;
+            Input.SetMousePosition(point);
+            Input.SetMouseButton(0, true);
+            Engine.Step();
+            for (int i = 1; dx != 0f && i <= 4; i++)
+            {
+                Input.SetMousePosition(point + new Vector3(dx * i / 4f, 0f, 0f));
+                Engine.Step();
+            }
+            Input.SetMouseButton(0, false);
+            Engine.Step();
+            return null;
         }
 
         // The object at a path from the scene root, e.g. Main/ScreenManager/Screens/LobbyScreen(Clone).
