@@ -44,12 +44,12 @@ namespace strange.extensions.mediation.impl
 
         protected virtual void Awake()
         {
-            TryRegister();
+            TryRegister(false);
         }
 
         protected virtual void Start()
         {
-            TryRegister();
+            TryRegister(true);
         }
 
         protected virtual void OnEnable()
@@ -70,8 +70,8 @@ namespace strange.extensions.mediation.impl
         }
 
         // The context of the nearest ContextView up the parents (none yet if it has no context),
-        // or the root context when there is no ContextView above.
-        internal MVCSContext FindContext()
+        // or, on the last try (Start), the root context when there is no ContextView above.
+        internal MVCSContext FindContext(bool lastTry = true)
         {
             for (Transform t = transform; t != null; t = t.parent)
             {
@@ -81,14 +81,14 @@ namespace strange.extensions.mediation.impl
                     return contextView.context;
                 }
             }
-            return MVCSContext.firstContext;
+            return lastTry ? MVCSContext.firstContext : null;
         }
 
-        private void TryRegister()
+        private void TryRegister(bool lastTry)
         {
             if (state.context == null)
             {
-                FindContext()?.mediation.Register(this);
+                FindContext(lastTry)?.mediation.Register(this);
             }
         }
     }

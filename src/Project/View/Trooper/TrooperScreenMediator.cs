@@ -69,6 +69,7 @@ namespace Assets.Scripts.Project.View.Trooper
 
 		private int _listNumber = 0;
 		private int _page=1;
+		private int _listPage;
 
 		public override void OnRegister()
 		{
@@ -124,6 +125,7 @@ namespace Assets.Scripts.Project.View.Trooper
 			UpdateList (ItemType.Weapon);
 
 			trooperVos = teamModel.List;
+			_page = trooperVos.IndexOf (teamModel.Selected);
 
 			// Page buttons only make sense with two or more troopers.
 			ShowLeftRigtButton (trooperVos.Count >= 2);
@@ -284,8 +286,8 @@ namespace Assets.Scripts.Project.View.Trooper
 
 
 		void OnWeaponTab(IEvent payload){
-			dispatcher.Dispatch (TrooperScreenEvent.EffectSound, "button");
-			_page = 0;
+			dispatcher.Dispatch (AudioEvent.Play, "button");
+			_listPage = 0;
 			UpdateList (ItemType.Weapon);
 		}
 
@@ -297,9 +299,9 @@ namespace Assets.Scripts.Project.View.Trooper
 			int j = 0;
 			// Nine slots per page; page 1 shows keys 9 to 17, and slots past the key count get an
 			// empty key.
-			j += _page * 9;
-			for (; j < 9 + _page * 9; j++) {
-				view.SetSlot (j - _page * 9, keys.Count > j ? keys [j] : string.Empty);
+			j += _listPage * 9;
+			for (; j < 9 + _listPage * 9; j++) {
+				view.SetSlot (j - _listPage * 9, keys.Count > j ? keys [j] : string.Empty);
 			}
 		}
 		/// <summary>
@@ -313,7 +315,7 @@ namespace Assets.Scripts.Project.View.Trooper
 
 			}
 
-			dispatcher.Dispatch (TrooperScreenEvent.EffectSound, "button");
+			dispatcher.Dispatch (AudioEvent.Play, "button");
 			dispatcher.Dispatch(GamePlayEvent.GoBackMission);
 			dispatcher.Dispatch (TrooperRotateEvent.DisableTrooper);
 
