@@ -226,17 +226,24 @@ namespace Game.Tests.Jobs.Mission
             Assert.Equal("Mission cost: 50", Play.At<TextMeshProUGUI>(_screens + "TeamScreen(Clone)/TotalCost").text);
             Assert.False(Play.Find("Lobby/Lobby/Slots").activeSelf);
 
-            var requests = ScreenRequests();
+            // The second member swapped for the first trooper not in the squad (two pages on).
             Click("Lobby/TeamSlots/Slot2");
-            Assert.Equal(new[] { "TrooperScreen" }, requests);
+            Assert.True(Play.RunUntil(() => Current == "TrooperScreen"));
             Assert.Same(team.List[1], team.Selected);
             Assert.True(Play.Get<IGameModel>().ShowActiveSellectTrooper);
+            Play.Run(2);
+            Play.Tap(_screens + "TrooperScreen(Clone)", "OnRightClick");
+            Play.Tap(_screens + "TrooperScreen(Clone)", "OnRightClick");
+            Play.Tap(_screens + "TrooperScreen(Clone)", "OnSellectTrooperClick");
+            Assert.True(Play.RunUntil(() => Current == "TeamScreen"));
+            Assert.Equal("char04", slots[1].Vo.TrooperKey);
+            Assert.Equal(new[] { "char01", "char03", "char04" }, team.AssignedList.Select(a => a.PlayerTrooper.TrooperKey).OrderBy(k => k));
 
-            Play.BootToLobby();
-            OpenTeam();
+            Play.Run(2);
             Play.Tap(_screens + "TeamScreen(Clone)", "OnBackClick");
             Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
-            Assert.Empty(Play.Get<ITeamModel>().AssignedList);
+            Assert.Empty(team.AssignedList);
+            Assert.False(slots[0].gameObject.activeSelf);
         }
 
         [Fact]
@@ -286,6 +293,7 @@ namespace Game.Tests.Jobs.Mission
             Play.Tap(_screens + "TeamScreen(Clone)", "OnStartGameClick");
             Play.Run(60);
             Assert.Equal(new[] { "BulletShopScreen" }, requests);
+            Assert.Equal(PurchaseType.Bullet, Play.Get<IGameModel>().RecomendedCurrencyType);
             Assert.Equal(40, wallet.GetBalance(CurrencyType.Bullet));
             Assert.Equal(0, loads);
             Assert.False(LevelSceneLoaded(1));
