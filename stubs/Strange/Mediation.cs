@@ -1,6 +1,7 @@
 // Stand-in for StrangeIoC's mediation: a View (MonoBehaviour) registers on Awake, or on Start if
-// no context was ready, with the context of the nearest ContextView up its parents, else the root
-// context. It is injected; each mediator bound to its type becomes a component on its GameObject,
+// no context was ready, with the context of the nearest ContextView up its parents, else (on Start
+// only, so a prefab instantiated with no parent registers once it is placed) the root context. It
+// is injected; each mediator bound to its type becomes a component on its GameObject,
 // is given the view (by its type or ToAbstraction interface) and its injections, then OnRegister.
 // Destroying the view runs OnRemove.
 using System;
@@ -44,12 +45,12 @@ namespace strange.extensions.mediation.impl
 
         protected virtual void Awake()
         {
-            TryRegister();
+            TryRegister(false);
         }
 
         protected virtual void Start()
         {
-            TryRegister();
+            TryRegister(true);
         }
 
         protected virtual void OnEnable()
@@ -70,8 +71,8 @@ namespace strange.extensions.mediation.impl
         }
 
         // The context of the nearest ContextView up the parents (none yet if it has no context),
-        // or the root context when there is no ContextView above.
-        internal MVCSContext FindContext()
+        // or (rootToo) the root context when there is no ContextView above.
+        internal MVCSContext FindContext(bool rootToo = true)
         {
             for (Transform t = transform; t != null; t = t.parent)
             {
@@ -81,14 +82,14 @@ namespace strange.extensions.mediation.impl
                     return contextView.context;
                 }
             }
-            return MVCSContext.firstContext;
+            return rootToo ? MVCSContext.firstContext : null;
         }
 
-        private void TryRegister()
+        private void TryRegister(bool rootToo)
         {
             if (state.context == null)
             {
-                FindContext()?.mediation.Register(this);
+                FindContext(rootToo)?.mediation.Register(this);
             }
         }
     }

@@ -31,6 +31,13 @@ namespace Assets.Scripts.Project.Controller.Init
 
 		public override void Execute()
 		{
+			// A failed purchase also sends PurchaseEvent.Failed; a store that initialised keeps its
+			// own products.
+			if (purchaseService.IsInitialized())
+			{
+				return;
+			}
+
 			// Static purchase data must be loaded first, because each product is checked against
 			// its data map.
 			purchaseModel.Load();
@@ -95,11 +102,11 @@ namespace Assets.Scripts.Project.Controller.Init
 				purchaseModel.Add(purchaseVo);
 			}
 
-			// Ad-type entries have no store product, so they are rebuilt from the purchase data,
-			// using MetaKey as the Id.
+			// Ad-type entries and bullet packs have no store product, so they are rebuilt from the
+			// purchase data, using MetaKey as the Id.
 			foreach (var pData in purchaseModel.List)
 			{
-				if (pData.Type == PurchaseType.Ad)
+				if (pData.Type == PurchaseType.Ad || pData.Type == PurchaseType.Bullet)
 				{
 					var purchaseVo = new PurchaseVo()
 					{

@@ -51,11 +51,11 @@ namespace Assets.Scripts.Project.Controller.Init
 				purchaseModel.Add(purchaseVo);
 			}
 
-			// Ad rewards are not sold in the store, so they are added from local data with MetaKey
-			// as the Id.
+			// Ad rewards and bullet packs are not sold in the store, so they are added from local data
+			// with MetaKey as the Id.
 			foreach (var pData in purchaseModel.List)
 			{
-				if (pData.Type == PurchaseType.Ad)
+				if (pData.Type == PurchaseType.Ad || pData.Type == PurchaseType.Bullet)
 				{
 					var purchaseVo = new PurchaseVo()
 					{

@@ -1,4 +1,5 @@
 using System;
+using Assets.Scripts.Core.Events;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.Purchase;
@@ -40,6 +41,7 @@ namespace Assets.Scripts.Project.Controller.Local
             {
                 var reward = purchaseVo.Reward;
                 walletModel.Add(reward.Type, reward.Amount);
+                dispatcher.Dispatch(BaseGameEvent.SaveGame);
             }
             else
             {

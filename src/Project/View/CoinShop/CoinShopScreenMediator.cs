@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Scripts.Core.Manager.Audio;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Enums;
@@ -39,11 +40,6 @@ namespace Assets.Scripts.Project.View.CoinShop
         public ITrackingService trackingService { get; set; }
 
         private List<PurchaseVo> _itemsByType;
-        /// <summary>
-        /// Highest price added so far. It starts at 0 and is never reset, so packs priced at 0 or
-        /// less are never shown.
-        /// </summary>
-        private float _minprice;
 
         public override void OnRegister()
         {
@@ -61,25 +57,14 @@ namespace Assets.Scripts.Project.View.CoinShop
         }
 
         /// <summary>
-        /// A pack is added only when its price is above every pack added before it, so rows appear
-        /// in rising price order. The outer loop repeats the scan once per pack. Each pass adds at
-        /// least the next higher price, so all distinct positive prices end up shown. For example,
-        /// prices 3, 1, 2 add 3 on the first pass, which stops it; later passes add nothing more.
-        /// Packs sharing a price show only once.
+        /// Every pack is added, in rising price order.
         /// </summary>
         private void OnCreateList()
         {
             var items = purchaseModel.GetListByType(PurchaseType.Coin);
-            foreach (var i in items)
+            foreach (var j in items.OrderBy(i => i.Price))
             {
-                foreach (var j in items)
-                {
-                    if (_minprice < j.Price)
-                    {
-                        _minprice = j.Price;
-                        view.AddItem(j);
-                    }
-                }
+                view.AddItem(j);
             }
         }
 
