@@ -59,7 +59,22 @@ namespace Assets.Scripts.Project.View.Level
                 OnAbortClick();
             }
 
+            // A touch (or the mouse) that ends a tenth of the screen's width from where it began
+            // is a swipe, which OnSwipe turns into a page change.
+            foreach (var touch in InputHelper.GetTouches())
+            {
+                if (touch.phase == TouchPhase.Began)
+                {
+                    _swipeStart = touch.position;
+                }
+                else if (touch.phase == TouchPhase.Ended && Mathf.Abs(touch.position.x - _swipeStart.x) > Screen.width * 0.1f)
+                {
+                    OnSwipe(new SwipeAction { direction = touch.position.x < _swipeStart.x ? SwipeDirection.Left : SwipeDirection.Right });
+                }
+            }
         }
+
+        private Vector2 _swipeStart;
 
         public void OnUpdateMap(MissionVo selectedMission, int totalMissionCount)
         {
@@ -101,11 +116,10 @@ namespace Assets.Scripts.Project.View.Level
             fileText = string.Format(fileText, "\n", (totalMissionCount + 1), totalMissionCount + 1);
             File.GetComponentInChildren<TextMeshProUGUI>().text = fileText;
 
-            ComingSoonText.GetComponentInChildren<TextMeshProUGUI>().text = model.GetText("ComingSoon", null);
-
-
             ComingSoonText.transform.DOKill();
             ComingSoonText.SetActive(true);
+            // Set once the page is active: an inactive object's children give no component.
+            ComingSoonText.GetComponentInChildren<TextMeshProUGUI>().text = model.GetText("ComingSoon", null);
             // The text starts growing after the 0.3 s the markers take to shrink.
             ComingSoonText.transform.DOScale(Vector3.one * 1f, 0.7f).SetDelay(0.3f).SetEase(Ease.OutBack);
 
