@@ -3,6 +3,7 @@
 // (level scenes are not written). What the level scene's own objects would send (the chopper's
 // CreateTeam, the spawner's TeamCreated, a death, an arrival) is dispatched as they send it.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Core.Events;
@@ -23,6 +24,7 @@ using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.View.Hud;
 using Assets.Scripts.Service.Save;
+using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using TMPro;
@@ -35,8 +37,12 @@ namespace Game.Tests.Jobs.Level
 {
     public class InLevelTests
     {
-        private const string Screens = "Main/ScreenManager/Screens/";
-        private const string Hud = Screens + "HudScreen(Clone)";
+        // The boot scene's root: "Main" offline, "Server" online.
+        private string _root = "Main";
+
+        private string Screens => _root + "/ScreenManager/Screens/";
+
+        private string Hud => Screens + "HudScreen(Clone)";
 
         private static string Current => Play.Get<IScreenModel>().Current;
 
@@ -51,9 +57,19 @@ namespace Game.Tests.Jobs.Level
 
         // Lobby -> map -> level 1 -> team -> start, then the level root once the level scene has
         // loaded; returns when the HUD is up.
-        private static GameObject StartLevel()
+        private GameObject StartLevel(string scene = "Main")
         {
-            Play.BootToLobby();
+            _root = scene;
+            var folder = Play.NewFolder();
+            if (scene == "Server")
+            {
+                // The device's first start registers it and runs the tutorial.
+                Engine.Reset(folder);
+                GameServer.Backend.Register();
+                SceneManager.LoadScene(scene);
+                Play.Run(300);
+            }
+            Play.BootToLobby(scene, folder);
             Play.Run(2);
             Play.Tap(Screens + "LobbyScreen(Clone)", "OnGameStartClicked");
             Opens("LevelScreen");
@@ -219,11 +235,11 @@ namespace Game.Tests.Jobs.Level
             Opens("PauseScreen");
 
             Play.Tap(Screens + "PauseScreen(Clone)", "OnTryAgainClick");
-            Assert.True(Play.RunUntil(() => Play.Find("Main/ScreenManager/Panels/ConfirmPanel(Clone)") != null));
+            Assert.True(Play.RunUntil(() => Play.Find(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)") != null));
             Play.Run(2);
-            Assert.Equal("Restart the mission for 50?", Label("Main/ScreenManager/Panels/ConfirmPanel(Clone)/Description"));
+            Assert.Equal("Restart the mission for 50?", Label(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)/Description"));
             Assert.Empty(loads);
-            Play.Tap("Main/ScreenManager/Panels/ConfirmPanel(Clone)", "OnConfirmClick");
+            Play.Tap(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)", "OnConfirmClick");
 
             Assert.True(Play.RunUntil(() => loads.Count == 1));
             Assert.Equal(bullets - 50, wallet.GetBalance(CurrencyType.Bullet));
@@ -239,9 +255,8 @@ namespace Game.Tests.Jobs.Level
             SpawnSquad();
             var wallet = Play.Get<IWalletModel>();
             var coins = wallet.GetBalance(CurrencyType.Coin);
-            var sent = Record(ServerEvent.BuyGrenade);
             var drops = Record(GamePlayEvent.SendCollectibleForPachute);
-            const string map = Screens + "MapScreen(Clone)";
+            var map = Screens + "MapScreen(Clone)";
 
             Play.Tap(Hud, "OnMapClick");
             Opens("MapScreen");
@@ -263,12 +278,36 @@ namespace Game.Tests.Jobs.Level
             var save = Play.Get<ISaveService>();
             save.LoadData();
             Assert.Equal(coins - 1000, save.GetData<IPlayerModel>().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Coin).Amount);
-            Assert.Equal(new List<object> { 1, 1 }, sent);
 
             Play.Tap(map, "OnBackClick");
             Opens("HudScreen");
             Assert.Equal(1f, Time.timeScale);
             Assert.Equal(2, ((CollectItemData)drops.Single()).Count);
+        }
+
+        [Fact]
+        public void MapSellsGrenadesOnlineOneAtATime()
+        {
+            StartLevel("Server");
+            SpawnSquad();
+            var coins = ServerCoins();
+            var map = Screens + "MapScreen(Clone)";
+
+            Play.Tap(Hud, "OnMapClick");
+            Opens("MapScreen");
+            Assert.Equal("500<sprite name=coin_white>", Label(map + "/Grenade/Price"));
+            Play.Tap(map, "OnBuyGrenadeClick");
+            Play.Tap(map, "OnBuyGrenadeClick");
+            Play.Run(60);
+
+            Assert.Equal(coins - 1000, ServerCoins());
+            Assert.Equal(coins - 1000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+        }
+
+        private static int ServerCoins()
+        {
+            var state = JObject.Parse(File.ReadAllText(GameServer.Backend.StatePath));
+            return (int)state.SelectTokens("Accounts[*].Player.Wallet.GroupList[?(@.CurrencyType == 'Coin')]").Single()["Amount"];
         }
 
         [Fact]
