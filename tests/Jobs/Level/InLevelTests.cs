@@ -329,13 +329,13 @@ namespace Game.Tests.Jobs.Level
             Play.Tap(Hud + "/Chars/Char1", "OnRevive");
             Play.Run(400);
 
+            Assert.Equal("HudScreen", Current);
             var revived = team.AssignedList[0];
             Assert.False(revived.IsDead);
             Assert.Equal(1f, revived.NormalizedHealth);
             Assert.True(Play.Get<IGameModel>().ReviveUsed);
             Assert.False(Play.Find(Hud + "/Chars/Char1/Revive").activeSelf);
             Assert.False(Play.Find(Hud + "/Chars/Char2/Revive").activeSelf);
-            Assert.Equal("HudScreen", Current);
             Assert.Equal(1f, Time.timeScale);
         }
 
