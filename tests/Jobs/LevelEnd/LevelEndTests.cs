@@ -4,6 +4,7 @@
 // sends. Everything after that runs through the game's own commands and screens: success, level-up
 // unlocks, failure with quit and try again, grenades and the tutorial's end at a level's end.
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Core.Events;
@@ -21,6 +22,8 @@ using Assets.Scripts.Project.Model.Vo;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.View.Lobby;
 using Assets.Scripts.Service.Save;
+using GameServer;
+using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
 using TMPro;
 using UnityEngine;
@@ -31,9 +34,10 @@ namespace Game.Tests.Jobs.LevelEnd
 {
     public class LevelEndTests
     {
-        private const string Screens = "Main/ScreenManager/Screens/";
-        private const string Success = Screens + "SuccessScreen(Clone)";
-        private const string Fail = Screens + "FailScreen(Clone)";
+        private const string Success = "Main/ScreenManager/Screens/SuccessScreen(Clone)";
+        private const string Fail = "Main/ScreenManager/Screens/FailScreen(Clone)";
+
+        private string Screens = "Main/ScreenManager/Screens/";
 
         private LevelBootstrap _level;
 
@@ -142,6 +146,29 @@ namespace Game.Tests.Jobs.LevelEnd
             Assert.False(Loaded("Level1"));
             Assert.Empty(Play.Get<ITeamModel>().AssignedList);
             Assert.Equal(1f, Time.timeScale);
+        }
+
+        // Online, the level's end sends the result to the game server, which keeps it and pays the
+        // level's rewards there too.
+        [Fact]
+        public void OnlineSuccessSendsTheResultToTheServer()
+        {
+            var folder = Play.NewFolder();
+            Engine.Reset(folder);
+            Backend.Register();
+            SceneManager.LoadScene("Server");
+            Play.Run(300);
+            Play.BootToLobby("Server", folder);
+            Screens = "Server/ScreenManager/Screens/";
+            StartLevel();
+            ReachExtraction(1600);
+            Play.Run(10);
+
+            var account = JObject.Parse(File.ReadAllText(Backend.StatePath)).SelectToken("Accounts[0].Player");
+            var result = account.SelectTokens("Results[?(@.LevelId == 1)]").Single();
+            Assert.True((bool)result["IsLevelCompleted"]);
+            Assert.Equal(3, (int)result["Star"]);
+            Assert.Equal(101000, (int)account.SelectTokens("Wallet.GroupList[?(@.CurrencyType == 'Coin')]").Single()["Amount"]);
         }
 
         // Stars from the score against the level's limits (1000 and 1500 for level 1), and the XP
