@@ -25,6 +25,7 @@ using Assets.Scripts.Service.Save;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
+using strange.extensions.dispatcher.eventdispatcher.api;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -140,9 +141,12 @@ namespace Game.Tests.Jobs.LevelEnd
             Assert.Equal("100", Label(Success + "/Rewards/Bullet/Label"));
             Assert.Equal("6", Label(Success + "/Rewards/Medal/Label"));
 
+            var screens = new List<string>();
+            MVCSContext.firstContext.dispatcher.AddListener(ScreenEvent.ChangeScreen, (IEvent e) => screens.Add((string)e.data));
             Play.Tap(Success, "OnConfirmClick");
             Assert.True(Play.RunUntil(() => Current == "LobbyScreen"));
             Play.Run(10);
+            Assert.Equal(new[] { "LoadingScreen", "LobbyScreen" }, screens);
             Assert.False(Loaded("Level1"));
             Assert.Empty(Play.Get<ITeamModel>().AssignedList);
             Assert.Equal(1f, Time.timeScale);
