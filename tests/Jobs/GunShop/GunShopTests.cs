@@ -1,0 +1,129 @@
+// Tests of the gun shop panel, opened from the trooper screen: a finger spins the weapon wheel,
+// buying asks in the confirm panel, spends the coins and adds the weapon (offline, or through the
+// server online), too few coins lead to the coin shop, and equipping gives the trooper the weapon.
+using System.Linq;
+using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Project.Enums;
+using Assets.Scripts.Project.Model.Inventory;
+using Assets.Scripts.Project.Model.Team;
+using Assets.Scripts.Project.Model.Vo;
+using Assets.Scripts.Project.Model.Wallet;
+using Assets.Scripts.Project.View.GunShop;
+using Example;
+using Game.Tests.Jobs.Trooper;
+using strange.extensions.context.impl;
+using strange.extensions.dispatcher.eventdispatcher.api;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests.Jobs.GunShop
+{
+    public class GunShopTests
+    {
+        private readonly string _folder = Play.NewFolder();
+
+        private static PlayerTrooperVo Selected
+        {
+            get { return Play.Get<ITeamModel>().Selected; }
+        }
+
+        // Pages to a trooper whose gun is not the m16, opens the shop and spins the wheel one slot
+        // on, to the m16 (unlocked at level 1, owned by none); returns the wheel's path.
+        private static string OpenShopAtM16(string root)
+        {
+            var screen = TrooperPlay.OpenTrooperScreen(root);
+            var inventory = Play.Get<IInventoryModel>();
+            while (inventory.GetById(Selected.WeaponInventoryId).ItemKey == "m16")
+            {
+                Play.Tap(screen, "OnRightClick");
+            }
+            Play.Tap(screen, "OnShopClick");
+            var wheel = root + "/ScreenManager/Panels/GunShopPanel(Clone)/WeaponMove";
+            Assert.True(Play.RunUntil(() => Play.Find(wheel) != null), "the gun shop did not open");
+            Play.Run(2);
+            Assert.Null(Host.Execute("click " + wheel + " 20"));
+            Play.Run(60);
+            Assert.Equal("m16", Play.At<WeaponMove>(wheel).SelectedWeapon.MetaKey);
+            Assert.Equal("1000", TrooperPlay.Text(wheel + "/Button/Label"));
+            return wheel;
+        }
+
+        // Buys the weapon on show through the confirm panel, then equips it.
+        private static void BuyAndEquip(string root, string wheel)
+        {
+            var confirm = root + "/ScreenManager/Panels/ConfirmPanel(Clone)";
+            Play.Tap(wheel, "OnButtonClick");
+            Assert.True(Play.RunUntil(() => Play.Find(confirm) != null), "no confirm panel");
+            Play.Run(2);
+            Assert.Equal("Buy this item for 1000?", TrooperPlay.Text(confirm + "/Description"));
+            Play.Tap(confirm, "OnConfirmClick");
+            Play.Run(30);
+            Assert.Equal("Equip", TrooperPlay.Text(wheel + "/Button/Label"));
+            Play.Tap(wheel, "OnButtonClick");
+            Play.Run(30);
+        }
+
+        [Fact]
+        public void BuyingAsksSpendsCoinsAddsTheGunAndEquippingGivesItToTheTrooper()
+        {
+            Play.BootToLobby("Main", _folder);
+            var wheel = OpenShopAtM16("Main");
+            var inventory = Play.Get<IInventoryModel>();
+            var key = Selected.TrooperKey;
+            var old = inventory.GetById(Selected.WeaponInventoryId);
+            var others = Play.Get<ITeamModel>().List.Where(t => t != Selected).ToDictionary(t => t.TrooperKey, t => t.WeaponInventoryId);
+            var coins = Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin);
+            var m16s = inventory.GetCountByKey("m16");
+
+            BuyAndEquip("Main", wheel);
+
+            Assert.Equal(coins - 1000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+            Assert.Equal(m16s + 1, inventory.GetCountByKey("m16"));
+            var gun = inventory.GetById(Selected.WeaponInventoryId);
+            Assert.Equal("m16", gun.ItemKey);
+            Assert.True(gun.IsUsed);
+            Assert.False(old.IsUsed);
+            Assert.Null(Play.Find(wheel));
+            Assert.Contains("Damage: 120", TrooperPlay.Text("Main/ScreenManager/Screens/TrooperScreen(Clone)/WeaponInfo"));
+            Assert.All(Play.Get<ITeamModel>().List.Where(t => t.TrooperKey != key), t => Assert.Equal(others[t.TrooperKey], t.WeaponInventoryId));
+
+            Play.BootToLobby("Main", _folder);
+            Assert.Equal("m16", Play.Get<IInventoryModel>().GetById(Play.Get<ITeamModel>().GetByKey(key).WeaponInventoryId).ItemKey);
+            Assert.Equal(coins - 1000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+        }
+
+        [Fact]
+        public void TooFewCoinsLeadToTheCoinShopWithoutAsking()
+        {
+            Play.BootToLobby("Main", _folder);
+            var wheel = OpenShopAtM16("Main");
+            var wallet = Play.Get<IWalletModel>();
+            wallet.Withdraw(new CurrencyVo(CurrencyType.Coin, wallet.GetBalance(CurrencyType.Coin) - 999));
+            string screen = null;
+            MVCSContext.firstContext.dispatcher.AddListener(ScreenEvent.ChangeScreen, (IEvent e) => screen = (string)e.data);
+
+            Play.Tap(wheel, "OnButtonClick");
+            Play.Run(10);
+
+            Assert.Equal("CoinShopScreen", screen);
+            Assert.Null(Play.Find("Main/ScreenManager/Panels/ConfirmPanel(Clone)"));
+            Assert.Equal(999, wallet.GetBalance(CurrencyType.Coin));
+        }
+
+        [Fact]
+        public void OnlineBuyingAndEquippingGoThroughTheServer()
+        {
+            TrooperPlay.BootKnownDevice(_folder);
+            var wheel = OpenShopAtM16("Server");
+            var key = Selected.TrooperKey;
+            var coins = Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin);
+
+            BuyAndEquip("Server", wheel);
+            Assert.Equal(coins - 1000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+
+            Play.BootToLobby("Server", _folder);
+            Assert.Equal("m16", Play.Get<IInventoryModel>().GetById(Play.Get<ITeamModel>().GetByKey(key).WeaponInventoryId).ItemKey);
+            Assert.Equal(coins - 1000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+        }
+    }
+}
