@@ -1,6 +1,7 @@
 // The player's finger for the host: finds an object by its path from the scene root, calls a
-// public method on its component as a tap on the UI wired to it would, presses a key for a frame,
-// and prints the object tree with what each label, slider, toggle and image shows.
+// public method on its component as a tap on the UI wired to it would, taps or drags on an object
+// in the 3D view, presses a key for a frame, and prints the object tree with what each label,
+// slider, toggle and image shows.
 using System;
 using System.Linq;
 using System.Reflection;
