@@ -11,9 +11,6 @@ using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.View.GunShop;
 using Example;
 using Game.Tests.Jobs.Trooper;
-using strange.extensions.context.impl;
-using strange.extensions.dispatcher.eventdispatcher.api;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.Jobs.GunShop
@@ -99,13 +96,10 @@ namespace Game.Tests.Jobs.GunShop
             var wheel = OpenShopAtM16("Main");
             var wallet = Play.Get<IWalletModel>();
             wallet.Withdraw(new CurrencyVo(CurrencyType.Coin, wallet.GetBalance(CurrencyType.Coin) - 999));
-            string screen = null;
-            MVCSContext.firstContext.dispatcher.AddListener(ScreenEvent.ChangeScreen, (IEvent e) => screen = (string)e.data);
 
             Play.Tap(wheel, "OnButtonClick");
-            Play.Run(10);
 
-            Assert.Equal("CoinShopScreen", screen);
+            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "CoinShopScreen"), "the coin shop did not open");
             Assert.Null(Play.Find("Main/ScreenManager/Panels/ConfirmPanel(Clone)"));
             Assert.Equal(999, wallet.GetBalance(CurrencyType.Coin));
         }
