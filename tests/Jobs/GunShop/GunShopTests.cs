@@ -1,6 +1,7 @@
 // Tests of the gun shop panel, opened from the trooper screen: a finger spins the weapon wheel,
 // buying asks in the confirm panel, spends the coins and adds the weapon (offline, or through the
-// server online), too few coins lead to the coin shop, and equipping gives the trooper the weapon.
+// server online), a locked gun can't be bought, too few coins lead to the coin shop, and equipping
+// gives the trooper the weapon.
 using System.Linq;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Enums;
@@ -90,11 +91,26 @@ namespace Game.Tests.Jobs.GunShop
         }
 
         [Fact]
-        public void TooFewCoinsLeadToTheCoinShopWithoutAsking()
+        public void LockedGunsDoNothingAndTooFewCoinsLeadToTheCoinShop()
         {
             Play.BootToLobby("Main", _folder);
             var wheel = OpenShopAtM16("Main");
             var wallet = Play.Get<IWalletModel>();
+            var coins = wallet.GetBalance(CurrencyType.Coin);
+
+            // Every gun but the m16 unlocks above level 1.
+            Assert.Null(Host.Execute("click " + wheel + " 20"));
+            Play.Run(60);
+            Assert.True(Play.At<WeaponMove>(wheel).SelectedWeapon.IsLocked);
+            Assert.Equal("Locked", TrooperPlay.Text(wheel + "/Button/Label"));
+            Play.Tap(wheel, "OnButtonClick");
+            Play.Run(10);
+            Assert.Null(Play.Find("Main/ScreenManager/Panels/ConfirmPanel(Clone)"));
+            Assert.Equal(coins, wallet.GetBalance(CurrencyType.Coin));
+
+            Assert.Null(Host.Execute("click " + wheel + " -20"));
+            Play.Run(60);
+            Assert.Equal("m16", Play.At<WeaponMove>(wheel).SelectedWeapon.MetaKey);
             wallet.Withdraw(new CurrencyVo(CurrencyType.Coin, wallet.GetBalance(CurrencyType.Coin) - 999));
 
             Play.Tap(wheel, "OnButtonClick");
