@@ -1,0 +1,299 @@
+// Tests of issue 13's jobs, driven as a player would through the booted game: the settings screen
+// (volumes, language, quality, account toggles, back), quitting with a confirm, sound and music,
+// and the rate-us and alert panels.
+using System;
+using System.IO;
+using System.Text;
+using Assets.Scripts.Core.Manager.Audio;
+using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Core.View.Volume;
+using Assets.Scripts.Project.Enums;
+using Assets.Scripts.Project.Events;
+using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Service.Localization;
+using strange.extensions.context.impl;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests.Jobs.Settings
+{
+    internal static class Jobs13
+    {
+        internal const string Panels = "/ScreenManager/Panels/";
+
+        // The settings screen's path under the boot scene's root.
+        internal static string Screen(string scene)
+        {
+            return scene + "/ScreenManager/Screens/SettingsScreen(Clone)";
+        }
+
+        // Boots to the lobby and opens the settings screen from the top bar. Online, a first start
+        // registers the device (and goes to the tutorial), so the second one reaches the lobby.
+        internal static string OpenSettings(string scene = "Main", string folder = null)
+        {
+            if (scene == "Server" && folder == null)
+            {
+                folder = Play.NewFolder();
+                Engine.Reset(folder);
+                GameServer.Backend.Register();
+                SceneManager.LoadScene(scene);
+                Play.Run(300);
+            }
+            Play.BootToLobby(scene, folder);
+            Play.Tap(scene + "/TopBar", "OnSettingsClicked");
+            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "SettingsScreen"));
+            Play.Run(1);
+            return Screen(scene);
+        }
+
+        // Runs until the panel or screen at that path is up and its views have registered (Start).
+        internal static void Shown(string path)
+        {
+            Assert.True(Play.RunUntil(() => Play.Find(path) != null), "nothing at " + path);
+            Play.Run(1);
+        }
+
+        // Moves a volume slider as the player drags it.
+        internal static void Drag(string slider, float level)
+        {
+            Play.At<Slider>(slider).value = level;
+            Play.Tap(slider, "OnLevelChanged");
+        }
+
+        internal static string Text(string path)
+        {
+            return Play.At<TextMeshProUGUI>(path).text;
+        }
+
+        internal static float Mixer(string screen, string parameter)
+        {
+            float value;
+            Assert.True(Play.At<MusicControlView>(screen + "/Music").Mixer.GetFloat(parameter, out value));
+            return value;
+        }
+
+        internal static void Dispatch(object evt, object data = null)
+        {
+            MVCSContext.firstContext.dispatcher.Dispatch(evt, data);
+        }
+
+        // What the game writes to the log while act runs.
+        internal static string Logged(Action act)
+        {
+            var old = Console.Out;
+            var log = new StringWriter(new StringBuilder());
+            Console.SetOut(log);
+            try
+            {
+                act();
+            }
+            finally
+            {
+                Console.SetOut(old);
+            }
+            return log.ToString();
+        }
+    }
+
+    public class SettingsScreenTests
+    {
+        [Fact]
+        public void ControlsSetTheSettingsTheMixerAndTheLanguage()
+        {
+            var screen = Jobs13.OpenSettings();
+            var settings = Play.Get<IPlayerModel>().Settings;
+            Assert.Equal("User: 0", Jobs13.Text(screen + "/UserId"));
+            Assert.StartsWith("Version: ", Jobs13.Text(screen + "/Version"));
+            Assert.False(Play.Find(screen + "/Debug").activeSelf);
+            Assert.Equal(0.8f, Play.At<Slider>(screen + "/Effects").value);
+
+            Jobs13.Drag(screen + "/Music", 0.5f);
+            Jobs13.Drag(screen + "/Effects", 0f);
+            Assert.Equal(0.5f, settings.Music);
+            Assert.Equal(-6.02f, Jobs13.Mixer(screen, "MusicVolume"), 2);
+            Assert.Equal(-80f, Jobs13.Mixer(screen, "EffectsVolume"));
+
+            Play.Tap(screen + "/Facebook", "OnButtonClick");
+            Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/Facebook/Label") == "Try Again"));
+            Play.Tap(screen + "/Language", "OnLanguageClick");
+            Assert.Equal("tr", settings.Language);
+            Assert.Equal("tr", Jobs13.Text(screen + "/Language/Label"));
+            Assert.Equal("Tekrar Dene", Jobs13.Text(screen + "/Facebook/Label"));
+            Assert.Equal("Giriş Yap", Jobs13.Text(screen + "/GooglePlay/Label"));
+
+            var level = QualitySettings.GetQualityLevel();
+            Play.Tap(screen + "/Quality", "OnNextClick");
+            Assert.Equal(level + 1, QualitySettings.GetQualityLevel());
+            Assert.Equal(level + 1, settings.Quality);
+            Assert.Equal(QualitySettings.names[level + 1], Jobs13.Text(screen + "/Quality/Label"));
+
+            Play.Tap(screen, "OnBackClick");
+            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "LobbyScreen"));
+        }
+
+        // Offline, back saves the changed settings, and the next start shows them.
+        [Fact]
+        public void OfflineSettingsOutliveARestart()
+        {
+            var folder = Play.NewFolder();
+            var screen = Jobs13.OpenSettings("Main", folder);
+            Jobs13.Drag(screen + "/Music", 0.25f);
+            Play.Tap(screen + "/Language", "OnLanguageClick");
+            Play.Tap(screen, "OnBackClick");
+            Play.Run(10);
+
+            screen = Jobs13.OpenSettings("Main", folder);
+            Assert.Equal(0.25f, Play.At<Slider>(screen + "/Music").value);
+            Assert.Equal("tr", Jobs13.Text(screen + "/Language/Label"));
+            Assert.Equal("Giriş Yap", Play.Get<ILocalizationService>().GetText("Login"));
+        }
+
+        // Online, back sends the settings to the server only when one of them changed.
+        [Fact]
+        public void OnlineBackSendsTheSettingsOnlyWhenChanged()
+        {
+            var screen = Jobs13.OpenSettings("Server");
+            var log = Jobs13.Logged(() =>
+            {
+                Play.Tap(screen, "OnBackClick");
+                Play.Run(10);
+            });
+            Assert.DoesNotContain("usersettings", log);
+
+            Play.Tap("Server/TopBar", "OnSettingsClicked");
+            Jobs13.Shown(screen);
+            log = Jobs13.Logged(() =>
+            {
+                Jobs13.Drag(screen + "/Music", 0.5f);
+                Play.Tap(screen, "OnBackClick");
+                Play.Run(10);
+            });
+            Assert.Contains("GameServer: usersettings -> 100", log);
+        }
+
+        // The sign-in stand-ins never sign in: Facebook and Game Center end on "Try Again", and
+        // Google Play's test sign-in is refused a link by the server and logged out.
+        [Fact]
+        public void AccountTogglesEndOnTheirFailurePath()
+        {
+            var screen = Jobs13.OpenSettings("Server");
+            foreach (var toggle in new[] { "Facebook", "GameCenter", "GooglePlay" })
+            {
+                Play.Tap(screen + "/" + toggle, "OnButtonClick");
+            }
+            Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/GameCenter/Label") == "Try Again"));
+            Assert.Equal("Try Again", Jobs13.Text(screen + "/Facebook/Label"));
+            Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/GooglePlay/Label") == "Login"));
+        }
+    }
+
+    public class QuitConfirmTests
+    {
+        [Fact]
+        public void EscapeOnTheLobbyAsksBeforeQuitting()
+        {
+            Play.BootToLobby();
+            var panel = "Main" + Jobs13.Panels + "ConfirmPanel(Clone)";
+            Play.Key(KeyCode.Escape);
+            Jobs13.Shown(panel);
+            Assert.Equal("Are you sure you want to quit?", Jobs13.Text(panel + "/Description"));
+
+            Play.Tap(panel, "OnCancelClick");
+            Assert.Null(Play.Find(panel));
+            Play.Run(10);
+            Assert.False(Engine.QuitRequested);
+
+            Play.Key(KeyCode.Escape);
+            Jobs13.Shown(panel);
+            Play.Tap(panel, "OnConfirmClick");
+            Assert.True(Engine.QuitRequested);
+        }
+    }
+
+    public class AudioManagerTests
+    {
+        [Fact]
+        public void SoundsAndSongsPlayThroughTheirMixerGroups()
+        {
+            var screen = Jobs13.OpenSettings();
+            var audio = Play.At<AudioManager>("Main/AudioManager");
+            Assert.Equal("theme", audio.MusicSource.clip.name);
+            Assert.Equal("button", audio.Source.clip.name);
+
+            foreach (var key in new[] { "boom", "chest", "damage", "giveItem", "locked", "missionComplate", "button" })
+            {
+                var log = Jobs13.Logged(() => Jobs13.Dispatch(AudioEvent.Play, key));
+                Assert.Contains("'" + key + "' through mixer group 'Effects'", log);
+            }
+
+            Jobs13.Dispatch(AudioEvent.StartGameplay);
+            Assert.Equal("gameplay", audio.MusicSource.clip.name);
+            Jobs13.Dispatch(GamePlayEvent.PlaySong);
+            Assert.Equal("theme", audio.MusicSource.clip.name);
+            // The lobby's song goes on when the lobby shows again.
+            Assert.DoesNotContain("plays", Jobs13.Logged(() => Jobs13.Dispatch(GamePlayEvent.PlaySong)));
+
+            // The volume controls set the mixer that the two sources play through.
+            var mixer = Play.At<MusicControlView>(screen + "/Music").Mixer;
+            Assert.Same(mixer, audio.MusicSource.outputAudioMixerGroup.audioMixer);
+            Assert.Same(mixer, audio.Source.outputAudioMixerGroup.audioMixer);
+            Assert.Equal("Music", audio.MusicSource.outputAudioMixerGroup.name);
+        }
+    }
+
+    public class RateUsAndAlertTests
+    {
+        [Fact]
+        public void RateUsOpensTheStoreForAGoodRating()
+        {
+            Play.BootToLobby();
+            var panel = "Main" + Jobs13.Panels + "RateUsPanel(Clone)";
+            foreach (var rate in new[] { 2, 5 })
+            {
+                Jobs13.Dispatch(SystemEvent.RateUsRequest);
+                Jobs13.Shown(panel);
+                var log = Jobs13.Logged(() =>
+                {
+                    Play.Tap(panel, "OnRateClick", rate);
+                    Assert.True(Play.RunUntil(() => Play.Find(panel) == null));
+                });
+                Assert.Equal(rate >= 4, log.Contains("Application.OpenURL: market://details?id="));
+                Assert.True(Play.Get<IScreenModel>().RateUsAdviced);
+            }
+        }
+
+        // A failed request shows the server's error; only a server out of reach quits on OK.
+        [Fact]
+        public void ServerErrorsShowAnAlertThatClosesOnItsButton()
+        {
+            var screen = Jobs13.OpenSettings("Server");
+            var panel = "Server" + Jobs13.Panels + "AlertPanel(Clone)";
+            UnityWebRequest.RegisterHandler(GameServer.Backend.Host, request => (500, new byte[0]));
+            Jobs13.Drag(screen + "/Music", 0.5f);
+            Play.Tap(screen, "OnBackClick");
+            Jobs13.Shown(panel);
+            Assert.Equal("Something went wrong on the server.", Jobs13.Text(panel + "/Description"));
+            Play.Tap(panel, "OnConfirmClick");
+            Assert.Null(Play.Find(panel));
+            Assert.False(Engine.QuitRequested);
+
+            Jobs13.Dispatch(SystemEvent.CheckVersion);
+            Jobs13.Dispatch(ServerEvent.ResponseCodePanel, 1000);
+            Jobs13.Dispatch(SystemEvent.ServerError, ErrorCode.NoConnection);
+            Assert.True(Play.RunUntil(() => Play.Find("Server/ScreenManager/Panels").transform.childCount == 3));
+            Play.Run(1);
+            var panels = Play.Find("Server/ScreenManager/Panels").transform;
+            Assert.Equal("A new version is available. Please update the game to continue.", panels.GetChild(0).Find("Description").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("Connection Lost", panels.GetChild(1).Find("Title").GetComponent<TextMeshProUGUI>().text);
+            Assert.Equal("No internet connection.", panels.GetChild(2).Find("Description").GetComponent<TextMeshProUGUI>().text);
+            Play.Tap(panel, "OnConfirmClick");
+            Assert.False(Engine.QuitRequested);
+            Play.Tap(panel, "OnConfirmClick");
+            Assert.True(Engine.QuitRequested);
+        }
+    }
+}
