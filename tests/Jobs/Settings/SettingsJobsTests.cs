@@ -189,6 +189,17 @@ namespace Game.Tests.Jobs.Settings
             Assert.Equal("Try Again", Jobs13.Text(screen + "/Facebook/Label"));
             Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/GooglePlay/Label") == "Login"));
         }
+
+        // The toggle follows the server's reply to "link", not the request it sent.
+        [Fact]
+        public void GooglePlayToggleShowsLogoutOnceTheServerLinks()
+        {
+            var screen = Jobs13.OpenSettings("Server");
+            var linked = Encoding.UTF8.GetBytes("{\"success\":true,\"responseCode\":100,\"entity\":\"{}\"}");
+            UnityWebRequest.RegisterHandler(GameServer.Backend.Host, request => (200, linked));
+            Play.Tap(screen + "/GooglePlay", "OnButtonClick");
+            Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/GooglePlay/Label") == "Logout"));
+        }
     }
 
     public class QuitConfirmTests

@@ -3,6 +3,7 @@ using Assets.Scripts.Project.Services.Enum;
 using Assets.Scripts.Project.Services.Vo;
 using Assets.Scripts.Project.Services.Vo.Request;
 using Assets.Scripts.Service.Authentication;
+using Newtonsoft.Json;
 using strange.extensions.dispatcher.eventdispatcher.api;
 using strange.extensions.mediation.impl;
 using UnityEngine;
@@ -89,7 +90,7 @@ namespace Assets.Scripts.Service.Authentication.Imp.View
         /// </summary>
         private void OnLoginResponse(RequestVo vo)
         {
-            Debug.Log("-RESPONSED-: Google Login response json: " + vo.Data);
+            Debug.Log("-RESPONSED-: Google Login response json: " + JsonConvert.SerializeObject(vo.Response));
 
             Project.Services.Vo.GenericResponseVo e = vo.Response;
             if(e.success)
