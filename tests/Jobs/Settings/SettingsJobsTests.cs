@@ -1,6 +1,6 @@
 // Tests of issue 13's jobs, driven as a player would through the booted game: the settings screen
 // (volumes, language, quality, account toggles, back), quitting with a confirm, sound and music,
-// and the rate-us and alert panels.
+// and the rate-us panel. The alert panel's tests are the server errors' (tests/Jobs/Server, issue 16).
 using System;
 using System.IO;
 using System.Text;
@@ -143,6 +143,8 @@ namespace Game.Tests.Jobs.Settings
             var screen = Jobs13.OpenSettings("Main", folder);
             Jobs13.Drag(screen + "/Music", 0.25f);
             Play.Tap(screen + "/Language", "OnLanguageClick");
+            Play.Tap(screen + "/Quality", "OnPreviousClick");
+            var quality = QualitySettings.GetQualityLevel();
             Play.Tap(screen, "OnBackClick");
             Play.Run(10);
 
@@ -150,6 +152,7 @@ namespace Game.Tests.Jobs.Settings
             Assert.Equal(0.25f, Play.At<Slider>(screen + "/Music").value);
             Assert.Equal("tr", Jobs13.Text(screen + "/Language/Label"));
             Assert.Equal("Giriş Yap", Play.Get<ILocalizationService>().GetText("Login"));
+            Assert.Equal(quality, QualitySettings.GetQualityLevel());
         }
 
         // Online, back sends the settings to the server only when one of them changed.
@@ -256,7 +259,7 @@ namespace Game.Tests.Jobs.Settings
         }
     }
 
-    public class RateUsAndAlertTests
+    public class RateUsPanelTests
     {
         [Fact]
         public void RateUsOpensTheStoreForAGoodRating()
@@ -275,36 +278,6 @@ namespace Game.Tests.Jobs.Settings
                 Assert.Equal(rate >= 4, log.Contains("Application.OpenURL: market://details?id="));
                 Assert.True(Play.Get<IScreenModel>().RateUsAdviced);
             }
-        }
-
-        // A failed request shows the server's error; only a server out of reach quits on OK.
-        [Fact]
-        public void ServerErrorsShowAnAlertThatClosesOnItsButton()
-        {
-            var screen = Jobs13.OpenSettings("Server");
-            var panel = "Server" + Jobs13.Panels + "AlertPanel(Clone)";
-            UnityWebRequest.RegisterHandler(GameServer.Backend.Host, request => (500, new byte[0]));
-            Jobs13.Drag(screen + "/Music", 0.5f);
-            Play.Tap(screen, "OnBackClick");
-            Jobs13.Shown(panel);
-            Assert.Equal("Something went wrong on the server.", Jobs13.Text(panel + "/Description"));
-            Play.Tap(panel, "OnConfirmClick");
-            Assert.Null(Play.Find(panel));
-            Assert.False(Engine.QuitRequested);
-
-            Jobs13.Dispatch(SystemEvent.CheckVersion);
-            Jobs13.Dispatch(ServerEvent.ResponseCodePanel, 1000);
-            Jobs13.Dispatch(SystemEvent.ServerError, ErrorCode.NoConnection);
-            Assert.True(Play.RunUntil(() => Play.Find("Server/ScreenManager/Panels").transform.childCount == 3));
-            Play.Run(1);
-            var panels = Play.Find("Server/ScreenManager/Panels").transform;
-            Assert.Equal("A new version is available. Please update the game to continue.", panels.GetChild(0).Find("Description").GetComponent<TextMeshProUGUI>().text);
-            Assert.Equal("Connection Lost", panels.GetChild(1).Find("Title").GetComponent<TextMeshProUGUI>().text);
-            Assert.Equal("No internet connection.", panels.GetChild(2).Find("Description").GetComponent<TextMeshProUGUI>().text);
-            Play.Tap(panel, "OnConfirmClick");
-            Assert.False(Engine.QuitRequested);
-            Play.Tap(panel, "OnConfirmClick");
-            Assert.True(Engine.QuitRequested);
         }
     }
 }

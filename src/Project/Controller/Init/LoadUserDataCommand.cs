@@ -3,6 +3,7 @@ using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Service.Save;
 using strange.extensions.command.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
+using UnityEngine;
 
 namespace Assets.Scripts.Project.Controller.Init
 {
@@ -40,6 +41,8 @@ namespace Assets.Scripts.Project.Controller.Init
 			playerModel.Player = playerModelNew.Player;
 			playerModel.Stats = playerModelNew.Stats;
 			playerModel.User = playerModelNew.User;
+			// The saved quality is applied, as the online start does once its settings arrive.
+			QualitySettings.SetQualityLevel((int)playerModel.Settings.Quality);
 			dispatcher.Dispatch(SystemEvent.InitGame);
 			Release();
 		}
