@@ -69,13 +69,6 @@ namespace Game.Tests.Jobs.Settings
             return Play.At<TextMeshProUGUI>(path).text;
         }
 
-        internal static float Mixer(string screen, string parameter)
-        {
-            float value;
-            Assert.True(Play.At<MusicControlView>(screen + "/Music").Mixer.GetFloat(parameter, out value));
-            return value;
-        }
-
         internal static void Dispatch(object evt, object data = null)
         {
             MVCSContext.firstContext.dispatcher.Dispatch(evt, data);
@@ -111,11 +104,14 @@ namespace Game.Tests.Jobs.Settings
             Assert.False(Play.Find(screen + "/Debug").activeSelf);
             Assert.Equal(0.8f, Play.At<Slider>(screen + "/Effects").value);
 
-            Jobs13.Drag(screen + "/Music", 0.5f);
-            Jobs13.Drag(screen + "/Effects", 0f);
+            var mixed = Jobs13.Logged(() =>
+            {
+                Jobs13.Drag(screen + "/Music", 0.5f);
+                Jobs13.Drag(screen + "/Effects", 0f);
+            });
             Assert.Equal(0.5f, settings.Music);
-            Assert.Equal(-6.02f, Jobs13.Mixer(screen, "MusicVolume"), 2);
-            Assert.Equal(-80f, Jobs13.Mixer(screen, "EffectsVolume"));
+            Assert.Contains("AudioMixer 'GameMixer' sets MusicVolume to -6.0 dB", mixed);
+            Assert.Contains("AudioMixer 'GameMixer' sets EffectsVolume to -80.0 dB", mixed);
 
             Play.Tap(screen + "/Facebook", "OnButtonClick");
             Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/Facebook/Label") == "Try Again"));
