@@ -93,7 +93,7 @@ namespace Game.Tests.Jobs.Level
             {
                 var trooper = new GameObject(assigned.PlayerTrooper.TrooperKey);
                 trooper.SetActive(false);
-                trooper.AddComponent<Trooper>().Vo = assigned;
+                trooper.AddComponent<Assets.Scripts.Project.Entity.Trooper.Trooper>().Vo = assigned;
                 trooper.AddComponent<DamageTaker>();
                 trooper.AddComponent<FireBehaviour>();
                 trooper.AddComponent<NavMeshAgent>();
