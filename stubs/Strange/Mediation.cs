@@ -1,7 +1,8 @@
 // Stand-in for StrangeIoC's mediation: a View (MonoBehaviour) registers on Awake, or on Start if
 // no context was ready, with the context of the nearest ContextView up its parents, else (on Start
 // only, so a prefab instantiated with no parent registers once it is placed) the root context. It
-// is injected; each mediator bound to its type becomes a component on its GameObject,
+// is injected, after the views below it, which register with it; each mediator bound to its type
+// becomes a component on its GameObject,
 // is given the view (by its type or ToAbstraction interface) and its injections, then OnRegister.
 // Destroying the view runs OnRemove.
 using System;
@@ -173,6 +174,16 @@ namespace strange.extensions.mediation.impl
         internal void Register(View view)
         {
             view.state.context = context;
+            // As StrangeIoC does, the views below a registering view (inactive ones too) are mediated
+            // with it, before it, last child first.
+            View[] below = view.gameObject.GetComponentsInChildren<View>(true);
+            for (int i = below.Length - 1; i >= 0; i--)
+            {
+                if (below[i].state.context == null && below[i].FindContext() == context)
+                {
+                    Register(below[i]);
+                }
+            }
             injector.Inject(view);
             MediationBinding binding;
             if (!bindings.TryGetValue(view.GetType(), out binding))

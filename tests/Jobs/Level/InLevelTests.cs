@@ -286,6 +286,21 @@ namespace Game.Tests.Jobs.Level
         }
 
         [Fact]
+        public void GrenadeSlotHoldsTheGrenadesAndOpensTheMapWhenEmpty()
+        {
+            StartLevel();
+            SpawnSquad();
+            var slot = Play.At<GameplayUiDragger>(Hud + "/SlotBomb");
+            Assert.Equal(Play.Get<IWalletModel>().GetBalance(CurrencyType.Grenade), slot.GrenadeCount);
+
+            Play.Get<IGameModel>().GrenadeCount = 0;
+            Dispatcher.Dispatch(GamePlayEvent.UpdateUiDragger);
+            slot.OnPointerDown(null);
+
+            Opens("MapScreen");
+        }
+
+        [Fact]
         public void MapSellsGrenadesOnlineOneAtATime()
         {
             StartLevel("Server");
