@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI's Selectable, Button, Toggle and Slider: components holding their
-// state (interactable, isOn, value within Unity's default range 0..1); Button.onClick is a
+// state (interactable, isOn, value within its range, Unity's default 0..1); Button.onClick is a
 // UnityEvent that a test invokes to press the button; Slider.DragTo moves a slider.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -25,11 +25,15 @@ namespace UnityEngine.UI
     {
         private float valueValue;
 
-        // Kept within 0..1.
+        // The range a scene gives the slider (Unity's default 0..1).
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1f;
+
+        // Kept within the range.
         public float value
         {
             get { return valueValue; }
-            set { valueValue = Mathf.Clamp01(value); }
+            set { valueValue = Mathf.Clamp(value, minValue, maxValue); }
         }
 
         // Stand-in only: a player's drag to that percentage of the range, as the example taps it.

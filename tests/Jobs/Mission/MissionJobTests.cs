@@ -26,6 +26,7 @@ using strange.extensions.dispatcher.eventdispatcher.api;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests.Jobs.Mission
@@ -90,6 +91,11 @@ namespace Game.Tests.Jobs.Mission
 
             Play.Get<IWalletModel>().Withdraw(new CurrencyVo { Type = CurrencyType.Bullet, Amount = 30 });
             Assert.Equal("1970", Play.At<TextMeshProUGUI>("Main/TopBar/Bullet/Label").text);
+
+            // PlayerData: 200 XP leaves level 1, so 100 XP fills half the bar.
+            Play.Get<IPlayerModel>().Player.Xp = 100;
+            MVCSContext.firstContext.dispatcher.Dispatch(PlayerEvent.XpChanged);
+            Assert.Equal(50f, Play.At<Slider>("Main/TopBar/Profile/XpBar").value);
 
             var requests = ScreenRequests();
             Play.Tap("Main/TopBar", "OnCoinClick");
