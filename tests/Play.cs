@@ -3,7 +3,10 @@
 // steps frames, and taps what a player taps.
 using System;
 using System.IO;
+using System.Reflection;
 using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Project.Bootstrap;
+using Assets.Scripts.Project.Model.Mission;
 using Example;
 using strange.extensions.context.impl;
 using UnityEngine;
@@ -31,6 +34,33 @@ namespace Game.Tests
             }
             SceneManager.LoadScene(scene);
             Assert.True(RunUntil(() => Get<IScreenModel>().Current == "LobbyScreen"), "the lobby screen did not open");
+        }
+
+        // From the lobby: the start button, the current level on the map (select, then go on) and the
+        // team screen's start, until the load chain has loaded the level scene; then a bare
+        // LevelBootstrap root in that scene, standing in for the scene's root object (level scenes are
+        // not written). root is the boot scene's root, "Main" or "Server".
+        public static LevelBootstrap StartLevel(string root = "Main")
+        {
+            var screens = root + "/ScreenManager/Screens/";
+            Run(60);
+            Tap(screens + "LobbyScreen(Clone)", "OnGameStartClicked");
+            Assert.True(RunUntil(() => Get<IScreenModel>().Current == "LevelScreen"), "the map did not open");
+            Run(120);
+            var level = "Level" + Get<IMissionModel>().CurrentLevel.Id;
+            Tap(screens + "LevelScreen(Clone)/Container/" + level, "OnClick");
+            Tap(screens + "LevelScreen(Clone)/Container/" + level, "OnClick");
+            Assert.True(RunUntil(() => Get<IScreenModel>().Current == "TeamScreen"), "the team screen did not open");
+            Run(60);
+            Tap(screens + "TeamScreen(Clone)", "OnStartGameClick");
+            Assert.True(RunUntil(() => SceneManager.GetSceneByName(level).name != null), "the level scene did not load");
+
+            // New objects go to the first scene, and the stand-in has no call to move one, so the
+            // root is given the level scene's place directly.
+            var go = new GameObject(level);
+            var data = typeof(Scene).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SceneManager.GetSceneByName(level));
+            typeof(GameObject).GetField("sceneData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go, data);
+            return go.AddComponent<LevelBootstrap>();
         }
 
         public static T Get<T>()

@@ -70,17 +70,7 @@ namespace Game.Tests.Jobs.Level
                 Play.Run(300);
             }
             Play.BootToLobby(scene, folder);
-            Play.Run(2);
-            Play.Tap(Screens + "LobbyScreen(Clone)", "OnGameStartClicked");
-            Opens("LevelScreen");
-            Play.Run(60);
-            Play.Tap(Screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
-            Play.Tap(Screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
-            Opens("TeamScreen");
-            Play.Tap(Screens + "TeamScreen(Clone)", "OnStartGameClick");
-            Assert.True(Play.RunUntil(() => SceneManager.GetSceneByName("Level1").name == "Level1"), "the level scene did not load");
-            var level = new GameObject("Level1");
-            level.AddComponent<LevelBootstrap>();
+            var level = Play.StartLevel(scene).gameObject;
             Opens("HudScreen");
             return level;
         }

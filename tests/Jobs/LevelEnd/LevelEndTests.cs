@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Core.Events;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Core.View.Confirm;
@@ -38,7 +37,8 @@ namespace Game.Tests.Jobs.LevelEnd
         private const string Success = "Main/ScreenManager/Screens/SuccessScreen(Clone)";
         private const string Fail = "Main/ScreenManager/Screens/FailScreen(Clone)";
 
-        private string Screens = "Main/ScreenManager/Screens/";
+        // The boot scene's root: "Main" offline, "Server" online.
+        private string _root = "Main";
 
         private LevelBootstrap _level;
 
@@ -57,33 +57,10 @@ namespace Game.Tests.Jobs.LevelEnd
             return saveService.GetData<IPlayerModel>();
         }
 
-        // The lobby's start, the current level on the map (select, then go on) and the team screen's
-        // start, until the load chain has loaded the level scene; then the bare level root.
         private void StartLevel()
         {
-            Play.Run(60);
-            Play.Tap(Screens + "LobbyScreen(Clone)", "OnGameStartClicked");
-            Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
-            Play.Run(120);
-            var id = Play.Get<IMissionModel>().CurrentLevel.Id;
-            Play.Tap(Screens + "LevelScreen(Clone)/Container/Level" + id, "OnClick");
-            Play.Tap(Screens + "LevelScreen(Clone)/Container/Level" + id, "OnClick");
-            Assert.True(Play.RunUntil(() => Current == "TeamScreen"), "the team screen did not open");
-            Play.Run(60);
-            Play.Tap(Screens + "TeamScreen(Clone)", "OnStartGameClick");
-            Assert.True(Play.RunUntil(() => Loaded("Level" + id)), "the level scene did not load");
-            _level = PutLevelRoot("Level" + id);
+            _level = Play.StartLevel(_root);
             Play.Run(2);
-        }
-
-        // A GameObject with LevelBootstrap in that scene, as the scene's root object would be (the
-        // stand-in makes new objects in the active scene and has no call to move one).
-        private static LevelBootstrap PutLevelRoot(string scene)
-        {
-            var go = new GameObject("Level");
-            var data = typeof(Scene).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SceneManager.GetSceneByName(scene));
-            typeof(GameObject).GetField("sceneData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go, data);
-            return go.AddComponent<LevelBootstrap>();
         }
 
         // What the level's own objects do at its end: the collectible manager hands its medal list
@@ -163,7 +140,7 @@ namespace Game.Tests.Jobs.LevelEnd
             SceneManager.LoadScene("Server");
             Play.Run(300);
             Play.BootToLobby("Server", folder);
-            Screens = "Server/ScreenManager/Screens/";
+            _root = "Server";
             StartLevel();
             ReachExtraction(1600);
             Play.Run(10);
