@@ -1,6 +1,7 @@
 // Stand-in for StrangeIoC's command binder and commands: an event key bound to command classes,
 // run in parallel (default) or in sequence (the next starts when the previous ends; a Retain()ed
-// command ends at its Release()), optionally Once. Each run makes fresh, injected commands.
+// command ends at its Release(); Fail() stops the sequence), optionally Once. Each run makes fresh,
+// injected commands.
 using System;
 using System.Collections.Generic;
 using strange.extensions.command.api;
@@ -35,6 +36,7 @@ namespace strange.extensions.command.impl
     {
         internal bool retained;
         internal bool executing;
+        internal bool failed;
         internal Action onDone;
 
         public ICommandBinder commandBinder { get; set; }
@@ -61,6 +63,14 @@ namespace strange.extensions.command.impl
                 onDone = null;
                 done?.Invoke();
             }
+        }
+
+        // Ends the command and stops the rest of its sequence.
+        public void Fail()
+        {
+            failed = true;
+            retained = false;
+            onDone = null;
         }
     }
 
@@ -172,7 +182,7 @@ namespace strange.extensions.command.impl
                 {
                     command.executing = false;
                 }
-                if (command.retained && binding.sequence)
+                if ((command.retained || command.failed) && binding.sequence)
                 {
                     return;
                 }

@@ -125,15 +125,17 @@ namespace Assets.Scripts.Project.Controller.Level
                 }
             }
 
-            inventoryModel.Add(itemModel.GetByKey("m16"), 0);
-            inventoryModel.Add(itemModel.GetByKey("m16"), 0);
-            inventoryModel.Add(itemModel.GetByKey("m60"), 0);
-            inventoryModel.Add(itemModel.GetByKey("m110"), 0);
+            // Each trooper gets the weapon added for it here, not the first one of that key the
+            // inventory already holds.
+            var m16First = inventoryModel.Add(itemModel.GetByKey("m16"), 0);
+            var m16Second = inventoryModel.Add(itemModel.GetByKey("m16"), 0);
+            var m60 = inventoryModel.Add(itemModel.GetByKey("m60"), 0);
+            var m110 = inventoryModel.Add(itemModel.GetByKey("m110"), 0);
 
-            teamModel.GetByKey("char07").WeaponInventoryId = inventoryModel.GetByKey("m16")[0].Id;
-            teamModel.GetByKey("char03").WeaponInventoryId = inventoryModel.GetByKey("m16")[0].Id;
-            teamModel.GetByKey("char04").WeaponInventoryId = inventoryModel.GetByKey("m60")[0].Id;
-            teamModel.GetByKey("char05").WeaponInventoryId = inventoryModel.GetByKey("m110")[0].Id;
+            teamModel.GetByKey("char07").WeaponInventoryId = m16First;
+            teamModel.GetByKey("char03").WeaponInventoryId = m16Second;
+            teamModel.GetByKey("char04").WeaponInventoryId = m60;
+            teamModel.GetByKey("char05").WeaponInventoryId = m110;
 
             resultModel.Add(missionModel.CurrentLevel, 0);
 

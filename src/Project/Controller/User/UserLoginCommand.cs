@@ -151,8 +151,10 @@ namespace Assets.Scripts.Project.Controller.User
             if (vo.Response.success)
             {
                 this.dispatcher.Dispatch(GamePlayEvent.LoadTutorial);
-                
-                this.Release();
+
+                // The start sequence ends here: the tutorial sets up its own level and team, and its
+                // end restarts the app (RestartApp), which logs in again and downloads the user data.
+                this.Fail();
             }
             else
             {
