@@ -234,6 +234,15 @@ namespace Assets.Scripts.Project.Config
                     .To<LoadTerrainCommand>()
                     .To<LoadTutorialEndCommand>();
 
+            // A restart (the tutorial's end) checks the user and loads the save again, then inits
+            // the user data into the lobby, as the start does.
+            commandBinder.Bind(GamePlayEvent.RestartApp)
+                    .InSequence()
+                    .To<CheckUserCommand>()
+                    .To<LoadUserDataCommand>()
+                    .To<InitUserDataCommand>()
+                    .To<SetLanguageCommand>();
+
             commandBinder.Bind(GamePlayEvent.ClearLevel)
                     .To<ClearLevelCommand>();
 

@@ -8,6 +8,7 @@ using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Mission;
+using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Wallet;
 using strange.extensions.context.impl;
@@ -66,6 +67,29 @@ namespace Game.Tests.Jobs.Tutorial
             Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "LobbyScreen"), "the lobby screen did not open");
             // The server's new player: its team and wallet, downloaded at the restart.
             Assert.Equal(8, Play.Get<ITeamModel>().List.Count);
+            Assert.Equal(100000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+            Assert.Equal(1, Play.Get<IMissionModel>().CurrentLevel.Id);
+        }
+
+        [Fact]
+        public void OfflineIntroFromTheMapEndsInTheLobbyWithTheSaveKept()
+        {
+            Play.BootToLobby();
+            Play.Tap("Main/ScreenManager/Screens/LobbyScreen(Clone)", "OnGameStartClicked");
+            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "LevelScreen"));
+            Play.Run(60);
+            Play.Tap("Main/ScreenManager/Screens/LevelScreen(Clone)/IntroFlag", "PlayIntro");
+            Assert.True(Play.RunUntil(() => SceneManager.GetSceneByName("Intro").name != null), "the intro scene did not load");
+            Assert.Equal(1000, Play.Get<IMissionModel>().CurrentLevel.Id);
+
+            FinishTutorial();
+            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "LobbyScreen"), "the lobby screen did not open");
+
+            // The player as saved: the tutorial's skill upgrades, weapons and level are gone.
+            var team = Play.Get<ITeamModel>();
+            Assert.Equal(8, team.List.Count);
+            Assert.All(team.GetByKey("char07").Levels, l => Assert.Equal(1, l.Value));
+            Assert.Equal(8, Play.Get<IPlayerModel>().Player.Inventory.Count);
             Assert.Equal(100000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
             Assert.Equal(1, Play.Get<IMissionModel>().CurrentLevel.Id);
         }

@@ -74,6 +74,12 @@ namespace Assets.Scripts.Project.Controller.Init
 				return;
 			}
 
+			// The models start empty, so a restart loads the save again instead of adding to it.
+			inventoryModel.Reset();
+			walletModel.Reset();
+			teamModel.Reset();
+			resultModel.Reset();
+
 			inventoryModel.Load();
 
 			if (playerModel.IsNewUser)

@@ -24,9 +24,9 @@ namespace Assets.Scripts.Project.Controller.Init
 			template.Reset();
 			saveService.SetTemplate(template);
 			dispatcher.AddListener(SaveEvent.DataReady, OnDataReady);
-			saveService.LoadData();
-			// Retained until DataReady fires.
+			// Retained until DataReady fires, which may happen inside LoadData.
 			Retain();
+			saveService.LoadData();
 		}
 
 		private void OnDataReady(IEvent payload)
