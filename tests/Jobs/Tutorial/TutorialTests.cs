@@ -75,6 +75,7 @@ namespace Game.Tests.Jobs.Tutorial
         public void OfflineIntroFromTheMapEndsInTheLobbyWithTheSaveKept()
         {
             Play.BootToLobby();
+            Play.Run(60);
             Play.Tap("Main/ScreenManager/Screens/LobbyScreen(Clone)", "OnGameStartClicked");
             Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "LevelScreen"));
             Play.Run(60);

@@ -155,7 +155,8 @@ namespace Assets.Scripts.Project.Model.Item
         {
             _map.Clear();
             _typeListMap.Clear();
-            List.Clear();
+            // A new list: clearing List would also empty the loaded asset's list it points to.
+            List = new List<ItemVo>();
         }
     }
 }

@@ -29,7 +29,8 @@ namespace Assets.Scripts.Project.Model.Trooper
 		
 		public void Reset()
 		{
-			List.Clear();
+			// A new list: clearing List would also empty the loaded asset's list it points to.
+			List = new List<TrooperVo>();
 			_map.Clear();
 			_suitMap.Clear();
 			_enemyMap.Clear();
