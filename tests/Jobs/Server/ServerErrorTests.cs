@@ -37,7 +37,7 @@ namespace Game.Tests.Jobs.Server
 
         // A device the server knows (registered by a first start, which goes to the tutorial),
         // started again up to the lobby.
-        internal static void KnownDeviceAtLobby()
+        internal static string KnownDeviceAtLobby()
         {
             var folder = Play.NewFolder();
             Engine.Reset(folder);
@@ -45,6 +45,7 @@ namespace Game.Tests.Jobs.Server
             SceneManager.LoadScene("Server");
             Assert.True(Play.RunUntil(() => SceneManager.GetSceneByName("Intro").name != null), "the tutorial did not load");
             Play.BootToLobby("Server", folder);
+            return folder;
         }
 
         // A settings change, as the settings panel sends it, meeting the server's answer.
