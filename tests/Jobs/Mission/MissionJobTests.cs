@@ -18,6 +18,7 @@ using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.View.Level;
 using Assets.Scripts.Project.View.Team;
 using Assets.Scripts.Service.Save;
+using Example;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
@@ -43,15 +44,10 @@ namespace Game.Tests.Jobs.Mission
             return requests;
         }
 
-        // A press and release of the mouse at the screen point where the lobby camera sees that object.
+        // A finger's tap on that object as the lobby camera sees it.
         private static void Click(string path)
         {
-            var camera = Play.At<Camera>("Lobby/Camera");
-            Input.SetMousePosition(camera.WorldToScreenPoint(Play.Find(path).transform.position));
-            Input.SetMouseButton(0, true);
-            Engine.Step();
-            Input.SetMouseButton(0, false);
-            Engine.Step();
+            Assert.Null(Host.Click(path, 0));
         }
 
         private LevelButtonView Button(int index)
@@ -59,9 +55,10 @@ namespace Game.Tests.Jobs.Mission
             return Play.At<LevelButtonView>(_screens + "LevelScreen(Clone)/Container/Level" + index);
         }
 
-        // The start button of the lobby, until the map's buttons are shown.
+        // The start button of the lobby (once its view has started), until the map's buttons are shown.
         private void OpenMap()
         {
+            Play.Run(2);
             Play.Tap(_screens + "LobbyScreen(Clone)", "OnGameStartClicked");
             Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
             Assert.True(Play.RunUntil(() => !Play.At<LevelScreenView>(_screens + "LevelScreen(Clone)").blocked));
@@ -75,6 +72,7 @@ namespace Game.Tests.Jobs.Mission
             Play.Tap(_screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
             Play.Tap(_screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
             Assert.True(Play.RunUntil(() => Current == "TeamScreen"));
+            Play.Run(2);
         }
 
         private static bool LevelSceneLoaded(int id)
@@ -228,17 +226,24 @@ namespace Game.Tests.Jobs.Mission
             Assert.Equal("Mission cost: 50", Play.At<TextMeshProUGUI>(_screens + "TeamScreen(Clone)/TotalCost").text);
             Assert.False(Play.Find("Lobby/Lobby/Slots").activeSelf);
 
-            var requests = ScreenRequests();
+            // The second member swapped for the first trooper not in the squad (two pages on).
             Click("Lobby/TeamSlots/Slot2");
-            Assert.Equal(new[] { "TrooperScreen" }, requests);
+            Assert.True(Play.RunUntil(() => Current == "TrooperScreen"));
             Assert.Same(team.List[1], team.Selected);
             Assert.True(Play.Get<IGameModel>().ShowActiveSellectTrooper);
+            Play.Run(2);
+            Play.Tap(_screens + "TrooperScreen(Clone)", "OnRightClick");
+            Play.Tap(_screens + "TrooperScreen(Clone)", "OnRightClick");
+            Play.Tap(_screens + "TrooperScreen(Clone)", "OnSellectTrooperClick");
+            Assert.True(Play.RunUntil(() => Current == "TeamScreen"));
+            Assert.Equal("char04", slots[1].Vo.TrooperKey);
+            Assert.Equal(new[] { "char01", "char03", "char04" }, team.AssignedList.Select(a => a.PlayerTrooper.TrooperKey).OrderBy(k => k));
 
-            Play.BootToLobby();
-            OpenTeam();
+            Play.Run(2);
             Play.Tap(_screens + "TeamScreen(Clone)", "OnBackClick");
             Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
-            Assert.Empty(Play.Get<ITeamModel>().AssignedList);
+            Assert.Empty(team.AssignedList);
+            Assert.False(slots[0].gameObject.activeSelf);
         }
 
         [Fact]
@@ -288,6 +293,7 @@ namespace Game.Tests.Jobs.Mission
             Play.Tap(_screens + "TeamScreen(Clone)", "OnStartGameClick");
             Play.Run(60);
             Assert.Equal(new[] { "BulletShopScreen" }, requests);
+            Assert.Equal(PurchaseType.Bullet, Play.Get<IGameModel>().RecomendedCurrencyType);
             Assert.Equal(40, wallet.GetBalance(CurrencyType.Bullet));
             Assert.Equal(0, loads);
             Assert.False(LevelSceneLoaded(1));
