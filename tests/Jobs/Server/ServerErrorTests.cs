@@ -4,11 +4,15 @@
 using System.Text;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Core.View.Confirm;
+using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
+using Assets.Scripts.Project.Model.Wallet;
+using Assets.Scripts.Service.Purchase;
 using Assets.Scripts.Service.Localization;
 using strange.extensions.context.impl;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -115,6 +119,28 @@ namespace Game.Tests.Jobs.Server
             Assert.Equal(Text("NewVersion"), Play.At<ConfirmPanelView>(Alert).DescriptionLabel.text);
             Play.Tap(Alert, "OnConfirmClick");
             Assert.False(Engine.QuitRequested);
+        }
+
+        [Fact]
+        public void PurchaseTheServerRefusesShowsThePurchaseErrorAndCreditsNothing()
+        {
+            KnownDeviceAtLobby();
+            Assert.True(Play.RunUntil(() => Play.Get<IPurchaseService>().IsInitialized()), "the store did not initialise");
+            var coins = Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin);
+            Play.Tap("Server/TopBar", "OnCoinClick");
+            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "CoinShopScreen"));
+            Play.Run(2);
+            ServerAnswers(200, Reply(409, "{\"ProductId\":\"pcoin2\",\"PurchaseState\":1}"));
+
+            StandardPurchasingModule.SetPaidForTests(true);
+            Play.Tap("Server/ScreenManager/Screens/CoinShopScreen(Clone)/Container/Item2", "OnPurchaseItem");
+            Assert.True(Play.RunUntil(() => Play.Find(Alert) != null, 120), "the alert panel did not open");
+            Play.Run(1);
+            Assert.Equal(Text("PurchaseError"), Play.At<ConfirmPanelView>(Alert).DescriptionLabel.text);
+            Play.Tap(Alert, "OnConfirmClick");
+
+            Assert.False(Engine.QuitRequested);
+            Assert.Equal(coins, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
         }
     }
 }
