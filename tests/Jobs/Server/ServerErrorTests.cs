@@ -122,7 +122,8 @@ namespace Game.Tests.Jobs.Server
         }
 
         [Fact]
-        public void PurchaseTheServerRefusesShowsThePurchaseErrorAndCreditsNothing()
+        // An unpaid purchase sends nothing; a paid one the server refuses shows the purchase error.
+        public void UnpaidOrRefusedCoinPurchaseCreditsNothing()
         {
             KnownDeviceAtLobby();
             Assert.True(Play.RunUntil(() => Play.Get<IPurchaseService>().IsInitialized()), "the store did not initialise");
@@ -130,7 +131,14 @@ namespace Game.Tests.Jobs.Server
             Play.Tap("Server/TopBar", "OnCoinClick");
             Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "CoinShopScreen"));
             Play.Run(2);
-            ServerAnswers(200, Reply(409, "{\"ProductId\":\"pcoin2\",\"PurchaseState\":1}"));
+            var sent = 0;
+            var refused = Encoding.UTF8.GetBytes(Reply(409, "{\"ProductId\":\"pcoin2\",\"PurchaseState\":1}"));
+            UnityWebRequest.RegisterHandler(GameServer.Backend.Host, _ => { sent++; return (200, refused); });
+
+            Play.Tap("Server/ScreenManager/Screens/CoinShopScreen(Clone)/Container/Item2", "OnPurchaseItem");
+            Play.Run(30);
+            Assert.Equal(0, sent);
+            Assert.Null(Play.Find(Alert));
 
             StandardPurchasingModule.SetPaidForTests(true);
             Play.Tap("Server/ScreenManager/Screens/CoinShopScreen(Clone)/Container/Item2", "OnPurchaseItem");
@@ -139,6 +147,7 @@ namespace Game.Tests.Jobs.Server
             Assert.Equal(Text("PurchaseError"), Play.At<ConfirmPanelView>(Alert).DescriptionLabel.text);
             Play.Tap(Alert, "OnConfirmClick");
 
+            Assert.Equal(1, sent);
             Assert.False(Engine.QuitRequested);
             Assert.Equal(coins, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
         }
