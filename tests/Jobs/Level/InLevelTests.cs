@@ -1,0 +1,395 @@
+// Tests of the jobs inside a level: the level is reached as a player reaches it (lobby -> map ->
+// level 1 -> team -> start), and a bare LevelBootstrap root stands in for the level scene's root
+// (level scenes are not written). What the level scene's own objects would send (the chopper's
+// CreateTeam, the spawner's TeamCreated, a death, an arrival) is dispatched as they send it.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Core.Events;
+using Assets.Scripts.Project.Behaviour;
+using Assets.Scripts.Project.Bootstrap;
+using Assets.Scripts.Project.Entity.Gun;
+using Assets.Scripts.Project.Entity.Level;
+using Assets.Scripts.Project.Entity.Trooper;
+using Assets.Scripts.Project.Enums;
+using Assets.Scripts.Project.Events;
+using Assets.Scripts.Project.Manager;
+using Assets.Scripts.Project.Manager.Quest;
+using Assets.Scripts.Project.Model;
+using Assets.Scripts.Project.Model.Mission;
+using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.Model.Result;
+using Assets.Scripts.Project.Model.Team;
+using Assets.Scripts.Project.Model.Wallet;
+using Assets.Scripts.Project.View.Hud;
+using Assets.Scripts.Service.Save;
+using Newtonsoft.Json.Linq;
+using strange.extensions.context.impl;
+using strange.extensions.dispatcher.eventdispatcher.api;
+using TMPro;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests.Jobs.Level
+{
+    public class InLevelTests
+    {
+        // The boot scene's root: "Main" offline, "Server" online.
+        private string _root = "Main";
+
+        private string Screens => _root + "/ScreenManager/Screens/";
+
+        private string Hud => Screens + "HudScreen(Clone)";
+
+        private static string Current => Play.Get<IScreenModel>().Current;
+
+        private static IEventDispatcher Dispatcher => MVCSContext.firstContext.dispatcher;
+
+        // Runs until that screen is up and its view has registered.
+        private static void Opens(string screen)
+        {
+            Assert.True(Play.RunUntil(() => Current == screen), screen + " did not open");
+            Play.Run(2);
+        }
+
+        // Lobby -> map -> level 1 -> team -> start, then the level root once the level scene has
+        // loaded; returns when the HUD is up.
+        private GameObject StartLevel(string scene = "Main")
+        {
+            _root = scene;
+            var folder = Play.NewFolder();
+            if (scene == "Server")
+            {
+                // The device's first start registers it and runs the tutorial.
+                Engine.Reset(folder);
+                GameServer.Backend.Register();
+                SceneManager.LoadScene(scene);
+                Play.Run(300);
+            }
+            Play.BootToLobby(scene, folder);
+            Play.Run(2);
+            Play.Tap(Screens + "LobbyScreen(Clone)", "OnGameStartClicked");
+            Opens("LevelScreen");
+            Play.Run(60);
+            Play.Tap(Screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
+            Play.Tap(Screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
+            Opens("TeamScreen");
+            Play.Tap(Screens + "TeamScreen(Clone)", "OnStartGameClick");
+            Assert.True(Play.RunUntil(() => SceneManager.GetSceneByName("Level1").name == "Level1"), "the level scene did not load");
+            var level = new GameObject("Level1");
+            level.AddComponent<LevelBootstrap>();
+            Opens("HudScreen");
+            return level;
+        }
+
+        // Stands in for the level's TrooperSpawner: a trooper object per assigned trooper, with the
+        // parts of its template that a revive touches, then TeamCreated.
+        private static void SpawnSquad()
+        {
+            foreach (var assigned in Play.Get<ITeamModel>().AssignedList)
+            {
+                var trooper = new GameObject(assigned.PlayerTrooper.TrooperKey);
+                trooper.SetActive(false);
+                trooper.AddComponent<Assets.Scripts.Project.Entity.Trooper.Trooper>().Vo = assigned;
+                trooper.AddComponent<DamageTaker>();
+                trooper.AddComponent<FireBehaviour>();
+                trooper.AddComponent<NavMeshAgent>();
+                trooper.AddComponent<SphereCollider>();
+                trooper.AddComponent<Animator>();
+                var sensor = new GameObject("Sensor");
+                sensor.transform.SetParent(trooper.transform);
+                sensor.AddComponent<TrooperSensor>();
+                trooper.SetActive(true);
+                assigned.TrooperObject = trooper;
+                assigned.NormalizedHealth = 1f;
+            }
+            Play.Run(1);
+            // As the spawner counts the squad and the chopper's GetOff marks the level camera ready.
+            var game = Play.Get<IGameModel>();
+            game.TeamCount = Play.Get<ITeamModel>().AssignedList.Count;
+            game.LevelCameraReady = true;
+            Dispatcher.Dispatch(TrooperEvent.TeamCreated);
+            Play.Run(60);
+        }
+
+        // Adds a level object under the level root, its fields set before it wakes.
+        private static T AddToLevel<T>(GameObject level, System.Action<T> setUp = null) where T : Component
+        {
+            var go = new GameObject(typeof(T).Name);
+            go.SetActive(false);
+            go.transform.SetParent(level.transform);
+            var component = go.AddComponent<T>();
+            setUp?.Invoke(component);
+            go.SetActive(true);
+            return component;
+        }
+
+        private static List<object> Record(object evt)
+        {
+            var seen = new List<object>();
+            Dispatcher.AddListener(evt, (IEvent e) => seen.Add(e.data));
+            return seen;
+        }
+
+        private static string Label(string path)
+        {
+            return Play.At<TextMeshProUGUI>(path).text;
+        }
+
+        [Fact]
+        public void LevelLoadedMakesThePoolsAndOpensTheHud()
+        {
+            StartLevel();
+
+            Assert.Equal(50, Object.FindObjectsOfType<Bullet>().Length);
+            Assert.Equal(6, Object.FindObjectsOfType<Grenade>().Length);
+            Assert.Equal(15, Object.FindObjectsOfType<ScoreFlyer>().Length);
+            Assert.Equal(3, Object.FindObjectsOfType<Bubble>().Length);
+            Assert.Equal("HudScreen", Current);
+        }
+    
+        [Fact]
+        public void HudShowsTheSquadTheQuestMessageAndTheTimer()
+        {
+            StartLevel();
+            var timeOuts = Record(GamePlayEvent.TimeOut);
+
+            SpawnSquad();
+            Dispatcher.Dispatch(GamePlayEvent.ShowQuestMessage, new QuestMessage("ClearTheRoad", false, 0));
+            // The HUD sends TimeOut once less than a second is left.
+            Dispatcher.Dispatch(GamePlayEvent.StartTimer, 3f);
+            Play.Run(60);
+
+            var names = Play.Get<ITeamModel>().AssignedList.Count;
+            Assert.Equal(3, names);
+            for (var i = 1; i <= 3; i++)
+            {
+                Assert.True(Play.Find(Hud + "/Chars/Char" + i).activeSelf);
+                Assert.NotEmpty(Label(Hud + "/Chars/Char" + i + "/NameLayer/Name"));
+                Assert.False(Play.Find(Hud + "/Chars/Char" + i + "/Revive").activeSelf);
+            }
+            Assert.False(Play.Find(Hud + "/Chars/Char4").activeSelf);
+            Assert.True(Play.Find(Hud + "/Pause").activeSelf);
+            Assert.True(Play.Find(Hud + "/Map").activeSelf);
+            Assert.Equal("Clear the road<sprite name=checkbox_False>", Label(Hud + "/QuestListItem/Message"));
+            Assert.True(Play.Find(Hud + "/ClockPanel").activeSelf);
+            Assert.Empty(timeOuts);
+
+            Play.Run(90);
+            Assert.Single(timeOuts);
+        }
+
+        [Fact]
+        public void PauseStopsTimeAndResumeGivesTheHudBackWithItsTimer()
+        {
+            StartLevel();
+            SpawnSquad();
+            var timeOuts = Record(GamePlayEvent.TimeOut);
+            Dispatcher.Dispatch(GamePlayEvent.StartTimer, 4f);
+            Play.Run(30);
+
+            Play.Tap(Hud, "OnPauseClick");
+            Opens("PauseScreen");
+            Assert.Equal(0f, Time.timeScale);
+            Play.Run(120);
+
+            Play.Tap(Screens + "PauseScreen(Clone)", "OnResumeClick");
+            Opens("HudScreen");
+            Assert.Equal(1f, Time.timeScale);
+            Play.Run(30);
+            Assert.True(Play.Find(Hud + "/Chars/Char1").activeSelf);
+            Assert.True(Play.Find(Hud + "/ClockPanel").activeSelf);
+            Assert.Empty(timeOuts);
+            Play.Run(120);
+            Assert.Single(timeOuts);
+        }
+
+        [Fact]
+        public void PauseQuitGoesToTheLobbyAndClearsTheLevel()
+        {
+            StartLevel();
+            Play.Tap(Hud, "OnPauseClick");
+            Opens("PauseScreen");
+
+            Play.Tap(Screens + "PauseScreen(Clone)", "OnQuitGameClick");
+
+            Opens("LobbyScreen");
+            Play.Run(60);
+            Assert.Equal("Lobby", SceneManager.GetSceneByName("Lobby").name);
+            Assert.Null(SceneManager.GetSceneByName("Level1").name);
+            Assert.Empty(Play.Get<ITeamModel>().AssignedList);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void PauseTryAgainAsksThenPaysAndReloadsTheLevel()
+        {
+            StartLevel();
+            var wallet = Play.Get<IWalletModel>();
+            var bullets = wallet.GetBalance(CurrencyType.Bullet);
+            var loads = Record(GamePlayEvent.LoadLevel);
+            Play.Tap(Hud, "OnPauseClick");
+            Opens("PauseScreen");
+
+            Play.Tap(Screens + "PauseScreen(Clone)", "OnTryAgainClick");
+            Assert.True(Play.RunUntil(() => Play.Find(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)") != null));
+            Play.Run(2);
+            Assert.Equal("Restart the mission for 50?", Label(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)/Description"));
+            Assert.Empty(loads);
+            Play.Tap(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)", "OnConfirmClick");
+
+            Assert.True(Play.RunUntil(() => loads.Count == 1));
+            Assert.Equal(bullets - 50, wallet.GetBalance(CurrencyType.Bullet));
+            Assert.Equal(3, Play.Get<ITeamModel>().AssignedList.Count);
+            Assert.True(Play.RunUntil(() => SceneManager.GetSceneByName("Level1").name == "Level1"));
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void MapSellsGrenadesKeptOverTheSettingsAndDropsThemOnResume()
+        {
+            StartLevel();
+            SpawnSquad();
+            var wallet = Play.Get<IWalletModel>();
+            var coins = wallet.GetBalance(CurrencyType.Coin);
+            var drops = Record(GamePlayEvent.SendCollectibleForPachute);
+            var map = Screens + "MapScreen(Clone)";
+
+            Play.Tap(Hud, "OnMapClick");
+            Opens("MapScreen");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal("Destroy the fuel tanks", Label(map + "/Objectives/Objective1/Label"));
+            Assert.Equal("Go to the extraction point", Label(map + "/Objectives/Objective2/Label"));
+            Assert.Equal("500<sprite name=coin_white>", Label(map + "/Grenade/Price"));
+
+            Play.Tap(map, "OnBuyGrenadeClick");
+            Assert.Equal("1", Label(map + "/Grenade/Count"));
+            Play.Tap(map, "OnSettingClick");
+            Opens("SettingsScreen");
+            Play.Tap(Screens + "SettingsScreen(Clone)", "OnBackClick");
+            Opens("MapScreen");
+            Play.Tap(map, "OnBuyGrenadeClick");
+            Assert.Equal("2", Label(map + "/Grenade/Count"));
+
+            Assert.Equal(coins - 1000, wallet.GetBalance(CurrencyType.Coin));
+            var save = Play.Get<ISaveService>();
+            save.LoadData();
+            Assert.Equal(coins - 1000, save.GetData<IPlayerModel>().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Coin).Amount);
+
+            Play.Tap(map, "OnBackClick");
+            Opens("HudScreen");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(2, ((CollectItemData)drops.Single()).Count);
+        }
+
+        [Fact]
+        public void MapSellsGrenadesOnlineOneAtATime()
+        {
+            StartLevel("Server");
+            SpawnSquad();
+            var coins = ServerCoins();
+            var map = Screens + "MapScreen(Clone)";
+
+            Play.Tap(Hud, "OnMapClick");
+            Opens("MapScreen");
+            Assert.Equal("500<sprite name=coin_white>", Label(map + "/Grenade/Price"));
+            Play.Tap(map, "OnBuyGrenadeClick");
+            Play.Tap(map, "OnBuyGrenadeClick");
+            Play.Run(60);
+
+            Assert.Equal(coins - 1000, ServerCoins());
+            Assert.Equal(coins - 1000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+        }
+
+        private static int ServerCoins()
+        {
+            var state = JObject.Parse(File.ReadAllText(GameServer.Backend.StatePath));
+            return (int)state.SelectTokens("Accounts[*].Player.Wallet.GroupList[?(@.CurrencyType == 'Coin')]").Single()["Amount"];
+        }
+
+        [Fact]
+        public void ReviveByRewardedAdCancelsTheFail()
+        {
+            StartLevel();
+            SpawnSquad();
+            var team = Play.Get<ITeamModel>();
+            // The whole squad falls, as TrooperMediator reports each death and then the fail.
+            foreach (var assigned in team.AssignedList)
+            {
+                assigned.IsDead = true;
+                assigned.NormalizedHealth = 0f;
+                Dispatcher.Dispatch(TrooperEvent.Damaged, assigned.PlayerTrooper.TrooperKey);
+            }
+            Dispatcher.Dispatch(GamePlayEvent.Failed);
+            Assert.True(Play.Find(Hud + "/Chars/Char1/Revive").activeSelf);
+
+            Play.Tap(Hud + "/Chars/Char1", "OnRevive");
+            Play.Run(400);
+
+            Assert.Equal("HudScreen", Current);
+            var revived = team.AssignedList[0];
+            Assert.False(revived.IsDead);
+            Assert.Equal(1f, revived.NormalizedHealth);
+            Assert.True(Play.Get<IGameModel>().ReviveUsed);
+            Assert.False(Play.Find(Hud + "/Chars/Char1/Revive").activeSelf);
+            Assert.False(Play.Find(Hud + "/Chars/Char2/Revive").activeSelf);
+            Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void QuestsRunInOrderToTheExtractionAndTheLevelCompletes()
+        {
+            var level = StartLevel();
+            var completed = Record(GamePlayEvent.LevelCompleted);
+            AddToLevel<ExtractionPoint>(level, e => e.Model = new GameObject("Model"));
+            var quests = AddToLevel<QuestManager>(level, q => q.QuestObjects = new[]
+            {
+                new QuestObjects { MetaKey = "DestroyFuelTanks", Dialogs = new List<QuestDialog>() },
+                new QuestObjects { Dialogs = new List<QuestDialog>() }
+            });
+            var list = Play.Get<IMissionModel>().CurrentLevel.QuestList;
+            Assert.Equal(new[] { QuestType.Destroy, QuestType.GoTo }, list.Select(q => q.Type));
+
+            // The chopper lets the squad off; the first quest's objects report themselves.
+            Dispatcher.Dispatch(TrooperEvent.CreateTeam);
+            Dispatcher.Dispatch(GamePlayEvent.DestroyObjectBorn, "FuelTank");
+            Dispatcher.Dispatch(GamePlayEvent.DestroyObjectBorn, "Mast");
+            // Arriving at the extraction point before its quest counts for nothing.
+            Dispatcher.Dispatch(GamePlayEvent.EnteredTrooper, "ExtractionPoint");
+            Dispatcher.Dispatch(GamePlayEvent.DestroyedObject, "FuelTank");
+            Assert.False(list[0].IsCompleted);
+            Dispatcher.Dispatch(GamePlayEvent.DestroyedObject, "Mast");
+            Assert.True(list[0].IsCompleted);
+
+            Play.Run(200);
+            Assert.True(quests.GetComponent<QuestManagerMediator>() != null);
+            Assert.False(list[1].IsCompleted);
+            Dispatcher.Dispatch(GamePlayEvent.EnteredTrooper, "ExtractionPoint");
+            Assert.True(list[1].IsCompleted);
+            Assert.Empty(completed);
+
+            Play.Run(200);
+            Assert.Single(completed);
+        }
+
+        [Fact]
+        public void ScoreCountsEnemiesQuestsAndCiviliansIntoTheResult()
+        {
+            var level = StartLevel();
+            AddToLevel<ScoreManager>(level);
+
+            // ScoreMultipliers: EnemyDead 100, QuestCompleted 500, CivilDead 200.
+            Dispatcher.Dispatch(TrooperEvent.EnemyDied, "e1");
+            Dispatcher.Dispatch(TrooperEvent.EnemyDied, "e2");
+            Dispatcher.Dispatch(GamePlayEvent.CivilCount, 3);
+            Dispatcher.Dispatch(TrooperEvent.CivilDied);
+            level.GetComponent<LevelBootstrap>().context.dispatcher.Dispatch(QuestEvent.Completed);
+            Dispatcher.Dispatch(GamePlayEvent.LevelCompleted);
+
+            Assert.Equal(200 + 600 - 200 + 500, Play.Get<IResultModel>().GetById(1).Score);
+        }
+}
+}
