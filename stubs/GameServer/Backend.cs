@@ -351,8 +351,9 @@ namespace GameServer
             return Done(answer);
         }
 
-        // BuyGrenadeRequestVo {Count}: pays Count times the grenade offer's coin price. The
-        // grenades themselves arrive in the level as pick-ups ("collect/grenade").
+        // BuyGrenadeRequestVo {Count}: pays Count times the grenade offer's coin price and adds the
+        // grenades (the client drops them in the level as bought pick-ups, which it does not report
+        // with "collect/grenade").
         private static Reply PurchaseGrenade(JObject body)
         {
             int count = (int?)body["Count"] ?? 0;
@@ -369,6 +370,7 @@ namespace GameServer
             {
                 return Fail(402, "not enough Coin");
             }
+            session.Add("Grenade", count);
             return Done();
         }
 

@@ -2,7 +2,11 @@
 // kept in the server's record, and a restart of the known device shows it (the gun shop's and the
 // trooper screen's own tests cover weapons and training).
 using Assets.Scripts.Core.Manager.Screen;
+using Assets.Scripts.Project.Enums;
+using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Project.Model.Wallet;
+using strange.extensions.context.impl;
 using Xunit;
 
 namespace Game.Tests.Jobs.Server
@@ -24,6 +28,27 @@ namespace Game.Tests.Jobs.Server
             Play.BootToLobby("Server", folder);
 
             Assert.Equal(0.25f, Play.Get<IPlayerModel>().Settings.Music);
+        }
+
+        // A grenade bought on the map, one thrown from the HUD and one picked up in the level, as
+        // they send them: the server charges the purchase and counts each grenade (the bought one
+        // is dropped as a pick-up that is not reported again).
+        [Fact]
+        public void GrenadesBoughtThrownAndCollectedOnlineAreWhatTheRestartShows()
+        {
+            var folder = ServerErrorTests.KnownDeviceAtLobby();
+            var coins = Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin);
+            var grenades = Play.Get<IWalletModel>().GetBalance(CurrencyType.Grenade);
+            foreach (var sent in new[] { ServerEvent.BuyGrenade, ServerEvent.ThrowGrenade, ServerEvent.CollectGrenade })
+            {
+                MVCSContext.firstContext.dispatcher.Dispatch(sent, 1);
+                Play.Run(10);
+            }
+
+            Play.BootToLobby("Server", folder);
+
+            Assert.Equal(coins - 500, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+            Assert.Equal(grenades + 1, Play.Get<IWalletModel>().GetBalance(CurrencyType.Grenade));
         }
     }
 }
