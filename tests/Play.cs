@@ -7,6 +7,8 @@ using System.Reflection;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Bootstrap;
 using Assets.Scripts.Project.Model.Mission;
+using Assets.Scripts.Project.Model.Player;
+using Assets.Scripts.Service.Save;
 using Example;
 using strange.extensions.context.impl;
 using UnityEngine;
@@ -61,6 +63,14 @@ namespace Game.Tests
             var data = typeof(Scene).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SceneManager.GetSceneByName(level));
             typeof(GameObject).GetField("sceneData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go, data);
             return go.AddComponent<LevelBootstrap>();
+        }
+
+        // The player as the save service reads it back from PlayerPrefs.
+        public static IPlayerModel Saved()
+        {
+            var saveService = Get<ISaveService>();
+            saveService.LoadData();
+            return saveService.GetData<IPlayerModel>();
         }
 
         public static T Get<T>()

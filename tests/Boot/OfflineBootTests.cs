@@ -31,14 +31,6 @@ namespace Game.Tests.Boot
             return Play.Get<T>();
         }
 
-        // The player as the save service reads it back from PlayerPrefs.
-        private static IPlayerModel Saved()
-        {
-            var saveService = Get<ISaveService>();
-            saveService.LoadData();
-            return saveService.GetData<IPlayerModel>();
-        }
-
         [Fact]
         public void BootReachesTheLobbyAndSavesTheNewPlayer()
         {
@@ -49,7 +41,7 @@ namespace Game.Tests.Boot
             Assert.Equal(Get<ITeamModel>().List.Count, placed.Length);
             Assert.All(placed, t => Assert.NotNull(t.transform.parent.GetComponent<Assets.Tests.Lobby.Scripts.LobbySlot>()));
 
-            var saved = Saved();
+            var saved = Play.Saved();
             Assert.Equal(100000, saved.Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Coin).Amount);
             Assert.Equal(8, saved.Player.UserTroopers.Count);
         }

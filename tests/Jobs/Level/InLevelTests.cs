@@ -265,9 +265,7 @@ namespace Game.Tests.Jobs.Level
             Assert.Equal("2", Label(map + "/Grenade/Count"));
 
             Assert.Equal(coins - 1000, wallet.GetBalance(CurrencyType.Coin));
-            var save = Play.Get<ISaveService>();
-            save.LoadData();
-            Assert.Equal(coins - 1000, save.GetData<IPlayerModel>().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Coin).Amount);
+            Assert.Equal(coins - 1000, Play.Saved().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Coin).Amount);
 
             Play.Tap(map, "OnBackClick");
             Opens("HudScreen");

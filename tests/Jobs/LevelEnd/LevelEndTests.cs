@@ -49,14 +49,6 @@ namespace Game.Tests.Jobs.LevelEnd
             return SceneManager.GetSceneByName(scene).name != null;
         }
 
-        // The player as the save service reads it back from PlayerPrefs.
-        private static IPlayerModel Saved()
-        {
-            var saveService = Play.Get<ISaveService>();
-            saveService.LoadData();
-            return saveService.GetData<IPlayerModel>();
-        }
-
         private void StartLevel()
         {
             _level = Play.StartLevel(_root);
@@ -104,7 +96,7 @@ namespace Game.Tests.Jobs.LevelEnd
             Assert.Equal(170, player.Xp);
             Assert.Equal(2, Play.Get<IMissionModel>().CurrentLevel.Id);
             Assert.Equal(2, player.LastLevelId);
-            var saved = Saved();
+            var saved = Play.Saved();
             Assert.Equal(2, saved.Player.LastLevelId);
             Assert.Equal(101000, saved.Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Coin).Amount);
             Assert.Equal(206, saved.Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Medal).Amount);
@@ -199,7 +191,7 @@ namespace Game.Tests.Jobs.LevelEnd
             var placed = UnityEngine.Object.FindObjectsOfType<LobbyTrooperView>().Select(v => v.Vo.TrooperKey).ToList();
             Assert.Contains("char04", placed);
             Assert.Contains("char05", placed);
-            Assert.Equal(7, Saved().Player.UserTroopers.Count);
+            Assert.Equal(7, Play.Saved().Player.UserTroopers.Count);
         }
 
         [Fact]
@@ -284,7 +276,7 @@ namespace Game.Tests.Jobs.LevelEnd
             Play.Run(2);
 
             Assert.Equal(0, Play.Get<IWalletModel>().GetBalance(CurrencyType.Grenade));
-            Assert.Equal(0, Saved().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Grenade).Amount);
+            Assert.Equal(0, Play.Saved().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Grenade).Amount);
         }
 
         // TutorialFinished comes with every level's end; after a normal level it starts no restart

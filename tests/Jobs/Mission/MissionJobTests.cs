@@ -262,9 +262,7 @@ namespace Game.Tests.Jobs.Mission
             Assert.True(Play.RunUntil(() => LevelSceneLoaded(1)));
             Assert.Equal("LoadingScreen", Current);
 
-            var saveService = Play.Get<ISaveService>();
-            saveService.LoadData();
-            Assert.Equal(1950, saveService.GetData<IPlayerModel>().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Bullet).Amount);
+            Assert.Equal(1950, Play.Saved().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Bullet).Amount);
         }
 
         [Fact]
