@@ -2,8 +2,8 @@
 // no context was ready, with the context of the nearest ContextView up its parents, else (on Start
 // only, so a prefab instantiated with no parent registers once it is placed) the root context. It
 // is injected, after the views below it, which register with it; each mediator bound to its type
-// becomes a component on its GameObject,
-// is given the view (by its type or ToAbstraction interface) and its injections, then OnRegister.
+// becomes a component on its GameObject, is given the view (by its type or ToAbstraction
+// interface) and its injections, then OnRegister.
 // Destroying the view runs OnRemove.
 using System;
 using System.Collections.Generic;
