@@ -211,6 +211,7 @@ namespace Game.Tests.Jobs.Settings
             Play.Key(KeyCode.Escape);
             Jobs13.Shown(panel);
             Assert.Equal("Are you sure you want to quit?", Jobs13.Text(panel + "/Description"));
+            Assert.Equal(("Ok", "Cancel"), (Jobs13.Text(panel + "/Confirm/Label"), Jobs13.Text(panel + "/Cancel/Label")));
 
             Play.Tap(panel, "OnCancelClick");
             Assert.Null(Play.Find(panel));
