@@ -11,6 +11,7 @@ using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Service.Save;
 using Example;
 using strange.extensions.context.impl;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -35,7 +36,7 @@ namespace Game.Tests
                 GameServer.Backend.Register();
             }
             SceneManager.LoadScene(scene);
-            Assert.True(RunUntil(() => Get<IScreenModel>().Current == "LobbyScreen"), "the lobby screen did not open");
+            Assert.True(RunUntil(() => Current == "LobbyScreen"), "the lobby screen did not open");
         }
 
         // From the lobby: the start button, the current level on the map (select, then go on) and the
@@ -47,12 +48,12 @@ namespace Game.Tests
             var screens = root + "/ScreenManager/Screens/";
             Run(60);
             Tap(screens + "LobbyScreen(Clone)", "OnGameStartClicked");
-            Assert.True(RunUntil(() => Get<IScreenModel>().Current == "LevelScreen"), "the map did not open");
+            Assert.True(RunUntil(() => Current == "LevelScreen"), "the map did not open");
             Run(120);
             var level = "Level" + Get<IMissionModel>().CurrentLevel.Id;
             Tap(screens + "LevelScreen(Clone)/Container/" + level, "OnClick");
             Tap(screens + "LevelScreen(Clone)/Container/" + level, "OnClick");
-            Assert.True(RunUntil(() => Get<IScreenModel>().Current == "TeamScreen"), "the team screen did not open");
+            Assert.True(RunUntil(() => Current == "TeamScreen"), "the team screen did not open");
             Run(60);
             Tap(screens + "TeamScreen(Clone)", "OnStartGameClick");
             Assert.True(RunUntil(() => SceneManager.GetSceneByName(level).name != null), "the level scene did not load");
@@ -71,6 +72,12 @@ namespace Game.Tests
             var saveService = Get<ISaveService>();
             saveService.LoadData();
             return saveService.GetData<IPlayerModel>();
+        }
+
+        // The screen the screen manager shows.
+        public static string Current
+        {
+            get { return Get<IScreenModel>().Current; }
         }
 
         public static T Get<T>()
@@ -113,6 +120,12 @@ namespace Game.Tests
         public static GameObject Find(string path)
         {
             return Host.Find(path);
+        }
+
+        // The text of the label at that path.
+        public static string Text(string path)
+        {
+            return At<TextMeshProUGUI>(path).text;
         }
 
         // The component of type T on the object at that path.

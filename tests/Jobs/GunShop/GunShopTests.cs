@@ -3,7 +3,6 @@
 // server online), a locked gun can't be bought, too few coins lead to the coin shop, and equipping
 // gives the trooper the weapon.
 using System.Linq;
-using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Team;
@@ -42,7 +41,7 @@ namespace Game.Tests.Jobs.GunShop
             Assert.Null(Host.Execute("click " + wheel + " 20"));
             Play.Run(60);
             Assert.Equal("m16", Play.At<WeaponMove>(wheel).SelectedWeapon.MetaKey);
-            Assert.Equal("1000", TrooperPlay.Text(wheel + "/Button/Label"));
+            Assert.Equal("1000", Play.Text(wheel + "/Button/Label"));
             return wheel;
         }
 
@@ -53,10 +52,10 @@ namespace Game.Tests.Jobs.GunShop
             Play.Tap(wheel, "OnButtonClick");
             Assert.True(Play.RunUntil(() => Play.Find(confirm) != null), "no confirm panel");
             Play.Run(2);
-            Assert.Equal("Buy this item for 1000?", TrooperPlay.Text(confirm + "/Description"));
+            Assert.Equal("Buy this item for 1000?", Play.Text(confirm + "/Description"));
             Play.Tap(confirm, "OnConfirmClick");
             Play.Run(30);
-            Assert.Equal("Equip", TrooperPlay.Text(wheel + "/Button/Label"));
+            Assert.Equal("Equip", Play.Text(wheel + "/Button/Label"));
             Play.Tap(wheel, "OnButtonClick");
             Play.Run(30);
         }
@@ -82,7 +81,7 @@ namespace Game.Tests.Jobs.GunShop
             Assert.True(gun.IsUsed);
             Assert.False(old.IsUsed);
             Assert.Null(Play.Find(wheel));
-            Assert.Contains("Damage: 120", TrooperPlay.Text("Main/ScreenManager/Screens/TrooperScreen(Clone)/WeaponInfo"));
+            Assert.Contains("Damage: 120", Play.Text("Main/ScreenManager/Screens/TrooperScreen(Clone)/WeaponInfo"));
             Assert.All(Play.Get<ITeamModel>().List.Where(t => t.TrooperKey != key), t => Assert.Equal(others[t.TrooperKey], t.WeaponInventoryId));
 
             Play.BootToLobby("Main", _folder);
@@ -102,7 +101,7 @@ namespace Game.Tests.Jobs.GunShop
             Assert.Null(Host.Execute("click " + wheel + " 20"));
             Play.Run(60);
             Assert.True(Play.At<WeaponMove>(wheel).SelectedWeapon.IsLocked);
-            Assert.Equal("Locked", TrooperPlay.Text(wheel + "/Button/Label"));
+            Assert.Equal("Locked", Play.Text(wheel + "/Button/Label"));
             Play.Tap(wheel, "OnButtonClick");
             Play.Run(10);
             Assert.Null(Play.Find("Main/ScreenManager/Panels/ConfirmPanel(Clone)"));
@@ -115,7 +114,7 @@ namespace Game.Tests.Jobs.GunShop
 
             Play.Tap(wheel, "OnButtonClick");
 
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "CoinShopScreen"), "the coin shop did not open");
+            Assert.True(Play.RunUntil(() => Play.Current == "CoinShopScreen"), "the coin shop did not open");
             Assert.Null(Play.Find("Main/ScreenManager/Panels/ConfirmPanel(Clone)"));
             Assert.Equal(999, wallet.GetBalance(CurrencyType.Coin));
         }

@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Core.Events;
 using Assets.Scripts.Project.Behaviour;
 using Assets.Scripts.Project.Bootstrap;
@@ -27,7 +26,6 @@ using Assets.Scripts.Service.Save;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using TMPro;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
@@ -44,14 +42,12 @@ namespace Game.Tests.Jobs.Level
 
         private string Hud => Screens + "HudScreen(Clone)";
 
-        private static string Current => Play.Get<IScreenModel>().Current;
-
         private static IEventDispatcher Dispatcher => MVCSContext.firstContext.dispatcher;
 
         // Runs until that screen is up and its view has registered.
         private static void Opens(string screen)
         {
-            Assert.True(Play.RunUntil(() => Current == screen), screen + " did not open");
+            Assert.True(Play.RunUntil(() => Play.Current == screen), screen + " did not open");
             Play.Run(2);
         }
 
@@ -124,11 +120,6 @@ namespace Game.Tests.Jobs.Level
             return seen;
         }
 
-        private static string Label(string path)
-        {
-            return Play.At<TextMeshProUGUI>(path).text;
-        }
-
         [Fact]
         public void LevelLoadedMakesThePoolsAndOpensTheHud()
         {
@@ -138,7 +129,7 @@ namespace Game.Tests.Jobs.Level
             Assert.Equal(6, Object.FindObjectsOfType<Grenade>().Length);
             Assert.Equal(15, Object.FindObjectsOfType<ScoreFlyer>().Length);
             Assert.Equal(3, Object.FindObjectsOfType<Bubble>().Length);
-            Assert.Equal("HudScreen", Current);
+            Assert.Equal("HudScreen", Play.Current);
         }
     
         [Fact]
@@ -158,13 +149,13 @@ namespace Game.Tests.Jobs.Level
             for (var i = 1; i <= 3; i++)
             {
                 Assert.True(Play.Find(Hud + "/Chars/Char" + i).activeSelf);
-                Assert.NotEmpty(Label(Hud + "/Chars/Char" + i + "/NameLayer/Name"));
+                Assert.NotEmpty(Play.Text(Hud + "/Chars/Char" + i + "/NameLayer/Name"));
                 Assert.False(Play.Find(Hud + "/Chars/Char" + i + "/Revive").activeSelf);
             }
             Assert.False(Play.Find(Hud + "/Chars/Char4").activeSelf);
             Assert.True(Play.Find(Hud + "/Pause").activeSelf);
             Assert.True(Play.Find(Hud + "/Map").activeSelf);
-            Assert.Equal("Clear the road<sprite name=checkbox_False>", Label(Hud + "/QuestListItem/Message"));
+            Assert.Equal("Clear the road<sprite name=checkbox_False>", Play.Text(Hud + "/QuestListItem/Message"));
             Assert.True(Play.Find(Hud + "/ClockPanel").activeSelf);
             Assert.Empty(timeOuts);
 
@@ -227,7 +218,7 @@ namespace Game.Tests.Jobs.Level
             Play.Tap(Screens + "PauseScreen(Clone)", "OnTryAgainClick");
             Assert.True(Play.RunUntil(() => Play.Find(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)") != null));
             Play.Run(2);
-            Assert.Equal("Restart the mission for 50?", Label(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)/Description"));
+            Assert.Equal("Restart the mission for 50?", Play.Text(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)/Description"));
             Assert.Empty(loads);
             Play.Tap(_root + "/ScreenManager/Panels/ConfirmPanel(Clone)", "OnConfirmClick");
 
@@ -251,18 +242,18 @@ namespace Game.Tests.Jobs.Level
             Play.Tap(Hud, "OnMapClick");
             Opens("MapScreen");
             Assert.Equal(0f, Time.timeScale);
-            Assert.Equal("Destroy the fuel tanks", Label(map + "/Objectives/Objective1/Label"));
-            Assert.Equal("Go to the extraction point", Label(map + "/Objectives/Objective2/Label"));
-            Assert.Equal("500<sprite name=coin_white>", Label(map + "/Grenade/Price"));
+            Assert.Equal("Destroy the fuel tanks", Play.Text(map + "/Objectives/Objective1/Label"));
+            Assert.Equal("Go to the extraction point", Play.Text(map + "/Objectives/Objective2/Label"));
+            Assert.Equal("500<sprite name=coin_white>", Play.Text(map + "/Grenade/Price"));
 
             Play.Tap(map, "OnBuyGrenadeClick");
-            Assert.Equal("1", Label(map + "/Grenade/Count"));
+            Assert.Equal("1", Play.Text(map + "/Grenade/Count"));
             Play.Tap(map, "OnSettingClick");
             Opens("SettingsScreen");
             Play.Tap(Screens + "SettingsScreen(Clone)", "OnBackClick");
             Opens("MapScreen");
             Play.Tap(map, "OnBuyGrenadeClick");
-            Assert.Equal("2", Label(map + "/Grenade/Count"));
+            Assert.Equal("2", Play.Text(map + "/Grenade/Count"));
 
             Assert.Equal(coins - 1000, wallet.GetBalance(CurrencyType.Coin));
             Assert.Equal(coins - 1000, Play.Saved().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Coin).Amount);
@@ -298,7 +289,7 @@ namespace Game.Tests.Jobs.Level
 
             Play.Tap(Hud, "OnMapClick");
             Opens("MapScreen");
-            Assert.Equal("500<sprite name=coin_white>", Label(map + "/Grenade/Price"));
+            Assert.Equal("500<sprite name=coin_white>", Play.Text(map + "/Grenade/Price"));
             Play.Tap(map, "OnBuyGrenadeClick");
             Play.Tap(map, "OnBuyGrenadeClick");
             Play.Run(60);
@@ -332,7 +323,7 @@ namespace Game.Tests.Jobs.Level
             Play.Tap(Hud + "/Chars/Char1", "OnRevive");
             Play.Run(400);
 
-            Assert.Equal("HudScreen", Current);
+            Assert.Equal("HudScreen", Play.Current);
             var revived = team.AssignedList[0];
             Assert.False(revived.IsDead);
             Assert.Equal(1f, revived.NormalizedHealth);

@@ -25,7 +25,6 @@ using GameServer;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -41,8 +40,6 @@ namespace Game.Tests.Jobs.LevelEnd
         private string _root = "Main";
 
         private LevelBootstrap _level;
-
-        private static string Current => Play.Get<IScreenModel>().Current;
 
         private static bool Loaded(string scene)
         {
@@ -66,7 +63,7 @@ namespace Game.Tests.Jobs.LevelEnd
             Play.Get<IResultModel>().GetById(Play.Get<IMissionModel>().CurrentLevel.Id).Score = score;
             _level.context.dispatcher.Dispatch(GamePlayEvent.LevelCompleted);
             _level.context.dispatcher.Dispatch(GamePlayEvent.TutorialFinished);
-            Assert.True(Play.RunUntil(() => Current == "SuccessScreen", 600), "the success screen did not open");
+            Assert.True(Play.RunUntil(() => Play.Current == "SuccessScreen", 600), "the success screen did not open");
         }
 
         // What the last trooper's death sends.
@@ -74,11 +71,6 @@ namespace Game.Tests.Jobs.LevelEnd
         {
             _level.context.dispatcher.Dispatch(GamePlayEvent.TutorialFinished);
             _level.context.dispatcher.Dispatch(GamePlayEvent.Failed);
-        }
-
-        private static string Label(string path)
-        {
-            return Play.At<TextMeshProUGUI>(path).text;
         }
 
         [Fact]
@@ -104,16 +96,16 @@ namespace Game.Tests.Jobs.LevelEnd
             // The screen's timeline runs on unscaled time while the game is held at timescale 0.
             Play.Run(480);
             Assert.Equal(0f, Time.timeScale);
-            Assert.Equal("1600", Label(Success + "/ScoreWings/Score"));
+            Assert.Equal("1600", Play.Text(Success + "/ScoreWings/Score"));
             Assert.All(new[] { 1, 2, 3 }, i => Assert.True(Play.Find(Success + "/ScoreWings/Star" + i).activeSelf));
-            Assert.Equal("1000", Label(Success + "/Rewards/Coin/Label"));
-            Assert.Equal("100", Label(Success + "/Rewards/Bullet/Label"));
-            Assert.Equal("6", Label(Success + "/Rewards/Medal/Label"));
+            Assert.Equal("1000", Play.Text(Success + "/Rewards/Coin/Label"));
+            Assert.Equal("100", Play.Text(Success + "/Rewards/Bullet/Label"));
+            Assert.Equal("6", Play.Text(Success + "/Rewards/Medal/Label"));
 
             var screens = new List<string>();
             MVCSContext.firstContext.dispatcher.AddListener(ScreenEvent.ChangeScreen, (IEvent e) => screens.Add((string)e.data));
             Play.Tap(Success, "OnConfirmClick");
-            Assert.True(Play.RunUntil(() => Current == "LobbyScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LobbyScreen"));
             Play.Run(10);
             Assert.Equal(new[] { "LoadingScreen", "LobbyScreen" }, screens);
             Assert.False(Loaded("Level1"));
@@ -182,11 +174,11 @@ namespace Game.Tests.Jobs.LevelEnd
             Assert.NotNull(team.GetByKey("char04"));
             Assert.NotNull(team.GetByKey("char05"));
             Assert.Null(team.GetByKey("char06"));
-            Assert.Equal("2", Label("Main/TopBar/Profile/LevelLabel"));
+            Assert.Equal("2", Play.Text("Main/TopBar/Profile/LevelLabel"));
 
             Play.Run(480);
             Play.Tap(Success, "OnConfirmClick");
-            Assert.True(Play.RunUntil(() => Current == "LobbyScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LobbyScreen"));
             Play.Run(10);
             var placed = UnityEngine.Object.FindObjectsOfType<LobbyTrooperView>().Select(v => v.Vo.TrooperKey).ToList();
             Assert.Contains("char04", placed);
@@ -202,13 +194,13 @@ namespace Game.Tests.Jobs.LevelEnd
             AllDead();
 
             Play.Run(170);
-            Assert.NotEqual("FailScreen", Current);
-            Assert.True(Play.RunUntil(() => Current == "FailScreen", 60));
+            Assert.NotEqual("FailScreen", Play.Current);
+            Assert.True(Play.RunUntil(() => Play.Current == "FailScreen", 60));
             Play.Run(2);
             Assert.Equal(0f, Time.timeScale);
 
             Play.Tap(Fail, "OnQuitGameClick");
-            Assert.True(Play.RunUntil(() => Current == "LobbyScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LobbyScreen"));
             Play.Run(10);
             Assert.False(Loaded("Level1"));
             Assert.Empty(Play.Get<ITeamModel>().AssignedList);
@@ -223,13 +215,13 @@ namespace Game.Tests.Jobs.LevelEnd
             StartLevel();
             var squad = Play.Get<ITeamModel>().AssignedList.Select(t => t.PlayerTrooper.TrooperKey).ToList();
             AllDead();
-            Assert.True(Play.RunUntil(() => Current == "FailScreen", 300));
+            Assert.True(Play.RunUntil(() => Play.Current == "FailScreen", 300));
             Play.Run(2);
 
             Play.Tap(Fail, "OnTryAgainClick");
             Play.Run(10);
             const string panel = "Main/ScreenManager/Panels/ConfirmPanel(Clone)";
-            Assert.Equal("Restart the mission for 50?", Label(panel + "/Description"));
+            Assert.Equal("Restart the mission for 50?", Play.Text(panel + "/Description"));
             Assert.Equal(1950, Play.Get<IWalletModel>().GetBalance(CurrencyType.Bullet));
 
             var loads = 0;
@@ -250,15 +242,15 @@ namespace Game.Tests.Jobs.LevelEnd
             StartLevel();
             Play.Get<IWalletModel>().Withdraw(new CurrencyVo(CurrencyType.Bullet, 1920));
             AllDead();
-            Assert.True(Play.RunUntil(() => Current == "FailScreen", 300));
+            Assert.True(Play.RunUntil(() => Play.Current == "FailScreen", 300));
             Play.Run(2);
 
             Play.Tap(Fail, "OnTryAgainClick");
             Play.Run(10);
             const string panel = "Main/ScreenManager/Panels/AlertPanel(Clone)";
-            Assert.Equal("You need 50 to start this mission.", Label(panel + "/Description"));
+            Assert.Equal("You need 50 to start this mission.", Play.Text(panel + "/Description"));
             Play.Tap(panel, "OnConfirmClick");
-            Assert.True(Play.RunUntil(() => Current == "LobbyScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LobbyScreen"));
             Play.Run(10);
             Assert.False(Loaded("Level1"));
             Assert.Equal(30, Play.Get<IWalletModel>().GetBalance(CurrencyType.Bullet));
@@ -289,7 +281,7 @@ namespace Game.Tests.Jobs.LevelEnd
             var restarts = 0;
             MVCSContext.firstContext.dispatcher.AddListener(GamePlayEvent.RestartApp, () => restarts++);
             AllDead();
-            Assert.True(Play.RunUntil(() => Current == "FailScreen", 300));
+            Assert.True(Play.RunUntil(() => Play.Current == "FailScreen", 300));
             Play.Run(300);
             Assert.Equal(0, restarts);
         }

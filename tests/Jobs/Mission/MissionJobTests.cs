@@ -35,8 +35,6 @@ namespace Game.Tests.Jobs.Mission
     {
         private string _screens = "Main/ScreenManager/Screens/";
 
-        private static string Current => Play.Get<IScreenModel>().Current;
-
         // Every screen change the game asks for from now on, in order.
         private static List<string> ScreenRequests()
         {
@@ -61,7 +59,7 @@ namespace Game.Tests.Jobs.Mission
         {
             Play.Run(2);
             Play.Tap(_screens + "LobbyScreen(Clone)", "OnGameStartClicked");
-            Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LevelScreen"));
             Assert.True(Play.RunUntil(() => !Play.At<LevelScreenView>(_screens + "LevelScreen(Clone)").blocked));
             Play.Run(60);
         }
@@ -72,7 +70,7 @@ namespace Game.Tests.Jobs.Mission
             OpenMap();
             Play.Tap(_screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
             Play.Tap(_screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
-            Assert.True(Play.RunUntil(() => Current == "TeamScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "TeamScreen"));
             Play.Run(2);
         }
 
@@ -85,12 +83,12 @@ namespace Game.Tests.Jobs.Mission
         public void TopBarShowsTheWalletAndLevelAndOpensTheShopsAndSettings()
         {
             Play.BootToLobby();
-            Assert.Equal("2000", Play.At<TextMeshProUGUI>("Main/TopBar/Bullet/Label").text);
-            Assert.Equal("100000", Play.At<TextMeshProUGUI>("Main/TopBar/Coin/Label").text);
-            Assert.Equal("1", Play.At<TextMeshProUGUI>("Main/TopBar/Profile/LevelLabel").text);
+            Assert.Equal("2000", Play.Text("Main/TopBar/Bullet/Label"));
+            Assert.Equal("100000", Play.Text("Main/TopBar/Coin/Label"));
+            Assert.Equal("1", Play.Text("Main/TopBar/Profile/LevelLabel"));
 
             Play.Get<IWalletModel>().Withdraw(new CurrencyVo { Type = CurrencyType.Bullet, Amount = 30 });
-            Assert.Equal("1970", Play.At<TextMeshProUGUI>("Main/TopBar/Bullet/Label").text);
+            Assert.Equal("1970", Play.Text("Main/TopBar/Bullet/Label"));
 
             // PlayerData: 200 XP leaves level 1, so 100 XP fills half the bar.
             Play.Get<IPlayerModel>().Player.Xp = 100;
@@ -117,7 +115,7 @@ namespace Game.Tests.Jobs.Mission
 
             Play.BootToLobby();
             Click("Lobby/MissionTable");
-            Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LevelScreen"));
         }
 
         [Fact]
@@ -168,7 +166,7 @@ namespace Game.Tests.Jobs.Mission
             Play.Tap(_screens + "LevelScreen(Clone)", "ChangeMission");
             Play.Run(90);
             Assert.True(screen.ComingSoonText.activeSelf);
-            Assert.Equal("Coming Soon", Play.At<TextMeshProUGUI>(_screens + "LevelScreen(Clone)/ComingSoonText/Label").text);
+            Assert.Equal("Coming Soon", Play.Text(_screens + "LevelScreen(Clone)/ComingSoonText/Label"));
             Assert.Equal("Mission File\n4/4", file.text);
             Play.Tap(_screens + "LevelScreen(Clone)", "ChangeMission");
             Assert.True(Play.RunUntil(() => !screen.blocked));
@@ -181,7 +179,7 @@ namespace Game.Tests.Jobs.Mission
             Play.BootToLobby();
             OpenMap();
             Play.Tap(_screens + "LevelScreen(Clone)", "OnAbortClick");
-            Assert.True(Play.RunUntil(() => Current == "LobbyScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LobbyScreen"));
             Assert.True(Play.Find("Lobby/Lobby/Slots").activeSelf);
         }
 
@@ -229,25 +227,25 @@ namespace Game.Tests.Jobs.Mission
             var slots = Play.Find("Lobby/TeamSlots").GetComponentsInChildren<TeamTrooperView>(true);
             Assert.Equal(new[] { true, true, true, false }, slots.Select(s => s.gameObject.activeSelf));
             Assert.Equal(team.List[1], slots[1].Vo);
-            Assert.Equal("Mission cost: 50", Play.At<TextMeshProUGUI>(_screens + "TeamScreen(Clone)/TotalCost").text);
+            Assert.Equal("Mission cost: 50", Play.Text(_screens + "TeamScreen(Clone)/TotalCost"));
             Assert.False(Play.Find("Lobby/Lobby/Slots").activeSelf);
 
             // The second member swapped for the first trooper not in the squad (two pages on).
             Click("Lobby/TeamSlots/Slot2");
-            Assert.True(Play.RunUntil(() => Current == "TrooperScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "TrooperScreen"));
             Assert.Same(team.List[1], team.Selected);
             Assert.True(Play.Get<IGameModel>().ShowActiveSellectTrooper);
             Play.Run(2);
             Play.Tap(_screens + "TrooperScreen(Clone)", "OnRightClick");
             Play.Tap(_screens + "TrooperScreen(Clone)", "OnRightClick");
             Play.Tap(_screens + "TrooperScreen(Clone)", "OnSellectTrooperClick");
-            Assert.True(Play.RunUntil(() => Current == "TeamScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "TeamScreen"));
             Assert.Equal("char04", slots[1].Vo.TrooperKey);
             Assert.Equal(new[] { "char01", "char03", "char04" }, team.AssignedList.Select(a => a.PlayerTrooper.TrooperKey).OrderBy(k => k));
 
             Play.Run(2);
             Play.Tap(_screens + "TeamScreen(Clone)", "OnBackClick");
-            Assert.True(Play.RunUntil(() => Current == "LevelScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LevelScreen"));
             Assert.Empty(team.AssignedList);
             Assert.False(slots[0].gameObject.activeSelf);
         }
@@ -258,9 +256,9 @@ namespace Game.Tests.Jobs.Mission
             Play.BootToLobby();
             OpenTeam();
             Play.Tap(_screens + "TeamScreen(Clone)", "OnStartGameClick");
-            Assert.Equal("1950", Play.At<TextMeshProUGUI>("Main/TopBar/Bullet/Label").text);
+            Assert.Equal("1950", Play.Text("Main/TopBar/Bullet/Label"));
             Assert.True(Play.RunUntil(() => LevelSceneLoaded(1)));
-            Assert.Equal("LoadingScreen", Current);
+            Assert.Equal("LoadingScreen", Play.Current);
 
             Assert.Equal(1950, Play.Saved().Player.Wallet.GroupList.Single(c => c.Type == CurrencyType.Bullet).Amount);
         }

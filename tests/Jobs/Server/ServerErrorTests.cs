@@ -2,7 +2,6 @@
 // opens the alert panel with that error's text; closing it lets the game go on, or quits where the
 // error is fatal.
 using System.Text;
-using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Core.View.Confirm;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
@@ -72,7 +71,7 @@ namespace Game.Tests.Jobs.Server
 
             Assert.Null(Play.Find(Alert));
             Assert.False(Engine.QuitRequested);
-            Assert.Equal("LobbyScreen", Play.Get<IScreenModel>().Current);
+            Assert.Equal("LobbyScreen", Play.Current);
         }
 
         [Theory]
@@ -129,7 +128,7 @@ namespace Game.Tests.Jobs.Server
             Assert.True(Play.RunUntil(() => Play.Get<IPurchaseService>().IsInitialized()), "the store did not initialise");
             var coins = Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin);
             Play.Tap("Server/TopBar", "OnCoinClick");
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "CoinShopScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "CoinShopScreen"));
             Play.Run(2);
             var sent = 0;
             var refused = Encoding.UTF8.GetBytes(Reply(409, "{\"ProductId\":\"pcoin2\",\"PurchaseState\":1}"));

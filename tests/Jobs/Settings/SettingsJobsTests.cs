@@ -12,7 +12,6 @@ using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Service.Localization;
 using strange.extensions.context.impl;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -45,7 +44,7 @@ namespace Game.Tests.Jobs.Settings
             }
             Play.BootToLobby(scene, folder);
             Play.Tap(scene + "/TopBar", "OnSettingsClicked");
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "SettingsScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "SettingsScreen"));
             Play.Run(1);
             return Screen(scene);
         }
@@ -62,11 +61,6 @@ namespace Game.Tests.Jobs.Settings
         {
             Play.At<Slider>(slider).value = level;
             Play.Tap(slider, "OnLevelChanged");
-        }
-
-        internal static string Text(string path)
-        {
-            return Play.At<TextMeshProUGUI>(path).text;
         }
 
         internal static void Dispatch(object evt, object data = null)
@@ -99,8 +93,8 @@ namespace Game.Tests.Jobs.Settings
         {
             var screen = Jobs13.OpenSettings();
             var settings = Play.Get<IPlayerModel>().Settings;
-            Assert.Equal("User: 0", Jobs13.Text(screen + "/UserId"));
-            Assert.StartsWith("Version: ", Jobs13.Text(screen + "/Version"));
+            Assert.Equal("User: 0", Play.Text(screen + "/UserId"));
+            Assert.StartsWith("Version: ", Play.Text(screen + "/Version"));
             Assert.False(Play.Find(screen + "/Debug").activeSelf);
             Assert.Equal(0.8f, Play.At<Slider>(screen + "/Effects").value);
 
@@ -114,21 +108,21 @@ namespace Game.Tests.Jobs.Settings
             Assert.Contains("AudioMixer 'GameMixer' sets EffectsVolume to -80.0 dB", mixed);
 
             Play.Tap(screen + "/Facebook", "OnButtonClick");
-            Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/Facebook/Label") == "Try Again"));
+            Assert.True(Play.RunUntil(() => Play.Text(screen + "/Facebook/Label") == "Try Again"));
             Play.Tap(screen + "/Language", "OnLanguageClick");
             Assert.Equal("tr", settings.Language);
-            Assert.Equal("tr", Jobs13.Text(screen + "/Language/Label"));
-            Assert.Equal("Tekrar Dene", Jobs13.Text(screen + "/Facebook/Label"));
-            Assert.Equal("Giriş Yap", Jobs13.Text(screen + "/GooglePlay/Label"));
+            Assert.Equal("tr", Play.Text(screen + "/Language/Label"));
+            Assert.Equal("Tekrar Dene", Play.Text(screen + "/Facebook/Label"));
+            Assert.Equal("Giriş Yap", Play.Text(screen + "/GooglePlay/Label"));
 
             var level = QualitySettings.GetQualityLevel();
             Play.Tap(screen + "/Quality", "OnNextClick");
             Assert.Equal(level + 1, QualitySettings.GetQualityLevel());
             Assert.Equal(level + 1, settings.Quality);
-            Assert.Equal(QualitySettings.names[level + 1], Jobs13.Text(screen + "/Quality/Label"));
+            Assert.Equal(QualitySettings.names[level + 1], Play.Text(screen + "/Quality/Label"));
 
             Play.Tap(screen, "OnBackClick");
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "LobbyScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LobbyScreen"));
         }
 
         // Offline, back saves the changed settings, and the next start shows them.
@@ -146,7 +140,7 @@ namespace Game.Tests.Jobs.Settings
 
             screen = Jobs13.OpenSettings("Main", folder);
             Assert.Equal(0.25f, Play.At<Slider>(screen + "/Music").value);
-            Assert.Equal("tr", Jobs13.Text(screen + "/Language/Label"));
+            Assert.Equal("tr", Play.Text(screen + "/Language/Label"));
             Assert.Equal("Giriş Yap", Play.Get<ILocalizationService>().GetText("Login"));
             Assert.Equal(quality, QualitySettings.GetQualityLevel());
         }
@@ -184,9 +178,9 @@ namespace Game.Tests.Jobs.Settings
             {
                 Play.Tap(screen + "/" + toggle, "OnButtonClick");
             }
-            Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/GameCenter/Label") == "Try Again"));
-            Assert.Equal("Try Again", Jobs13.Text(screen + "/Facebook/Label"));
-            Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/GooglePlay/Label") == "Login"));
+            Assert.True(Play.RunUntil(() => Play.Text(screen + "/GameCenter/Label") == "Try Again"));
+            Assert.Equal("Try Again", Play.Text(screen + "/Facebook/Label"));
+            Assert.True(Play.RunUntil(() => Play.Text(screen + "/GooglePlay/Label") == "Login"));
         }
 
         // The toggle follows the server's reply to "link", not the request it sent.
@@ -197,7 +191,7 @@ namespace Game.Tests.Jobs.Settings
             var linked = Encoding.UTF8.GetBytes("{\"success\":true,\"responseCode\":100,\"entity\":\"{}\"}");
             UnityWebRequest.RegisterHandler(GameServer.Backend.Host, request => (200, linked));
             Play.Tap(screen + "/GooglePlay", "OnButtonClick");
-            Assert.True(Play.RunUntil(() => Jobs13.Text(screen + "/GooglePlay/Label") == "Logout"));
+            Assert.True(Play.RunUntil(() => Play.Text(screen + "/GooglePlay/Label") == "Logout"));
         }
     }
 
@@ -210,8 +204,8 @@ namespace Game.Tests.Jobs.Settings
             var panel = "Main" + Jobs13.Panels + "ConfirmPanel(Clone)";
             Play.Key(KeyCode.Escape);
             Jobs13.Shown(panel);
-            Assert.Equal("Are you sure you want to quit?", Jobs13.Text(panel + "/Description"));
-            Assert.Equal(("Ok", "Cancel"), (Jobs13.Text(panel + "/Confirm/Label"), Jobs13.Text(panel + "/Cancel/Label")));
+            Assert.Equal("Are you sure you want to quit?", Play.Text(panel + "/Description"));
+            Assert.Equal(("Ok", "Cancel"), (Play.Text(panel + "/Confirm/Label"), Play.Text(panel + "/Cancel/Label")));
 
             Play.Tap(panel, "OnCancelClick");
             Assert.Null(Play.Find(panel));

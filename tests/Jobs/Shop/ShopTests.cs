@@ -2,7 +2,6 @@
 // (Server, with the stand-in game server): what they list, what a purchase does to the wallet, and
 // that it survives a restart. Billing answers unpaid unless a test sets it paid.
 using System.Linq;
-using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Core.View.Confirm;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.Purchase;
@@ -11,7 +10,6 @@ using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.View.BulletShop;
 using Assets.Scripts.Project.View.CoinShop;
 using Assets.Scripts.Service.Purchase;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
@@ -43,7 +41,7 @@ namespace Game.Tests.Jobs.Shop
         public static void Open(string screen, string topBarMethod)
         {
             Play.Tap(Root + "/TopBar", topBarMethod);
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == screen), screen + " did not open");
+            Assert.True(Play.RunUntil(() => Play.Current == screen), screen + " did not open");
             Play.Run(2);
         }
 
@@ -65,7 +63,7 @@ namespace Game.Tests.Jobs.Shop
 
         public static string Label(string part)
         {
-            return Play.At<TextMeshProUGUI>(Root + "/TopBar/" + part + "/Label").text;
+            return Play.Text(Root + "/TopBar/" + part + "/Label");
         }
     }
 
@@ -174,7 +172,7 @@ namespace Game.Tests.Jobs.Shop
 
             BuyConfirmed(2);
 
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "CoinShopScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "CoinShopScreen"));
             Assert.Equal(2000, Shop.Balance(CurrencyType.Coin));
             Assert.Equal(bullets, Shop.Balance(CurrencyType.Bullet));
         }

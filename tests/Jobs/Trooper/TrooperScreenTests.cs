@@ -1,7 +1,6 @@
 // Tests of the trooper screen, reached as a player does: a tap on a lobby trooper. It shows the
 // trooper's skills and weapon, pages through the squad, shows a skill's upgrade info and trains a
 // skill for medals, offline (saved) and online (sent to the server).
-using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Team;
@@ -9,7 +8,6 @@ using Assets.Scripts.Project.Model.Vo;
 using Assets.Scripts.Project.Model.Wallet;
 using Example;
 using GameServer;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -17,7 +15,7 @@ using Xunit;
 
 namespace Game.Tests.Jobs.Trooper
 {
-    // What the trooper and gun shop tests share: the way in, and the labels they read.
+    // What the trooper and gun shop tests share: the way in.
     internal static class TrooperPlay
     {
         // Starts the online game on a folder whose device the server already knows (a first start
@@ -35,14 +33,9 @@ namespace Game.Tests.Jobs.Trooper
         public static string OpenTrooperScreen(string root)
         {
             Assert.Null(Host.Execute("click Lobby/Lobby/Slots/Slot3/LobbyTrooper(Clone)"));
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "TrooperScreen"), "the trooper screen did not open");
+            Assert.True(Play.RunUntil(() => Play.Current == "TrooperScreen"), "the trooper screen did not open");
             Play.Run(2);
             return root + "/ScreenManager/Screens/TrooperScreen(Clone)";
-        }
-
-        public static string Text(string path)
-        {
-            return Play.At<TextMeshProUGUI>(path).text;
         }
     }
 
@@ -64,24 +57,24 @@ namespace Game.Tests.Jobs.Trooper
             var shown = Selected;
             var weapon = Play.Get<IInventoryModel>().GetById(shown.WeaponInventoryId).Item;
 
-            Assert.Equal(((int)shown.GetSkillValue(SkillValueType.Health)).ToString(), TrooperPlay.Text(screen + "/Health/Value"));
-            Assert.Equal("1", TrooperPlay.Text(screen + "/Health/Level"));
-            Assert.Contains("Damage: " + weapon.Damage, TrooperPlay.Text(screen + "/WeaponInfo"));
-            Assert.Equal(Play.Get<IWalletModel>().GetBalance(CurrencyType.Medal).ToString(), TrooperPlay.Text(screen + "/Dogtag/Label"));
+            Assert.Equal(((int)shown.GetSkillValue(SkillValueType.Health)).ToString(), Play.Text(screen + "/Health/Value"));
+            Assert.Equal("1", Play.Text(screen + "/Health/Level"));
+            Assert.Contains("Damage: " + weapon.Damage, Play.Text(screen + "/WeaponInfo"));
+            Assert.Equal(Play.Get<IWalletModel>().GetBalance(CurrencyType.Medal).ToString(), Play.Text(screen + "/Dogtag/Label"));
 
             // Paging starts from the trooper shown, and wraps.
             var index = list.IndexOf(shown);
-            var name = TrooperPlay.Text(screen + "/Name");
+            var name = Play.Text(screen + "/Name");
             Play.Tap(screen, "OnRightClick");
             Assert.Same(list[(index + 1) % list.Count], Selected);
-            Assert.NotEqual(name, TrooperPlay.Text(screen + "/Name"));
+            Assert.NotEqual(name, Play.Text(screen + "/Name"));
             Play.Tap(screen, "OnLeftClick");
             Play.Tap(screen, "OnLeftClick");
             Assert.Same(list[(index + list.Count - 1) % list.Count], Selected);
 
             Play.Tap(screen, "OnClickForInfo", 0);
             Assert.True(Play.Find(screen + "/Health/Info").activeSelf);
-            Assert.Equal("Upgrade for " + Selected.UpgradeAmount(SkillValueType.Health) + " medals", TrooperPlay.Text(screen + "/Health/Info/Text"));
+            Assert.Equal("Upgrade for " + Selected.UpgradeAmount(SkillValueType.Health) + " medals", Play.Text(screen + "/Health/Info/Text"));
         }
 
         [Fact]
@@ -98,8 +91,8 @@ namespace Game.Tests.Jobs.Trooper
 
             Assert.Equal(2, Selected.GetSkillLevel(SkillValueType.Health));
             Assert.Equal(1, Selected.GetSkillLevel(SkillValueType.Speed));
-            Assert.Equal("2", TrooperPlay.Text(screen + "/Health/Level"));
-            Assert.Equal((medals - price).ToString(), TrooperPlay.Text(screen + "/Dogtag/Label"));
+            Assert.Equal("2", Play.Text(screen + "/Health/Level"));
+            Assert.Equal((medals - price).ToString(), Play.Text(screen + "/Dogtag/Label"));
 
             Play.BootToLobby("Main", _folder);
             Assert.Equal(2, Play.Get<ITeamModel>().GetByKey(key).GetSkillLevel(SkillValueType.Health));
@@ -119,7 +112,7 @@ namespace Game.Tests.Jobs.Trooper
             Play.Tap(screen, "OnTrainClick", 1);
             Assert.Equal(1, Selected.GetSkillLevel(SkillValueType.Speed));
             Assert.Equal(price - 1, wallet.GetBalance(CurrencyType.Medal));
-            Assert.Equal("You need " + price + " medals for this upgrade", TrooperPlay.Text(screen + "/Speed/Info/Text"));
+            Assert.Equal("You need " + price + " medals for this upgrade", Play.Text(screen + "/Speed/Info/Text"));
 
             var top = Selected.GetSkillMaxLevel(SkillValueType.Speed);
             Selected.Levels.Find(l => l.Type == SkillValueType.Speed).Value = top;
@@ -128,7 +121,7 @@ namespace Game.Tests.Jobs.Trooper
             Play.Tap(screen, "OnTrainClick", 1);
             Assert.Equal(top, Selected.GetSkillLevel(SkillValueType.Speed));
             Assert.Equal(medals, wallet.GetBalance(CurrencyType.Medal));
-            Assert.Equal("Maximum level reached", TrooperPlay.Text(screen + "/Speed/Info/Text"));
+            Assert.Equal("Maximum level reached", Play.Text(screen + "/Speed/Info/Text"));
             Assert.False(Play.At<Button>(screen + "/Speed/Info/Train").interactable);
         }
 

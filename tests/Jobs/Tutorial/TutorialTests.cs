@@ -2,7 +2,6 @@
 // (level 1000, its quests and team) up to the "intro" scene's load without the user data download
 // racing it, and the tutorial's end restarts the app into the lobby as a known device.
 using System.Linq;
-using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Bootstrap;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
@@ -64,7 +63,7 @@ namespace Game.Tests.Jobs.Tutorial
             StartNewDeviceOnline();
             FinishTutorial();
 
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "LobbyScreen"), "the lobby screen did not open");
+            Assert.True(Play.RunUntil(() => Play.Current == "LobbyScreen"), "the lobby screen did not open");
             // The server's new player: its team and wallet, downloaded at the restart.
             Assert.Equal(8, Play.Get<ITeamModel>().List.Count);
             Assert.Equal(100000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
@@ -77,14 +76,14 @@ namespace Game.Tests.Jobs.Tutorial
             Play.BootToLobby();
             Play.Run(60);
             Play.Tap("Main/ScreenManager/Screens/LobbyScreen(Clone)", "OnGameStartClicked");
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "LevelScreen"));
+            Assert.True(Play.RunUntil(() => Play.Current == "LevelScreen"));
             Play.Run(60);
             Play.Tap("Main/ScreenManager/Screens/LevelScreen(Clone)/IntroFlag", "PlayIntro");
             Assert.True(Play.RunUntil(() => SceneManager.GetSceneByName("Intro").name != null), "the intro scene did not load");
             Assert.Equal(1000, Play.Get<IMissionModel>().CurrentLevel.Id);
 
             FinishTutorial();
-            Assert.True(Play.RunUntil(() => Play.Get<IScreenModel>().Current == "LobbyScreen"), "the lobby screen did not open");
+            Assert.True(Play.RunUntil(() => Play.Current == "LobbyScreen"), "the lobby screen did not open");
 
             // The player as saved: the tutorial's skill upgrades, weapons and level are gone.
             var team = Play.Get<ITeamModel>();
