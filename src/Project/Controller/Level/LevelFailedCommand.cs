@@ -37,6 +37,8 @@ namespace Assets.Scripts.Project.Controller.Level
 
 			// A CancelFail event during the 3-second wait keeps the fail screen from showing.
 			dispatcher.AddListener(GamePlayEvent.CancelFail, CencelFail);
+			// Kept alive for the coroutine; Failed releases it.
+			Retain();
 			ContextView.GetComponent<MonoBehaviour>().StartCoroutine(Failed());
 		}
 
@@ -58,6 +60,7 @@ namespace Assets.Scripts.Project.Controller.Level
 			// already removed the listener.
 			if (_cancel)
 			{
+				Release();
 				yield break;
 			}
 
@@ -65,6 +68,7 @@ namespace Assets.Scripts.Project.Controller.Level
 			// The listener is removed here because no cancel arrived during the wait.
 			dispatcher.RemoveListener(GamePlayEvent.CancelFail, CencelFail);
 			dispatcher.Dispatch(ScreenEvent.ChangeScreen, "FailScreen");
+			Release();
 		}
 	}
 }

@@ -54,6 +54,8 @@ namespace Assets.Scripts.Project.Controller.Level
         
         public override void Execute()
         {
+            // Kept alive for the coroutine; Success releases it.
+            Retain();
             ContextView.GetComponent<MonoBehaviour>().StartCoroutine(Success());
         }
 
@@ -92,6 +94,7 @@ namespace Assets.Scripts.Project.Controller.Level
 
             dispatcher.Dispatch(BaseGameEvent.SaveGame);
             dispatcher.Dispatch(ScreenEvent.ChangeScreen, "SuccessScreen");
+            Release();
         }
 
         private void CalculateMedals()

@@ -32,6 +32,8 @@ namespace Assets.Scripts.Project.Controller.Level
         public override void Execute()
         {
             dispatcher.Dispatch(InputManagerEvent.Deactivate);
+            // Kept alive for the coroutine; Failed releases it.
+            Retain();
             ContextView.GetComponent<MonoBehaviour>().StartCoroutine(Failed());
 
             trackingService.Event("Tutorial", "Finished");
@@ -42,6 +44,7 @@ namespace Assets.Scripts.Project.Controller.Level
             yield return new WaitForSeconds(3f);
 
             dispatcher.Dispatch(GamePlayEvent.RestartApp);
+            Release();
         }
     }
 }

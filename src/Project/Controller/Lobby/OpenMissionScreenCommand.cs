@@ -21,6 +21,8 @@ namespace Assets.Scripts.Project.Controller.Lobby
         {
             dispatcher.Dispatch(ScreenEvent.ChangeScreen, "LoadingScreen");
             var monoBehaviour = (MonoBehaviour)contextView.GetComponent<ContextView>();
+            // Kept alive for the coroutine; StartMission releases it.
+            Retain();
             monoBehaviour.StartCoroutine(StartMission());
         }
 
@@ -29,6 +31,7 @@ namespace Assets.Scripts.Project.Controller.Lobby
             yield return new WaitForSeconds(1F);
             sceneModel.Clear(SceneLayer.Background);
             dispatcher.Dispatch(ScreenEvent.ChangeScreen, "LevelScreen");
+            Release();
         }
     }
 }

@@ -30,6 +30,8 @@ namespace Assets.Scripts.Project.Controller.Server
             requestVo.Command = "purchase/grenade";
             requestVo.Type = Enum.RequestType.POST.ToString();
             requestVo.Callback += OnBuyGrenade;
+            // Kept alive until the answer; OnBuyGrenade releases it.
+            Retain();
             backendService.Request(requestVo);
         }
 
@@ -48,6 +50,7 @@ namespace Assets.Scripts.Project.Controller.Server
                 trackingService.Event("BuyGrenade", "Error");
                 Debug.Log("Buy grenade error");
             }
+            Release();
         }
     }
 }

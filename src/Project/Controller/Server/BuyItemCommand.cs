@@ -43,6 +43,8 @@ namespace Assets.Scripts.Project.Controller.Server
             requestVo.Command = "buy/item";
             requestVo.Type = Enum.RequestType.POST.ToString();
             requestVo.Callback += OnItemBought;
+            // Kept alive until the answer; OnItemBought releases it.
+            Retain();
             backendService.Request(requestVo);
         }
 
@@ -69,6 +71,7 @@ namespace Assets.Scripts.Project.Controller.Server
                 dispatcher.Dispatch(ServerEvent.BuyError);
                 Debug.Log("Buy item error");
             }
+            Release();
         }
     }
 }

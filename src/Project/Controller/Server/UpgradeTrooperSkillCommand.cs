@@ -43,6 +43,8 @@ namespace Assets.Scripts.Project.Controller.Server
             vo.Command = "trooper/upgrade";
             vo.Type = RequestType.POST.ToString();
             vo.Callback += OnTrainTrooper;
+            // Kept alive until the answer; OnTrainTrooper releases it.
+            Retain();
             backendService.Request(vo);
         }
 
@@ -66,6 +68,7 @@ namespace Assets.Scripts.Project.Controller.Server
             {
                 trackingService.Event("Upgrade", "Error", teamModel.Selected.TrooperKey);
             }
+            Release();
         }
     }
 }

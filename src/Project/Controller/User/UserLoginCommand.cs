@@ -165,7 +165,7 @@ namespace Assets.Scripts.Project.Controller.User
         /// <summary>
         /// Branches on the response code: 103 with Update set asks for a version check, 100 with
         /// success completes the login, 102 registers the player, and 101 repeats the same login
-        /// request.
+        /// request. The version check and any other answer end the start sequence here.
         /// </summary>
         private void OnLogin(RequestVo vo)
         {
@@ -175,6 +175,7 @@ namespace Assets.Scripts.Project.Controller.User
             if (data.Update && vo.Response.responseCode == 103)
             {
                 dispatcher.Dispatch(SystemEvent.CheckVersion);
+                this.Fail();
             }
             else if (vo.Response.responseCode == 100 && vo.Response.success)
             {
@@ -189,6 +190,10 @@ namespace Assets.Scripts.Project.Controller.User
             else if (vo.Response.responseCode == 101)
             {
                 this.Login();
+            }
+            else
+            {
+                this.Fail();
             }
         }
     }
