@@ -234,6 +234,9 @@ namespace Assets.Scripts.Project.Manager
             MoveCircle.DOKill(true);
             EnemyCircle.DOKill(true);
             CursorHead.DOKill(true);
+            // The team circle's tweens are only stopped, as it is already parented to the new
+            // trooper and completing them would take it back.
+            TeamCircle.DOKill();
 
             CursorObject.gameObject.SetActive(true);
             CursorCircle.localScale = Vector3.zero;

@@ -139,9 +139,9 @@ namespace Assets.Scripts.Project.Manager
 
 		private void SetPos(bool showCursor)
 		{
-			// Reads touches[0], so this throws when no touch is present, for example on a mouse
-			// click without touch.
-			_ray = _camera.ScreenPointToRay(Input.touches[0].position);
+			// Reads the mouse position, which a touch also moves, so a mouse click without touch
+			// works too.
+			_ray = _camera.ScreenPointToRay(Input.mousePosition);
 			if (ShowHealthBar(_ray))
 			{
 				return;

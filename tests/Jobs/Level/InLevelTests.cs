@@ -370,6 +370,29 @@ namespace Game.Tests.Jobs.Level
         }
 
         [Fact]
+        public void DefendAfterAnotherQuestStartsTheTimerWhenItsTurnComes()
+        {
+            var level = StartLevel();
+            var missions = Play.Get<IMissionModel>();
+            // Level 9's quests: Destroy, then Defend; the level's timer start comes 7 s in.
+            missions.CurrentLevel.QuestList = missions.GetLevelById(9).QuestList;
+            var timers = Record(GamePlayEvent.StartTimer);
+            AddToLevel<QuestManager>(level, q =>
+            {
+                q.Time = 30f;
+                q.QuestObjects = new[] { new QuestObjects { MetaKey = "DestroyFuelTanks", Dialogs = new List<QuestDialog>() } };
+            });
+            Dispatcher.Dispatch(TrooperEvent.CreateTeam);
+            Play.Run(8 * 60);
+            Assert.Empty(timers);
+
+            Dispatcher.Dispatch(GamePlayEvent.DestroyObjectBorn, "FuelTank");
+            Dispatcher.Dispatch(GamePlayEvent.DestroyedObject, "FuelTank");
+            Play.Run(200);
+            Assert.Equal(new List<object> { 30f }, timers);
+        }
+
+        [Fact]
         public void ScoreCountsEnemiesQuestsAndCiviliansIntoTheResult()
         {
             var level = StartLevel();

@@ -76,6 +76,9 @@ namespace Game.Tests.Jobs.Level
             AssertCompleted(false);
             destroy.OnObjectDestroyed("FuelTank");
             AssertCompleted(true);
+            // Another object going down afterwards does not complete the quest again.
+            destroy.OnObjectDestroyed("Barrel");
+            AssertCompleted(true);
         }
 
         [Fact]

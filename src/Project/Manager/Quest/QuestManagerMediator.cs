@@ -37,6 +37,12 @@ namespace Assets.Scripts.Project.Manager.Quest
         /// </summary>
         private int _activeIndex;
 
+        /// <summary>
+        /// Set once the level's timer start has come; each quest activated after it gets the time
+        /// too, so a defend quest that is not first still starts its timer.
+        /// </summary>
+        private bool _timerStarted;
+
         public override void OnRegister()
         {
             dispatcher.AddListener(GamePlayEvent.ItemCollected, OnItemCollected);
@@ -132,6 +138,10 @@ namespace Assets.Scripts.Project.Manager.Quest
             {
                 _activeIndex++;
                 _processors[_activeIndex].Activate();
+                if (_timerStarted)
+                {
+                    _processors[_activeIndex].OnTimeStart(view.Time);
+                }
             }
             else
             {
@@ -185,6 +195,7 @@ namespace Assets.Scripts.Project.Manager.Quest
 
         private void OnStartTimer(IEvent payload)
         {
+            _timerStarted = true;
             _processors[_activeIndex].OnTimeStart(view.Time);
         }
 

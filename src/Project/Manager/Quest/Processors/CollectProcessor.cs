@@ -17,15 +17,19 @@ namespace Assets.Scripts.Project.Manager.Quest.Processors
 				ShowMessage("GainIntel", true);
 				Data.Vo.IsCompleted = true;
 				Dispatcher.Dispatch(QuestEvent.Completed);
-				DisableArrivedAtLocation();
+				HideArrow();
+				foreach (var arrivedId in _arrivedIds)
+				{
+					ArrivedLocationId = arrivedId;
+					DisableArrivedAtLocation();
+				}
 				
 			}
 		}
 
 		public override void Activate()
 		{
-			// Immediately overwritten by the loop. After Activate it holds "DialogCollect", so the
-			// completion disable targets that id.
+			// Immediately overwritten by the loop; completion disables each id of _arrivedIds.
 			ArrivedLocationId = "Boss";
 			ShowMessage("GainIntel", false);
 			ShowArrow(Data.Objetcs.Target);

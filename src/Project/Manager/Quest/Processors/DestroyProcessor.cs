@@ -42,9 +42,8 @@ namespace Assets.Scripts.Project.Manager.Quest.Processors
 			}
 
 			// This can also complete with both counts at zero if the destroy events come before
-			// any born events, and it completes again on each later event that leaves both at
-			// zero.
-			if (_fuelTankCount == 0 && _maskCount == 0)
+			// any born events; once completed, later events do not complete it again.
+			if (!Data.Vo.IsCompleted && _fuelTankCount == 0 && _maskCount == 0)
 			{
 				ShowMessage("DestroyFuelTanks", true);
 				HideArrow();
