@@ -77,16 +77,22 @@ namespace Assets.Scripts.Core.View.OtherGames
 
         IEnumerator LoadImage() 
         {
-            using (WWW www = new WWW(_list[_currentIndex].ImagePath))
+            // The game is taken before the download, so paging meanwhile does not move its image
+            // to another game.
+            var game = _list[_currentIndex];
+            using (WWW www = new WWW(game.ImagePath))
             {
                 yield return www;
                 if (www.error == null) 
                 {
-                    _list[_currentIndex].Image = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero, 100f);
-                    view.Banner.sprite= _list[_currentIndex].Image;
-                    _list[_currentIndex].IsReady = true;
-                    view.LoadingIcon.gameObject.SetActive(false);
+                    game.Image = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.zero, 100f);
+                    if (game == _list[_currentIndex])
+                    {
+                        view.Banner.sprite = game.Image;
+                    }
+                    game.IsReady = true;
                 }
+                view.LoadingIcon.gameObject.SetActive(false);
             }
         }
 
@@ -121,12 +127,27 @@ namespace Assets.Scripts.Core.View.OtherGames
         {
             using (var stream = new System.IO.MemoryStream(array)) {
                 var serializer = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                // Only the list of games and its entries are read; any other type in the data is refused.
+                serializer.Binder = new OtherGamesBinder();
 
                 try {
                     return serializer.Deserialize(stream);
                 } catch (Exception) {
                     throw new System.Runtime.Serialization.SerializationException("Keep backing fields!");
                 }
+            }
+        }
+
+        private class OtherGamesBinder : System.Runtime.Serialization.SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                var type = Type.GetType(typeName + ", " + assemblyName);
+                if (type != typeof(List<OtherGameData>) && type != typeof(OtherGameData[]) && type != typeof(OtherGameData))
+                {
+                    throw new System.Runtime.Serialization.SerializationException(typeName + " is not other games data.");
+                }
+                return type;
             }
         }
 

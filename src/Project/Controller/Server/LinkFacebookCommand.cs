@@ -137,18 +137,21 @@ namespace Assets.Scripts.Project.Controller.Server
 
         /// <summary>
         /// Downloads the picture, caches it in PlayerPrefs so later runs skip the network, and
-        /// announces it.
+        /// announces it. A failed download caches and announces nothing.
         /// </summary>
         IEnumerator FetchProfilePic(string url)
         {
-            WWW www = new WWW(url);
-            yield return www;
-            // No error check: a failed download still caches and dispatches whatever texture WWW
-            // returns.
-            _profilePic = www.texture;
-            // Save profile picture
-            TextureStore.WriteTextureToPlayerPrefs("FacebookImage", _profilePic);
-            dispatcher.Dispatch(ServerEvent.FacebookImageLoaded, _profilePic);
+            using (WWW www = new WWW(url))
+            {
+                yield return www;
+                if (www.error == null)
+                {
+                    _profilePic = www.texture;
+                    // Save profile picture
+                    TextureStore.WriteTextureToPlayerPrefs("FacebookImage", _profilePic);
+                    dispatcher.Dispatch(ServerEvent.FacebookImageLoaded, _profilePic);
+                }
+            }
         }
     }
 }

@@ -78,12 +78,18 @@ namespace Assets.Scripts.Project.Controller.Server
 
         IEnumerator FetchProfilePic(string url)
         {
-            WWW www = new WWW(url);
-            yield return www;
-            _profilePic = www.texture;
-            // Save profile picture
-            TextureStore.WriteTextureToPlayerPrefs("FacebookImage", _profilePic);
-            dispatcher.Dispatch(ServerEvent.FacebookImageLoaded, _profilePic);
+            using (WWW www = new WWW(url))
+            {
+                yield return www;
+                // A failed download caches and announces nothing.
+                if (www.error == null)
+                {
+                    _profilePic = www.texture;
+                    // Save profile picture
+                    TextureStore.WriteTextureToPlayerPrefs("FacebookImage", _profilePic);
+                    dispatcher.Dispatch(ServerEvent.FacebookImageLoaded, _profilePic);
+                }
+            }
             // Release only after caching and dispatching, matching the Retain in CheckFacebook.
             Release();
         }

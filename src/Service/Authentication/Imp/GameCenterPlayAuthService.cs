@@ -56,7 +56,9 @@ namespace Assets.Scripts.Service.Authentication.Imp
         public void Login()
         {
             Log("GameCenterPlayAuthService.Login");
-            if (Connected)
+            // Returns early only once this service holds the signed-in player's signature; the
+            // sign-in made at construction alone still goes on to generate it.
+            if (Connected && _username == Social.localUser.userName)
                 return;
 
             Social.localUser.Authenticate(OnAuthenticate);
