@@ -5,6 +5,8 @@
 using System.Linq;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Model.Inventory;
+using Assets.Scripts.Project.Model.Item;
+using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Vo;
 using Assets.Scripts.Project.Model.Wallet;
@@ -133,6 +135,26 @@ namespace Game.Tests.Jobs.GunShop
             Play.BootToLobby("Server", _folder);
             Assert.Equal("m16", Play.Get<IInventoryModel>().GetById(Play.Get<ITeamModel>().GetByKey(key).WeaponInventoryId).ItemKey);
             Assert.Equal(coins - 1000, Play.Get<IWalletModel>().GetBalance(CurrencyType.Coin));
+        }
+
+        // The inventory under the shop: a second load keeps new ids after the saved ones, and a key
+        // or type with no entries gives nothing.
+        [Fact]
+        public void InventoryLoadedTwiceAndKeysOrTypesWithNoEntries()
+        {
+            Play.BootToLobby("Main", _folder);
+            var inventory = Play.Get<IInventoryModel>();
+            var saved = Play.Get<IPlayerModel>().Player.Inventory.Max(i => i.Id);
+            inventory.Load();
+            Assert.Equal(saved + 1, inventory.Add(Play.Get<IItemModel>().GetByKey("m16"), 0));
+
+            Assert.Empty(inventory.GetAllUnused(ItemType.Armor));
+            while (inventory.GetCountByKey("m60") > 0)
+            {
+                inventory.RemoveByKey("m60");
+            }
+            inventory.RemoveByKey("m60");
+            Assert.Equal(0, ((InventoryModel)inventory).GetUnlockLevelByKey("m60"));
         }
     }
 }

@@ -100,7 +100,7 @@ namespace Assets.Scripts.Project.Model.Inventory
         /// </summary>
         public void RemoveByKey(string key)
         {
-            if (GetByKey(key) == null)
+            if (GetCountByKey(key) == 0)
             {
                 return;
             }
@@ -123,7 +123,7 @@ namespace Assets.Scripts.Project.Model.Inventory
         public int GetUnlockLevelByKey(string key)
         {
             var list = GetByKey(key);
-            if (list == null)
+            if (list == null || list.Count == 0)
             {
                 return 0;
             }
@@ -157,11 +157,11 @@ namespace Assets.Scripts.Project.Model.Inventory
                     
                     _itemMap[inventoryVo.Item.MetaKey].Add(inventoryVo);
                     _typeListMap[inventoryVo.Item.Type].Add(inventoryVo);
+                }
 
-                    if (uniqueId < inventoryVo.Id)
-                    {
-                        uniqueId = inventoryVo.Id;
-                    }
+                if (uniqueId < inventoryVo.Id)
+                {
+                    uniqueId = inventoryVo.Id;
                 }
             }
 
@@ -250,8 +250,7 @@ namespace Assets.Scripts.Project.Model.Inventory
 
         public List<ItemVo> GetAllUnused(ItemType type)
         {
-            // Unlike GetListByType, this throws for a type that has never been added.
-            var typeList = _typeListMap[type];
+            var typeList = GetListByType(type);
             var result = new List<ItemVo>();
             foreach (InventoryVo t in typeList)
             {
