@@ -148,6 +148,19 @@ namespace Game.Tests.Jobs.Mission
             Assert.Equal(1, teamPicks);
         }
 
+        // A reset leaves the mission data as it was read, so the missions load again.
+        [Fact]
+        public void MissionsLoadAgainAfterAReset()
+        {
+            Play.BootToLobby();
+            var missions = Play.Get<IMissionModel>();
+            missions.Reset();
+            missions.Load();
+
+            Assert.Equal(3, missions.MissionCount);
+            Assert.Equal(9, missions.LevelCount);
+        }
+
         [Fact]
         public void MapPagesThroughTheMissionsAndComingSoonAndAbortsToTheLobby()
         {

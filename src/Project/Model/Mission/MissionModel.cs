@@ -54,8 +54,8 @@ namespace Assets.Scripts.Project.Model.Mission
         }
 
         /// <summary>
-        /// Clears the collections in place rather than replacing them, so any caller still holding
-        /// List or LevelList sees them empty.
+        /// Gives new empty lists rather than clearing the loaded ones, which are the data asset's
+        /// own lists; a later Load reads them again.
         /// </summary>
         public void Reset()
         {
@@ -64,11 +64,11 @@ namespace Assets.Scripts.Project.Model.Mission
             _currentLevel = null;
             if (_list != null)
             {
-                _list.Clear();
+                _list = new List<MissionVo>();
             }
             if (_levelList != null)
             {
-                _levelList.Clear();
+                _levelList = new List<LevelVo>();
             }
             if (_missionMap != null)
             {
@@ -172,7 +172,7 @@ namespace Assets.Scripts.Project.Model.Mission
             }
 
             _levelList = missionGroupVo.LevelList;
-            if (_list.Count == 0)
+            if (_levelList == null || _levelList.Count == 0)
             {
                 Debug.LogWarning("No level found!");
                 return;
@@ -221,7 +221,7 @@ namespace Assets.Scripts.Project.Model.Mission
             }
 
             _levelList = missionDataSo.LevelList;
-            if (_list.Count == 0)
+            if (_levelList.Count == 0)
             {
                 Debug.LogWarning("No level found!");
                 return;
