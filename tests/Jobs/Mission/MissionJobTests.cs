@@ -260,6 +260,7 @@ namespace Game.Tests.Jobs.Mission
             Play.Tap(_screens + "TeamScreen(Clone)", "OnBackClick");
             Assert.True(Play.RunUntil(() => Play.Current == "LevelScreen"));
             Assert.Empty(team.AssignedList);
+            Assert.All(team.List, t => Assert.False(t.IsAssigned));
             Assert.False(slots[0].gameObject.activeSelf);
         }
 

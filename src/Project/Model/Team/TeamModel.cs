@@ -173,12 +173,13 @@ namespace Assets.Scripts.Project.Model.Team
 		}
 
 		/// <summary>
-		/// IsAssigned is left set on the player soldiers here, unlike UnAssign.
+		/// Clears IsAssigned on the player soldiers, as UnAssign does.
 		/// </summary>
 		public void Disband()
 		{
 			foreach (var trooperVo in _selectedList)
 			{
+				trooperVo.PlayerTrooper.IsAssigned = false;
 				trooperVo.PlayerTrooper = null;
 			}
 			
