@@ -99,6 +99,22 @@ namespace Game.Tests.Jobs.Trooper
             Assert.Equal(medals - price, Play.Get<IWalletModel>().GetBalance(CurrencyType.Medal));
         }
 
+        // Range (and Accuracy) share the Attack level, so training Range raises it.
+        [Fact]
+        public void TrainingRangeRaisesTheAttackLevelItIsPaidFor()
+        {
+            Play.BootToLobby("Main", _folder);
+            var screen = TrooperPlay.OpenTrooperScreen("Main");
+            var medals = Play.Get<IWalletModel>().GetBalance(CurrencyType.Medal);
+            var price = Selected.UpgradeAmount(SkillValueType.Range);
+
+            Play.Tap(screen, "OnClickForInfo", 2);
+            Play.Tap(screen, "OnTrainClick", (int)SkillValueType.Range);
+
+            Assert.Equal(2, Selected.GetSkillLevel(SkillValueType.Attack));
+            Assert.Equal(medals - price, Play.Get<IWalletModel>().GetBalance(CurrencyType.Medal));
+        }
+
         [Fact]
         public void TooFewMedalsOrTheTopLevelTrainNothing()
         {

@@ -65,9 +65,9 @@ namespace Assets.Scripts.Project.Model.Team
 				return false;
 			}
 			
-			// Upgrading Accuracy or Range bumps the Attack entry because of the remapping in
-			// GetSkillLevel.
-			_levelsMap[type].Value++;
+			// Upgrading Accuracy or Range bumps the Attack entry, which GetSkillLevel reads for
+			// them.
+			_levelsMap[type == SkillValueType.Accuracy || type == SkillValueType.Range ? SkillValueType.Attack : type].Value++;
 			return true;
 		}
 
