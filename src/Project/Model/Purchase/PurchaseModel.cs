@@ -90,8 +90,8 @@ namespace Assets.Scripts.Project.Model.Purchase
         }
 
         /// <summary>
-        /// Merges PurchaseData and BulletData into List. An empty PurchaseData stops before
-        /// _dataMap is filled, even when bullet entries exist.
+        /// Merges PurchaseData and BulletData into List. An empty merged list stops before _dataMap
+        /// is filled.
         /// </summary>
         public void Load()
         {
@@ -121,18 +121,20 @@ namespace Assets.Scripts.Project.Model.Purchase
                 List.Add(item);
             }
 
-            if (purchaseDataSo.List.Count == 0)
+            if (List.Count == 0)
             {
                 Debug.LogWarning("No product found!");
                 return;
             }
 
-            // A null key stops loading part way with _isLoaded false. A duplicate key throws.
+            // A null key stops loading with _isLoaded false and _dataMap empty. A duplicate key
+            // throws.
             foreach (PurchaseDataVo purchaseData in List)
             {
                 if (purchaseData.MetaKey == null)
                 {
                     Debug.LogWarning("Purchase data key cannot be null");
+                    _dataMap.Clear();
                     return;
                 }
 
@@ -168,6 +170,7 @@ namespace Assets.Scripts.Project.Model.Purchase
                 if (purchaseDataVo.MetaKey == null)
                 {
                     Debug.LogWarning("Purchase data key cannot be null");
+                    _dataMap.Clear();
                     return;
                 }
 

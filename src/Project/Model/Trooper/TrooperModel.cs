@@ -143,6 +143,7 @@ namespace Assets.Scripts.Project.Model.Trooper
 			if (trooperAsset.List.Count == 0)
 			{
 				Debug.LogWarning("No trooper asset found!");
+				_map.Clear();
 				return;
 			}
 
