@@ -17,7 +17,7 @@ namespace Assets.Scripts.Project.Utils
 
 		public override string ToString()
 		{
-			return string.Format("[SwipeAction: {0}, From {1}, To {2}, Delta {3}, Time {4:0.00}s]", this.direction, this.rawDirection, this.startPosition, this.endPosition, this.duration);
+			return string.Format("[SwipeAction: {0}, From {1}, To {2}, Delta {3}, Time {4:0.00}s]", this.direction, this.startPosition, this.endPosition, this.rawDirection, this.duration);
 		}
 	}
 }

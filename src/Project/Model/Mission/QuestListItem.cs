@@ -27,11 +27,10 @@ namespace Assets.Scripts.Project.Model.Mission
                 StopCoroutine(_coroutine);
             }
             MessageLabel.text = string.Empty;
-            _coroutine = StartCoroutine(Writer(guestMessage.Message, gameO));
-            // These are set after StartCoroutine, but the writer reads them only after its first
-            // wait, so it sees the new values.
+            // Set before StartCoroutine: with an empty message the writer reads them at once.
             _isCompleted = guestMessage.IsCompleted;
             _duration = guestMessage.Duration;
+            _coroutine = StartCoroutine(Writer(guestMessage.Message, gameO));
         }
 
         private IEnumerator Writer(string value, GameObject gameO)
