@@ -8,7 +8,9 @@ using System.Linq;
 using Assets.Scripts.Core.Events;
 using Assets.Scripts.Project.Behaviour;
 using Assets.Scripts.Project.Bootstrap;
+using Assets.Scripts.Project.Entity.Enemy;
 using Assets.Scripts.Project.Entity.Gun;
+using Assets.Scripts.Project.Entity.Hostage;
 using Assets.Scripts.Project.Entity.Level;
 using Assets.Scripts.Project.Entity.Trooper;
 using Assets.Scripts.Project.Enums;
@@ -20,6 +22,7 @@ using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Result;
 using Assets.Scripts.Project.Model.Team;
+using Assets.Scripts.Project.Model.Vo;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.View.Hud;
 using Assets.Scripts.Service.Save;
@@ -71,23 +74,32 @@ namespace Game.Tests.Jobs.Level
             return level;
         }
 
-        // Stands in for the level's TrooperSpawner: a trooper object per assigned trooper, with the
-        // parts of its template that a revive touches, then TeamCreated.
-        private static void SpawnSquad()
+        // Stands in for the level's TrooperSpawner: a trooper object per assigned trooper (under the
+        // level root when given, as the spawner places them), with the parts of its template that a
+        // revive or a death touches, then TeamCreated.
+        private static void SpawnSquad(GameObject level = null)
         {
             foreach (var assigned in Play.Get<ITeamModel>().AssignedList)
             {
                 var trooper = new GameObject(assigned.PlayerTrooper.TrooperKey);
                 trooper.SetActive(false);
-                trooper.AddComponent<Assets.Scripts.Project.Entity.Trooper.Trooper>().Vo = assigned;
+                trooper.transform.SetParent(level?.transform);
+                var view = trooper.AddComponent<Assets.Scripts.Project.Entity.Trooper.Trooper>();
+                view.Vo = assigned;
+                view.MapIcon = new GameObject("MapIcon");
                 trooper.AddComponent<DamageTaker>();
+                view.SetAbility(new AbilityVo { Armor = 100 });
                 trooper.AddComponent<FireBehaviour>();
                 trooper.AddComponent<NavMeshAgent>();
                 trooper.AddComponent<SphereCollider>();
                 trooper.AddComponent<Animator>();
                 var sensor = new GameObject("Sensor");
                 sensor.transform.SetParent(trooper.transform);
+                sensor.AddComponent<SphereCollider>();
                 sensor.AddComponent<TrooperSensor>();
+                var icon = new GameObject("CaptainIcon");
+                icon.transform.SetParent(trooper.transform);
+                icon.AddComponent<CaptainIconView>().CaptainIcon = icon.AddComponent<MeshRenderer>();
                 trooper.SetActive(true);
                 assigned.TrooperObject = trooper;
                 assigned.NormalizedHealth = 1f;
@@ -407,6 +419,20 @@ namespace Game.Tests.Jobs.Level
             Dispatcher.Dispatch(GamePlayEvent.LevelCompleted);
 
             Assert.Equal(200 + 600 - 200 + 500, Play.Get<IResultModel>().GetById(1).Score);
+        }
+
+        [Fact]
+        public void AFallenTroopersSensorStaysOff()
+        {
+            var level = StartLevel();
+            SpawnSquad(level);
+            var fallen = Play.Get<ITeamModel>().AssignedList[1].TrooperObject;
+
+            fallen.GetComponent<DamageTaker>().Damage(1000);
+
+            var sensor = fallen.GetComponentInChildren<TrooperSensor>();
+            Assert.False(sensor.IsActive);
+            Assert.False(sensor.GetComponent<SphereCollider>().enabled);
         }
 }
 }

@@ -81,14 +81,14 @@ namespace Assets.Scripts.Project.Entity.Trooper {
 		}
 
 		/// <summary>
-		/// Only the leader shows the leader and map icons and has its sensor disabled. Followers
-		/// keep the sensor active.
+		/// Only the leader shows the leader and map icons and has its sensor disabled. Living
+		/// followers keep the sensor active; a dead one keeps it off.
 		/// </summary>
 		public void UpdateTrooperSensor() {
 			if ( teamModel.Captain != gameObject ) {
 				GetComponentInChildren<CaptainIconView>().Hide();
-				_trooperSensor.IsActive                     = true;
-				_trooperSensor.GetComponent<SphereCollider>().enabled = true;
+				_trooperSensor.IsActive                     = !view.IsDead;
+				_trooperSensor.GetComponent<SphereCollider>().enabled = !view.IsDead;
 			}
 			else {
 				GetComponentInChildren<CaptainIconView>().Show();
@@ -141,7 +141,7 @@ namespace Assets.Scripts.Project.Entity.Trooper {
 
 		/// <summary>
 		/// Same spread as the NPC version, with a shorter 0 to 0.14 s delay. The follow loop
-		/// started at the end is not tracked in _coroutine.
+		/// started at the end is tracked in _coroutine, so a later move order stops it.
 		/// </summary>
 		private IEnumerator InnerMove() {
 			yield return new WaitForSeconds( Random.Range(0,0.14f));
@@ -150,7 +150,7 @@ namespace Assets.Scripts.Project.Entity.Trooper {
 				target += _tempRotation * Random.Range(2f, 5.5f);
 			}
 			view.Move(target);
-			StartCoroutine(loop());
+			_coroutine = StartCoroutine(loop());
 		}
 
 		private IEnumerator loop() {
