@@ -22,7 +22,7 @@ namespace Assets.Scripts.Project.Behaviour
             Look();
             KillHim();
             // Each pass starts the next pass, so the loop runs until the unit dies.
-            StartCoroutine(Think());
+            _thinking = StartCoroutine(Think());
         }
         protected  override void Look()
         {

@@ -30,6 +30,7 @@ namespace Assets.Scripts.Project.Behaviour
         public Vector2 KeepRange = new Vector2(10, 15);
 
         private bool _notJoined = true;
+        private Coroutine _thinking;
 
 
         [UsedImplicitlyAttribute]
@@ -62,10 +63,10 @@ namespace Assets.Scripts.Project.Behaviour
             CheckTrooperHealth();
             FindClosestTrooper();
 
-            // When the last measured distance exceeds 15, thinking drops to 0.5 passes per second,
-            // i.e. one every 2 s. Closer than that, the Intelligence rate is used if it is above
-            // 0.1.
-            if(_distance > 15)
+            // When the nearest tracked enemy is farther than 15 (or none is tracked), thinking drops
+            // to 0.5 passes per second, i.e. one every 2 s. Closer than that, the Intelligence rate
+            // is used if it is above 0.1.
+            if(_minDistance > 15)
                 _intelligence = 0.5f;
             else if (Intelligence > 0.1f)
                 _intelligence = Intelligence;
@@ -73,7 +74,7 @@ namespace Assets.Scripts.Project.Behaviour
             Look();
             KeepDistance();
             KillHim();
-            StartCoroutine(Think());
+            _thinking = StartCoroutine(Think());
         }
 
         /// <summary>
@@ -189,13 +190,13 @@ namespace Assets.Scripts.Project.Behaviour
         [UsedImplicitlyAttribute]
         protected void OnTriggerEnter(Collider other)
         {
-            // Every entering enemy restarts thinking. StopCoroutine receives a new instance here,
-            // so earlier loops keep running alongside.
+            // Every entering enemy restarts thinking: the running loop is stopped first, so only
+            // one loop runs.
             if (other.tag == "EnemyTrooper")
             {
                 _trooperList.Add(other.gameObject);
-                StopCoroutine(Think());
-                StartCoroutine(Think());
+                StopCoroutine(_thinking);
+                _thinking = StartCoroutine(Think());
             }
 
             // A sensor under an object named "NpcTrooper" only tracks enemies and never recruits.

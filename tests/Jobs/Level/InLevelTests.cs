@@ -434,5 +434,81 @@ namespace Game.Tests.Jobs.Level
             Assert.False(sensor.IsActive);
             Assert.False(sensor.GetComponent<SphereCollider>().enabled);
         }
+
+        // Sensors count their thinking passes in place of aiming, moving and firing.
+        private class CountingTrooperSensor : TrooperSensor
+        {
+            public int Passes;
+            protected override void Look() { Passes++; }
+            protected override void KeepDistance() { }
+            protected override void KillHim() { }
+        }
+
+        private class CountingEnemySensor : EnemySensor
+        {
+            public int Passes;
+            protected override void Look() { Passes++; }
+            protected override void KeepDistance() { }
+            protected override void KillHim() { }
+        }
+
+        // A sensor (a trigger of that radius) on a child of a body that can die.
+        private static T Sensor<T>(string body, float radius) where T : Component
+        {
+            var owner = new GameObject(body);
+            owner.AddComponent<DamageTaker>();
+            var sensor = new GameObject("Sensor");
+            sensor.transform.SetParent(owner.transform);
+            var trigger = sensor.AddComponent<SphereCollider>();
+            trigger.isTrigger = true;
+            trigger.radius = radius;
+            return sensor.AddComponent<T>();
+        }
+
+        // Something with that tag walking in at that place: a collider on a kinematic body.
+        private static GameObject Arrives(string tag, Vector3 position)
+        {
+            var go = new GameObject(tag) { tag = tag };
+            go.transform.position = position;
+            go.AddComponent<SphereCollider>();
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            go.AddComponent<DamageTaker>();
+            Play.Run(30);
+            return go;
+        }
+
+        [Fact]
+        public void TrooperSensorThinksInOneLoopAtTheNearestEnemysRate()
+        {
+            Engine.Reset(Play.NewFolder());
+            var sensor = Sensor<CountingTrooperSensor>("Trooper", 40);
+            sensor.IsActive = true;
+            Play.Run(1);
+
+            // Three enemies walk in one after another, the last one far off.
+            Arrives("EnemyTrooper", new Vector3(5, 0, 0));
+            Arrives("EnemyTrooper", new Vector3(0, 0, 5));
+            Arrives("EnemyTrooper", new Vector3(30, 0, 0));
+            var passes = sensor.Passes;
+            Play.Run(60);
+
+            Assert.InRange(sensor.Passes - passes, 7, 12);
+        }
+
+        [Fact]
+        public void EnemySensorThinksInOneLoop()
+        {
+            Engine.Reset(Play.NewFolder());
+            var sensor = Sensor<CountingEnemySensor>("Enemy", 22);
+            Play.Run(1);
+
+            Arrives("Trooper", new Vector3(5, 0, 0));
+            Arrives("Trooper", new Vector3(0, 0, 5));
+            Arrives("Trooper", new Vector3(-5, 0, 0));
+            var passes = sensor.Passes;
+            Play.Run(60);
+
+            Assert.InRange(sensor.Passes - passes, 7, 12);
+        }
 }
 }

@@ -41,6 +41,8 @@ namespace Assets.Scripts.Project.Entity.Enemy
 
         public float Intelligence { get; set; }
 
+        protected Coroutine _thinking;
+
         [UsedImplicitly]
         protected virtual void Start()
         {
@@ -64,13 +66,14 @@ namespace Assets.Scripts.Project.Entity.Enemy
         public void Reset()
         {
             _sphereCollider.radius = 22f;
+            _alert = false;
             _damageTaker.IsDead = false;
             _enemyList.Clear();
         }
 
         /// <summary>
-        /// Each tick starts the next one. OnTriggerEnter can also start a chain, so several chains
-        /// may run at once.
+        /// Each tick starts the next one. OnTriggerEnter stops the running chain before it starts
+        /// a new one.
         /// </summary>
         public virtual IEnumerator Think()
         {
@@ -109,7 +112,7 @@ namespace Assets.Scripts.Project.Entity.Enemy
             Look();
             KeepDistance();
             KillHim();
-            StartCoroutine(Think());
+            _thinking = StartCoroutine(Think());
         }
 
 
@@ -262,14 +265,17 @@ namespace Assets.Scripts.Project.Entity.Enemy
         }
 
         /// <summary>
-        /// Snaps a point onto the NavMesh within dist. If sampling fails, the position from the
-        /// failed hit comes back unchecked.
+        /// Snaps a point onto the NavMesh within dist. If sampling fails, origin comes back as it
+        /// is.
         /// </summary>
         public static Vector3 NavMove(Vector3 origin, float dist, int layermask)
         {
             NavMeshHit navHit;
 
-            NavMesh.SamplePosition(origin, out navHit, dist, layermask);
+            if (!NavMesh.SamplePosition(origin, out navHit, dist, layermask))
+            {
+                return origin;
+            }
 
             return navHit.position;
         }
@@ -277,13 +283,12 @@ namespace Assets.Scripts.Project.Entity.Enemy
         [UsedImplicitly]
         protected void OnTriggerEnter(Collider other)
         {
-            // Each trooper entering the sphere restarts thinking. StopCoroutine on a new iterator
-            // does not stop a running loop.
+            // Each trooper entering the sphere restarts thinking; the running loop is stopped first.
             if (other.tag == "Trooper")
             {
                 _enemyList.Add(other.gameObject);
-                StopCoroutine(Think());
-                StartCoroutine(Think());
+                StopCoroutine(_thinking);
+                _thinking = StartCoroutine(Think());
             }
         }
 
