@@ -435,6 +435,57 @@ namespace Game.Tests.Jobs.Level
             Assert.False(sensor.GetComponent<SphereCollider>().enabled);
         }
 
+        [Fact]
+        public void EnemyBaseSpawnsAPooledEnemyThatTheManagerCounts()
+        {
+            var level = StartLevel();
+            var manager = AddToLevel<EnemyManager>(level);
+            var target = new GameObject("Target");
+            target.transform.position = new Vector3(20, 0, 0);
+            var enemyBase = EnemyBase(manager, target);
+
+            enemyBase.Spawning = true;
+            enemyBase.Spawn();
+
+            var enemy = manager.GetComponentInChildren<Enemy>();
+            Assert.NotNull(enemy);
+            Assert.Equal(1, manager.EnemyCount);
+            Play.Run(60);
+            Assert.True(enemy.transform.position.x > 1);
+        }
+
+        // A base (its door at its own place) releasing one enemy, under the manager, and a pool of
+        // one enemy built as the EnemyTemp prefab would be: the parts Wake and Spawn use, a sensor
+        // child and an animator.
+        private static EnemyBase EnemyBase(EnemyManager manager, GameObject target)
+        {
+            // The level scene's pool parent.
+            var poolable = new GameObject("PoolableManager");
+            Enemy.Pool(1);
+            foreach (Transform pooled in poolable.transform)
+            {
+                pooled.gameObject.AddComponent<NavMeshAgent>();
+                pooled.gameObject.AddComponent<MoveBehaviour>();
+                pooled.gameObject.AddComponent<DamageTaker>();
+                pooled.gameObject.AddComponent<FireBehaviour>();
+                pooled.gameObject.AddComponent<Animator>();
+                var sensor = new GameObject("Sensor");
+                sensor.transform.SetParent(pooled);
+                sensor.AddComponent<SphereCollider>();
+                sensor.AddComponent<EnemySensor>();
+            }
+            var go = new GameObject("EnemyBase");
+            go.SetActive(false);
+            go.transform.SetParent(manager.transform);
+            var enemyBase = go.AddComponent<EnemyBase>();
+            enemyBase.Door = go.transform;
+            enemyBase.EnemyCount = 1;
+            enemyBase.Targets = new List<GameObject> { target };
+            go.SetActive(true);
+            Play.Run(1);
+            return enemyBase;
+        }
+
         // Sensors count their thinking passes in place of aiming, moving and firing.
         private class CountingTrooperSensor : TrooperSensor
         {

@@ -148,8 +148,9 @@ namespace Assets.Scripts.Project.Entity.Enemy
             _grenadeThrower = GetComponent<GrenadeThrower>();
             _fireBehaviour = GetComponent<FireBehaviour>();
             _damageTaker = GetComponent<DamageTaker>();
-            EnemySensor = GetComponentInChildren<EnemySensor>();
-            _animator = GetComponentInChildren<Animator>();
+            // A pooled enemy is still inactive here, so its children are searched inactive too.
+            EnemySensor = (EnemySensor) gameObject.GetComponentInChildren(typeof(EnemySensor), true);
+            _animator = (Animator) gameObject.GetComponentInChildren(typeof(Animator), true);
             EnemySensor.Init();
             if (Type == EnemyType.Boss)
             {

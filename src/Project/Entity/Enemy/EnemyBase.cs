@@ -95,7 +95,6 @@ namespace Assets.Scripts.Project.Entity.Enemy
                 return;
             }
 
-            dispatcher.Dispatch(EnemyBaseEvent.Spawn);
             var e = GetEnemy();
 
             if (e == null)
@@ -116,6 +115,8 @@ namespace Assets.Scripts.Project.Entity.Enemy
             damageTaker.InitialHealth = EnemyHealth;
             e.GetComponent<MoveBehaviour>().AgentSpeed = EnemySpeed;
             e.SetActive(true);
+            // Sent once the newborn is parented and active, so the manager's recount includes it.
+            dispatcher.Dispatch(EnemyBaseEvent.Spawn);
             var enemy = e.GetComponent<Enemy>();
             enemy.Wake();
             EnemySensor enemySensor = e.GetComponentInChildren<EnemySensor>();
@@ -149,7 +150,7 @@ namespace Assets.Scripts.Project.Entity.Enemy
         {
             // Throws when Targets is empty. An entry whose object was destroyed falls back to the
             // base's own position.
-            Transform target = Targets[Random.Range(0, Targets.Count)].transform;
+            var target = Targets[Random.Range(0, Targets.Count)];
 
             if (target != null)
             {
