@@ -561,5 +561,32 @@ namespace Game.Tests.Jobs.Level
 
             Assert.InRange(sensor.Passes - passes, 7, 12);
         }
+
+        [Fact]
+        public void BulletInTwoGroundCollidersAtOnceGoesBackToThePoolOnce()
+        {
+            Engine.Reset(Play.NewFolder());
+            Bullet.Pool(0);
+            var go = new GameObject("Bullet");
+            go.AddComponent<Rigidbody>().useGravity = false;
+            go.AddComponent<SphereCollider>().isTrigger = true;
+            go.AddComponent<TrailRenderer>();
+            var bullet = go.AddComponent<Bullet>();
+            bullet.ImpactEffect = new GameObject("ImpactEffect");
+            bullet.ImpactEffect.AddComponent<ParticleSystem>();
+            bullet.StyleMap = new[] { new BulletStyle { Gradient = new Gradient() } };
+            Play.Run(1);
+            Bullet.Return(go);
+            // Two pieces of ground overlap where the shot starts.
+            new GameObject("Ground") { tag = "Ground" }.AddComponent<SphereCollider>();
+            new GameObject("Ground") { tag = "Ground" }.AddComponent<SphereCollider>();
+            var gunPoint = new GameObject("GunPoint").transform;
+
+            Bullet.Get(gunPoint, 10, 1, 0, BulletType.Trooper, "", SkillType.Red);
+            Play.Run(2);
+
+            Assert.NotNull(Bullet.Get(gunPoint, 10, 1, 0, BulletType.Trooper, "", SkillType.Red));
+            Assert.Null(Bullet.Get(gunPoint, 10, 1, 0, BulletType.Trooper, "", SkillType.Red));
+        }
 }
 }

@@ -193,6 +193,12 @@ namespace Assets.Scripts.Project.Entity.Gun
 
         private void Remove()
         {
+            // A bullet already returned (a second trigger in the same physics step) is not
+            // enqueued again.
+            if (!_active)
+            {
+                return;
+            }
             // Stopping the lifetime timer keeps it from returning the bullet a second time after
             // reuse.
             if (_destroyCoroutine != null)
