@@ -588,5 +588,43 @@ namespace Game.Tests.Jobs.Level
             Assert.NotNull(Bullet.Get(gunPoint, 10, 1, 0, BulletType.Trooper, "", SkillType.Red));
             Assert.Null(Bullet.Get(gunPoint, 10, 1, 0, BulletType.Trooper, "", SkillType.Red));
         }
+
+        // A captured hostage with its sensor (a trigger) at that place.
+        private static Hostage HostageAt(Vector3 position)
+        {
+            var go = new GameObject("Hostage");
+            go.SetActive(false);
+            go.transform.position = position;
+            go.AddComponent<NavMeshAgent>();
+            go.AddComponent<MoveBehaviour>();
+            go.AddComponent<DamageTaker>();
+            go.AddComponent<Animator>();
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            var sensor = new GameObject("Sensor");
+            sensor.transform.SetParent(go.transform);
+            sensor.transform.localPosition = Vector3.zero;
+            sensor.AddComponent<SphereCollider>().isTrigger = true;
+            sensor.AddComponent<HostageSensor>();
+            var hostage = go.AddComponent<Hostage>();
+            go.SetActive(true);
+            return hostage;
+        }
+
+        [Fact]
+        public void ARescuedHostageDoesNotRescueAnother()
+        {
+            Engine.Reset(Play.NewFolder());
+            var first = HostageAt(Vector3.zero);
+            var second = HostageAt(new Vector3(50, 0, 0));
+            Play.Run(1);
+
+            Arrives("Trooper", Vector3.zero);
+            Assert.True(first.IsRescued);
+
+            // The rescued hostage walks up to the other one.
+            first.transform.position = new Vector3(50, 0, 0);
+            Play.Run(2);
+            Assert.False(second.IsRescued);
+        }
 }
 }

@@ -162,11 +162,13 @@ namespace Assets.Scripts.Project.Entity.Hostage
         /// <returns></returns>
         public static Vector3 NavMove(Vector3 origin, float dist, int layermask)
         {
-            // If sampling finds no point within dist, navHit keeps its default and the returned
-            // position is not a valid NavMesh point.
+            // If sampling finds no point within dist, origin comes back as it is.
             NavMeshHit navHit;
 
-            NavMesh.SamplePosition(origin, out navHit, dist, layermask);
+            if (!NavMesh.SamplePosition(origin, out navHit, dist, layermask))
+            {
+                return origin;
+            }
             return navHit.position;
         }
 
@@ -174,9 +176,9 @@ namespace Assets.Scripts.Project.Entity.Hostage
         [UsedImplicitly]
         private void OnTriggerEnter(Collider other)
         {
-            // Other rescued hostages are also tagged Trooper, so the Hostage check keeps them from
-            // counting as escorts.
-            if (other.tag == "Trooper" && other.gameObject.GetComponent<Hostage>() == null)
+            // Other rescued hostages, and their sensors, are also tagged Trooper, so the Hostage
+            // check on the collider's object and its parents keeps them from counting as escorts.
+            if (other.tag == "Trooper" && other.gameObject.GetComponentInParent<Hostage>() == null)
             {
                 _trooperList.Add(other.gameObject);
                 // Retagging both parent and sensor makes this hostage trigger level volumes and
