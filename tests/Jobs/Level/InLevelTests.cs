@@ -422,6 +422,18 @@ namespace Game.Tests.Jobs.Level
         }
 
         [Fact]
+        public void LevelLoadsWithACameraAtTheSceneRoot()
+        {
+            Play.BootToLobby();
+            new GameObject("Camera").AddComponent<Camera>();
+            Play.StartLevel();
+
+            Opens("HudScreen");
+            Assert.Equal(15, Object.FindObjectsOfType<ScoreFlyer>().Length);
+            Assert.Equal(3, Object.FindObjectsOfType<Bubble>().Length);
+        }
+
+        [Fact]
         public void AFallenTroopersSensorStaysOff()
         {
             var level = StartLevel();

@@ -56,8 +56,8 @@ namespace Assets.Scripts.Project.Entity.Level
             foreach (var c in Camera.allCameras)
             {
                 // The level camera is the one whose parent is named "LevelCamera"; a camera with
-                // no parent throws here.
-                if (c.transform.parent.gameObject.name != "LevelCamera") continue;
+                // no parent is skipped.
+                if (c.transform.parent == null || c.transform.parent.gameObject.name != "LevelCamera") continue;
                 _levelCamera = c;
                 break;
             }
