@@ -434,6 +434,19 @@ namespace Game.Tests.Jobs.Level
         }
 
         [Fact]
+        public void CreateTeamWithNobodyAssignedSpawnsNothing()
+        {
+            var level = StartLevel();
+            AddToLevel<TrooperSpawner>(level);
+            var created = Record(TrooperEvent.TeamCreated);
+            Play.Get<ITeamModel>().Disband();
+
+            Dispatcher.Dispatch(TrooperEvent.CreateTeam);
+
+            Assert.Empty(created);
+        }
+
+        [Fact]
         public void AFallenTroopersSensorStaysOff()
         {
             var level = StartLevel();

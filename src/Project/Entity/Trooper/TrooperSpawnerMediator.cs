@@ -43,9 +43,9 @@ namespace Assets.Scripts.Project.Entity.Trooper
 
         private void CreateTeam()
         {
-            // An empty team list leaves the listener registered, so a later CreateTeam can still
-            // build the team.
-            if (teamModel.List.Count == 0)
+            // An empty assigned list leaves the listener registered, so a later CreateTeam can
+            // still build the team.
+            if (teamModel.AssignedList.Count == 0)
             {
                 Debug.LogWarning("Mission Trooper List is empty.");
                 return;
