@@ -447,6 +447,20 @@ namespace Game.Tests.Jobs.Level
         }
 
         [Fact]
+        public void AGoneExtractionPointNoLongerCompletesTheLevel()
+        {
+            var level = StartLevel();
+            var point = AddToLevel<ExtractionPoint>(level, e => e.Model = new GameObject("Model"));
+            Object.Destroy(point.gameObject);
+            Play.Run(1);
+            var completed = Record(GamePlayEvent.LevelCompleted);
+
+            Dispatcher.Dispatch(GamePlayEvent.ReachedToExtractionPoint);
+
+            Assert.Empty(completed);
+        }
+
+        [Fact]
         public void AFallenTroopersSensorStaysOff()
         {
             var level = StartLevel();

@@ -39,7 +39,7 @@ namespace Assets.Scripts.Project.Entity.Level
 
         public override void OnRemove()
         {
-            view.dispatcher.RemoveListener(ExtractionPointEvent.Reached, OnReached);
+            dispatcher.RemoveListener(GamePlayEvent.ReachedToExtractionPoint, OnReached);
             dispatcher.RemoveListener(GamePlayEvent.ShowExtractionPoint, OnShowExtractionPoint);
         }
     }
