@@ -74,8 +74,8 @@ namespace Assets.Scripts.Project.Behaviour
             int layerMask = LayerMask.GetMask("EnemyCollider", "Trooper", "Other", "Ground", "Enemy");
             Debug.DrawRay(a, target - a, Color.blue, 10f);
             var ray = new Ray(a, target - a);
-            // If the ray hits nothing, active keeps its value from the previous call, so a miss
-            // can still fire when the last check succeeded.
+            // A ray that hits nothing leaves active false, so a miss never fires.
+            active = false;
             if (Physics.Raycast(ray, out hit, 1000f, layerMask))
             {
                 if (hit.transform.gameObject.layer == LayerMask.NameToLayer("EnemyCollider") ||
@@ -167,13 +167,17 @@ namespace Assets.Scripts.Project.Behaviour
         }
 
         /// <summary>
-        /// Also clears _firing, because a burst aborted by death never reaches the end of
-        /// StartFire.
+        /// Also clears _firing and gives the agent back its turn rate, because a burst aborted by
+        /// death never reaches the end of StartFire.
         /// </summary>
         public void Alive()
         {
             _dead = false;
             _firing = false;
+            if (_agent != null)
+            {
+                _agent.angularSpeed = 1000;
+            }
         }
 
         public void Damaged()

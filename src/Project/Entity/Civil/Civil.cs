@@ -25,6 +25,7 @@ namespace Assets.Scripts.Project.Entity.Civil
         private float WanderRadius;
         private float Time;
         public CivilType Type;
+        private Coroutine _thinking;
 
      
         protected override void Start()
@@ -37,7 +38,9 @@ namespace Assets.Scripts.Project.Entity.Civil
 
             if (this.enabled)
             {
-                this.StartCoroutine(this.Think());
+                // OnEnable has already started a loop; it is replaced, not doubled.
+                this.StopCoroutine(this._thinking);
+                this._thinking = this.StartCoroutine(this.Think());
             }
 
             WanderRadius = 50f;
@@ -86,7 +89,7 @@ namespace Assets.Scripts.Project.Entity.Civil
             
             // An area mask of -1 accepts every NavMesh area.
             this._moveBehaviour.Move(RandomNavSphere(this.transform.position, WanderRadius, -1));
-            this.StartCoroutine(this.Think());
+            this._thinking = this.StartCoroutine(this.Think());
         }
 
         public IEnumerator Destroy()
@@ -100,25 +103,28 @@ namespace Assets.Scripts.Project.Entity.Civil
         protected override void OnDisable()
         {
             base.OnDisable();
-            this.StopCoroutine(this.Think());
+            this.StopCoroutine(this._thinking);
         }
 
         [UsedImplicitly]
         protected override void OnEnable()
         {
             base.OnEnable();
-            this.StartCoroutine(this.Think());
+            this._thinking = this.StartCoroutine(this.Think());
         }
 
         public static Vector3 RandomNavSphere(Vector3 origin, float dist, int layermask)
         {
             // Picks a point up to dist away in any direction, including above or below, then snaps
-            // it to the nearest NavMesh point within dist.
+            // it to the nearest NavMesh point within dist; with none there, origin comes back.
             Vector3 randDirection = Random.insideUnitSphere * dist;
 
             randDirection += origin;
 
-            NavMesh.SamplePosition(randDirection, out var navHit, dist, layermask);
+            if (!NavMesh.SamplePosition(randDirection, out var navHit, dist, layermask))
+            {
+                return origin;
+            }
 
             return navHit.position;
         }

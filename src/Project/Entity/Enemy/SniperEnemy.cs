@@ -46,10 +46,10 @@ namespace Assets.Scripts.Project.Entity.Enemy
 
         public void OnReceiveDamage(float damage)
         {
-            // Damage keeps arriving during the flash coroutine, so Die can be reached more than
-            // once.
+            // Damage keeps arriving during the flash coroutine; only the hit that takes health to
+            // zero or below starts Die.
             Vo.CurrentHealth -= damage;
-            if (Vo.CurrentHealth <= 0)
+            if (Vo.CurrentHealth <= 0 && Vo.CurrentHealth + damage > 0)
             {
                 Debug.LogWarning("This is not going to be destroy, will be changed with animation.");
                 Die();

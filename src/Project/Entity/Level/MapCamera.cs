@@ -24,6 +24,14 @@ namespace Assets.Scripts.Project.Entity.Level
             main.targetTexture = RTexture;
         }
 
+        [UsedImplicitly]
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            // Frees the texture this camera rendered into; a newer map camera has its own.
+            Destroy(GetComponent<Camera>().targetTexture);
+        }
+
         public void SetEnabled(bool state)
         {
             // Guards against the event arriving before Awake has run.

@@ -36,6 +36,7 @@ namespace Assets.Scripts.Project.Entity.Level
                 return;
             Roof.SetActive(false);
             ++_count;
+            dispatcher.Dispatch(HouseEvent.Enter);
         }
 
         [UsedImplicitly]

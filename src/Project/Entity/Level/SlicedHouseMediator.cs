@@ -11,8 +11,8 @@ namespace Assets.Scripts.Project.Entity.Level
         public SlicedHouse view { get; set; }
 
         /// <summary>
-        /// Listens on the view's own dispatcher; this file shows nothing that dispatches
-        /// HouseEvent.Enter.
+        /// Listens on the view's own dispatcher, which sends HouseEvent.Enter when a trooper
+        /// enters the house.
         /// </summary>
         public override void OnRegister()
         {

@@ -179,9 +179,8 @@ namespace Assets.Scripts.Project.Entity.Trooper {
 				target += _tempRotation * Random.Range(2f, 5.5f);
 			}
 			view.Move(target);
-			// This routine is not stored in _coroutine, so a later move order stops the spread
-			// step but not this follow loop.
-			StartCoroutine(loop());
+			// Stored in _coroutine, so a later move order stops this follow loop too.
+			_coroutine = StartCoroutine(loop());
 		}
 
 		/// <summary>
@@ -206,8 +205,7 @@ namespace Assets.Scripts.Project.Entity.Trooper {
 				_tempRotation = Quaternion.AngleAxis(
 				                                     360 / transform.parent.childCount * transform.GetSiblingIndex(),
 				                                     Vector3.up) * Vector3.forward;
-				captanPos += _tempRotation * Random.Range(2f, 5.5f);
-				view.Move(captanPos);
+				view.Move(captanPos + _tempRotation * Random.Range(2f, 5.5f));
 				// After 1 s the trooper moves to its own current position, which halts it wherever
 				// it got to.
 				yield return new WaitForSeconds(1f);
