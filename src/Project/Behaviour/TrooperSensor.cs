@@ -195,7 +195,10 @@ namespace Assets.Scripts.Project.Behaviour
             if (other.tag == "EnemyTrooper")
             {
                 _trooperList.Add(other.gameObject);
-                StopCoroutine(_thinking);
+                if (_thinking != null)
+                {
+                    StopCoroutine(_thinking);
+                }
                 _thinking = StartCoroutine(Think());
             }
 

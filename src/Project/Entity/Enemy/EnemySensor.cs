@@ -287,7 +287,10 @@ namespace Assets.Scripts.Project.Entity.Enemy
             if (other.tag == "Trooper")
             {
                 _enemyList.Add(other.gameObject);
-                StopCoroutine(_thinking);
+                if (_thinking != null)
+                {
+                    StopCoroutine(_thinking);
+                }
                 _thinking = StartCoroutine(Think());
             }
         }
