@@ -11,8 +11,10 @@ using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Vo;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.View.GunShop;
+using Assets.Scripts.Project.View.Trooper;
 using Example;
 using Game.Tests.Jobs.Trooper;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests.Jobs.GunShop
@@ -26,13 +28,12 @@ namespace Game.Tests.Jobs.GunShop
             get { return Play.Get<ITeamModel>().Selected; }
         }
 
-        // Pages to a trooper whose gun is not the m16, opens the shop and spins the wheel one slot
-        // on, to the m16 (unlocked at level 1, owned by none); returns the wheel's path.
-        private static string OpenShopAtM16(string root)
+        // Pages to a trooper whose gun is that one and opens the shop; returns the wheel's path.
+        private static string OpenShop(string root, string gun)
         {
             var screen = TrooperPlay.OpenTrooperScreen(root);
             var inventory = Play.Get<IInventoryModel>();
-            while (inventory.GetById(Selected.WeaponInventoryId).ItemKey == "m16")
+            while (inventory.GetById(Selected.WeaponInventoryId).ItemKey != gun)
             {
                 Play.Tap(screen, "OnRightClick");
             }
@@ -40,6 +41,15 @@ namespace Game.Tests.Jobs.GunShop
             var wheel = root + "/ScreenManager/Panels/GunShopPanel(Clone)/WeaponMove";
             Assert.True(Play.RunUntil(() => Play.Find(wheel) != null), "the gun shop did not open");
             Play.Run(2);
+            return wheel;
+        }
+
+        // Opens the shop for a green trooper, whose m60 comes first and the red guns next, and
+        // spins the wheel one slot on, to the m16 (unlocked at level 1, owned by none); returns the
+        // wheel's path.
+        private static string OpenShopAtM16(string root)
+        {
+            var wheel = OpenShop(root, "m60");
             Assert.Null(Host.Execute("click " + wheel + " 20"));
             Play.Run(60);
             Assert.Equal("m16", Play.At<WeaponMove>(wheel).SelectedWeapon.MetaKey);
@@ -119,6 +129,42 @@ namespace Game.Tests.Jobs.GunShop
             Assert.True(Play.RunUntil(() => Play.Current == "CoinShopScreen"), "the coin shop did not open");
             Assert.Null(Play.Find("Main/ScreenManager/Panels/ConfirmPanel(Clone)"));
             Assert.Equal(999, wallet.GetBalance(CurrencyType.Coin));
+        }
+
+        [Fact]
+        public void WheelListsTheTroopersOwnSkillThenTheRelatedSkillThenTheRest()
+        {
+            Play.BootToLobby("Main", _folder);
+            var wheel = OpenShop("Main", "m16");
+
+            // The m16's trooper is red: the ak47 is red too, the m110 blue (red's related skill).
+            var views = Play.At<WeaponMove>(wheel).WeaponsImage.Select(t => t.GetComponent<ShopItemView>());
+            Assert.Equal(new[] { "m16", "ak47", "m110", "m60" }, views.OrderBy(v => v.SlotId).Select(v => v.MetaKey));
+        }
+
+        [Fact]
+        public void DragReleasedOffTheWheelStillTurnsItOneWeaponOn()
+        {
+            Play.BootToLobby("Main", _folder);
+            var wheel = OpenShop("Main", "m60");
+            var point = Camera.main.WorldToScreenPoint(Play.Find(wheel).transform.position);
+            point.z = 0f;
+
+            // The 20-pixel drag of a click, then the finger slides off the wheel and lifts there.
+            Input.SetMousePosition(point);
+            Input.SetMouseButton(0, true);
+            for (var x = 0; x <= 20; x += 5)
+            {
+                Input.SetMousePosition(point + new Vector3(x, 0f, 0f));
+                Engine.Step();
+            }
+            Input.SetMousePosition(point + new Vector3(20f, 2000f, 0f));
+            Engine.Step();
+            Input.SetMouseButton(0, false);
+            Play.Run(60);
+
+            Assert.Equal("m16", Play.At<WeaponMove>(wheel).SelectedWeapon.MetaKey);
+            Assert.Equal("1000", Play.Text(wheel + "/Button/Label"));
         }
 
         [Fact]

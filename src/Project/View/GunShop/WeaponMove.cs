@@ -72,18 +72,18 @@ namespace Assets.Scripts.Project.View.GunShop
             if (Input.GetMouseButtonUp(0))
             {
                 _ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+                _moveActive = false;
                 if (Physics.Raycast(_ray, out _hit, 100))
                 {
-                    _moveActive = false;
                     // The release angle is compared with the newest sample in _touchList. That
                     // sample was inserted at index 0, so the last entry is the oldest of up to
                     // five, and the difference spans several frames of motion.
                     _stopAngle = Single.Parse(Math.Round(Quaternion.LookRotation(_hit.point - gameObject.transform.position).eulerAngles.y, 3).ToString());
                     try
                     {
-                        // _touchList is only created by a press that hit a collider. A release
-                        // without such a press would find it null, and the exception is logged and
-                        // then rethrown.
+                        // _touchList is created by every press, so a press that missed leaves it
+                        // empty; a release before any press would find it null, and the exception
+                        // is logged and then rethrown.
                         if (_touchList.Count != 0)
                         {
                             Throw(_stopAngle - _touchList[_touchList.Count - 1]);
@@ -94,6 +94,11 @@ namespace Assets.Scripts.Project.View.GunShop
                         Debug.LogWarning(e);
                         throw;
                     }
+                }
+                // A release over no collider throws from the last angle the drag reached.
+                else if (_touchList.Count != 0)
+                {
+                    Throw(_lastAngle - _touchList[_touchList.Count - 1]);
                 }
             }
 
@@ -119,11 +124,17 @@ namespace Assets.Scripts.Project.View.GunShop
                             _moveActive = false;
                         }
                     }
+                    else
+                    {
+                        // Off every collider the drag stops where it last was.
+                        _moveActive = false;
+                    }
                 }
             }
             if (Input.GetMouseButtonDown(0))
             {
                 _ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+                _touchList = new List<float>();
 
                 if (Physics.Raycast(_ray, out _hit, 100))
                 {
@@ -136,7 +147,6 @@ namespace Assets.Scripts.Project.View.GunShop
                         _moveActive = false;
                     }
                     SkillImage.gameObject.transform.DOScale(Vector3.zero, 0.3f).SetEase(Ease.InBack);
-                    _touchList = new List<float>();
                     _startAngle = Single.Parse(Math.Round(Quaternion.LookRotation(_hit.point - gameObject.transform.position)
                         .eulerAngles.y, 3).ToString());
 

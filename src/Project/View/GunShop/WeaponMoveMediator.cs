@@ -293,13 +293,13 @@ namespace Assets.Scripts.Project.View.GunShop
                 }
             }
 
-            // This pass takes every unowned item whose skill differs from the trooper's. Because
-            // of that, the two passes below only ever see items of skill S.
+            // The unowned items follow in the same order: the trooper's own skill, then the
+            // related skill, then the rest.
             TempList = Items.CopyList();
             
             foreach (ItemVo itemVo in TempList)
             {
-                if (itemVo.SkillType != teamModel.Selected.Trooper.SkillType)
+                if (itemVo.SkillType == teamModel.Selected.Trooper.SkillType)
                 {
                     ShowList.Add(itemVo);
                     Inventory.Remove(itemVo);
