@@ -5,10 +5,12 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Project.Model;
+using Assets.Scripts.Project.Model.Inventory;
 using Assets.Scripts.Project.Model.Mission;
 using Assets.Scripts.Project.Model.Player;
 using Assets.Scripts.Project.Model.Result;
@@ -181,6 +183,13 @@ namespace Game.Tests.Jobs.Mission
             Assert.True(screen.ComingSoonText.activeSelf);
             Assert.Equal("Coming Soon", Play.Text(_screens + "LevelScreen(Clone)/ComingSoonText/Label"));
             Assert.Equal("Mission File\n4/4", file.text);
+            // Back from there is the last mission.
+            Swipe(400, 1200);
+            Assert.True(Play.RunUntil(() => !screen.blocked));
+            Assert.Equal("Mission File\n3/4", file.text);
+            Play.Run(60);
+            Play.Tap(_screens + "LevelScreen(Clone)", "ChangeMission");
+            Play.Run(90);
             Play.Tap(_screens + "LevelScreen(Clone)", "ChangeMission");
             Assert.True(Play.RunUntil(() => !screen.blocked));
             Assert.Equal(1, Button(1).Id);
@@ -255,6 +264,10 @@ namespace Game.Tests.Jobs.Mission
             Assert.True(Play.RunUntil(() => Play.Current == "TeamScreen"));
             Assert.Equal("char04", slots[1].Vo.TrooperKey);
             Assert.Equal(new[] { "char01", "char03", "char04" }, team.AssignedList.Select(a => a.PlayerTrooper.TrooperKey).OrderBy(k => k));
+            // A weapon change, as the gun shop's, shows each slot its own trooper's gun.
+            MVCSContext.firstContext.dispatcher.Dispatch(GamePlayEvent.UpdateInventory);
+            var inventory = Play.Get<IInventoryModel>();
+            Assert.All(slots.Take(3), s => Assert.Same(inventory.GetById(s.Vo.WeaponInventoryId).Item.Asset.Model, s.WeaponModel.sharedMesh));
 
             Play.Run(2);
             Play.Tap(_screens + "TeamScreen(Clone)", "OnBackClick");
@@ -262,6 +275,25 @@ namespace Game.Tests.Jobs.Mission
             Assert.Empty(team.AssignedList);
             Assert.All(team.List, t => Assert.False(t.IsAssigned));
             Assert.False(slots[0].gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ClearedSlotStopsItsIdleAnimation()
+        {
+            Play.BootToLobby();
+            OpenMap();
+            // Level 1 is the current level and already selected: one tap goes on.
+            Play.Tap(_screens + "LevelScreen(Clone)/Container/Level1", "OnClick");
+            Assert.True(Play.RunUntil(() => Play.Current == "TeamScreen"));
+            var slot = Play.At<TeamTrooperView>("Lobby/TeamSlots/Slot1");
+            var parameters = (Dictionary<string, object>)typeof(Animator).GetField("parameters", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(slot.GetComponent<Animator>());
+
+            // Past the first round of the idle loop (5 to 12 s), and as long again after the clear.
+            Play.Run(13 * 60);
+            slot.Clear();
+            parameters.Remove("State");
+            Play.Run(13 * 60);
+            Assert.False(parameters.ContainsKey("State"));
         }
 
         [Fact]

@@ -61,7 +61,9 @@ namespace Assets.Scripts.Project.View.Level
                 return;
             }
 
-            var preMission = missionModel.GetById(_selectedMission.PreMissionId);
+            // From the coming-soon page the way back is the last mission, which is still the
+            // selected one.
+            var preMission = view.ComingSoonText.activeSelf ? _selectedMission : missionModel.GetById(_selectedMission.PreMissionId);
             // The first mission has no predecessor, so swiping back from it does nothing and plays
             // no sound.
             if (preMission == null)

@@ -51,14 +51,12 @@ namespace Assets.Scripts.Project.View.Team
 
         private void OnUpdateInventory(IEvent payload)
         {
-            int i = 0;
-            // Assigned troopers map to child slots by order, which only holds while slots are
-            // filled in list order.
+            // Each assigned trooper's weapon goes to the slot that shows it; after a swap or a
+            // disband the list order no longer follows the slots.
             foreach (AssignedTrooperVo data in teamModel.AssignedList)
             {
-                var child = this.transform.GetChild(i).GetComponent<TeamTrooperView>();
+                var child = _map[data.PlayerTrooper.TrooperKey];
                 child.SetWeapon(inventoryModel.GetById(data.PlayerTrooper.WeaponInventoryId));
-                ++i;
             }
         }
 

@@ -67,8 +67,9 @@ namespace Assets.Scripts.Project.View.Team
             yield return new WaitForSeconds(Random.Range(5F, 12F));
             // Picks an idle state from 1 to 4; the upper bound of the int range is exclusive.
             GetComponentInChildren<Animator>().SetInteger("State", Random.Range(1, 5));
-            // Each round starts a new coroutine, so _coroutine only ever refers to the first one.
-            StartCoroutine(Animate());
+            // Each round starts a new coroutine, and _coroutine follows it, so Clear stops the
+            // round that is waiting.
+            _coroutine = StartCoroutine(Animate());
         }
 
         public void SetHead(Mesh assetHeadModel)
@@ -82,7 +83,7 @@ namespace Assets.Scripts.Project.View.Team
 
         public void Empty()
         {
-            StopCoroutine(Animate());
+            Clear();
             WeaponModel.sharedMesh = null;
             foreach (Material material in BodyModel.materials)
             {
