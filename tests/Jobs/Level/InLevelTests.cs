@@ -25,7 +25,9 @@ using Assets.Scripts.Project.Model.Team;
 using Assets.Scripts.Project.Model.Vo;
 using Assets.Scripts.Project.Model.Wallet;
 using Assets.Scripts.Project.View.Hud;
+using Assets.Scripts.Service.Ad.Interfaces;
 using Assets.Scripts.Service.Save;
+using Example;
 using Newtonsoft.Json.Linq;
 using strange.extensions.context.impl;
 using strange.extensions.dispatcher.eventdispatcher.api;
@@ -283,9 +285,15 @@ namespace Game.Tests.Jobs.Level
             SpawnSquad();
             var slot = Play.At<GameplayUiDragger>(Hud + "/SlotBomb");
             Assert.Equal(Play.Get<IWalletModel>().GetBalance(CurrencyType.Grenade), slot.GrenadeCount);
+            slot.Camera = new GameObject("LevelCamera").AddComponent<Camera>();
+            slot.OnBeginDrag(null);
 
             Play.Get<IGameModel>().GrenadeCount = 0;
             Dispatcher.Dispatch(GamePlayEvent.UpdateUiDragger);
+            // The drag going on then ends all the same, throwing nothing.
+            slot.OnEndDrag(null);
+            Assert.False(Play.Find(Hud + "/SlotBomb/Item").activeSelf);
+            Assert.False(Play.Get<IGameModel>().DraggerRunning);
             slot.OnPointerDown(null);
 
             Opens("MapScreen");
@@ -316,14 +324,12 @@ namespace Game.Tests.Jobs.Level
             return (int)state.SelectTokens("Accounts[*].Player.Wallet.GroupList[?(@.CurrencyType == 'Coin')]").Single()["Amount"];
         }
 
-        [Fact]
-        public void ReviveByRewardedAdCancelsTheFail()
+        // The whole squad falls, as TrooperMediator reports each death and then the fail.
+        private void SquadFalls()
         {
             StartLevel();
             SpawnSquad();
-            var team = Play.Get<ITeamModel>();
-            // The whole squad falls, as TrooperMediator reports each death and then the fail.
-            foreach (var assigned in team.AssignedList)
+            foreach (var assigned in Play.Get<ITeamModel>().AssignedList)
             {
                 assigned.IsDead = true;
                 assigned.NormalizedHealth = 0f;
@@ -331,6 +337,13 @@ namespace Game.Tests.Jobs.Level
             }
             Dispatcher.Dispatch(GamePlayEvent.Failed);
             Assert.True(Play.Find(Hud + "/Chars/Char1/Revive").activeSelf);
+        }
+
+        [Fact]
+        public void ReviveByRewardedAdCancelsTheFail()
+        {
+            SquadFalls();
+            var team = Play.Get<ITeamModel>();
 
             Play.Tap(Hud + "/Chars/Char1", "OnRevive");
             Play.Run(400);
@@ -343,6 +356,27 @@ namespace Game.Tests.Jobs.Level
             Assert.False(Play.Find(Hud + "/Chars/Char1/Revive").activeSelf);
             Assert.False(Play.Find(Hud + "/Chars/Char2/Revive").activeSelf);
             Assert.Equal(1f, Time.timeScale);
+        }
+
+        [Fact]
+        public void ReviveAdCutShortOrUnshownRevivesOnlyWhomItRewards()
+        {
+            SquadFalls();
+            var team = Play.Get<ITeamModel>();
+
+            // The ad closed before its end gives no reward: no one is revived, and the pause that
+            // an ad holds off works again.
+            Assert.Null(Host.Tap(Hud + "/Chars/Char1", "OnRevive", null));
+            Play.Get<IAdService>().Hide("Rewarded");
+            Assert.True(team.AssignedList[0].IsDead);
+            Assert.False(Play.Get<IGameModel>().AdActive);
+
+            // Two cards tapped at once: the second ad can't show while the first plays.
+            Assert.Null(Host.Tap(Hud + "/Chars/Char1", "OnRevive", null));
+            Assert.Null(Host.Tap(Hud + "/Chars/Char2", "OnRevive", null));
+            Play.Run(60);
+            Assert.False(team.AssignedList[0].IsDead);
+            Assert.True(team.AssignedList[1].IsDead);
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace Assets.Scripts.Project.View.Hud
     {
         /// <summary>
         /// This is cleared while the dragger overlaps a 2D trigger, and it blocks all drag
-        /// callbacks until the overlap ends.
+        /// callbacks until the overlap ends, but for the end of a drag already begun.
         /// </summary>
         private bool _drag = true;
         public GameObject ItemBeingDragged;
@@ -52,7 +52,7 @@ namespace Assets.Scripts.Project.View.Hud
 
         /// <summary>
         /// Every drag callback must pass this check. If GrenadeCount drops to 0 mid-drag, OnEndDrag
-        /// returns early, so the item stays visible and TrooperMoveActive is never sent.
+        /// puts the item back and sends TrooperMoveActive, but throws nothing.
         /// </summary>
         private bool CheckDragger()
         {
@@ -91,7 +91,10 @@ namespace Assets.Scripts.Project.View.Hud
 
         public void OnEndDrag(PointerEventData eventData)
         {
-            if (!CheckDragger())
+            // A drag whose check fails meanwhile still ends: the icon goes back and nothing is
+            // thrown.
+            var throwing = CheckDragger();
+            if (!throwing && !ItemBeingDragged.activeSelf)
             {
                 return;
             }
@@ -106,7 +109,7 @@ namespace Assets.Scripts.Project.View.Hud
             ItemBeingDragged.SetActive(false);
             ItemBeingDragged.transform.position = _startPosition;
             
-            switch (Type)
+            switch (throwing ? Type : GameplayDragType.Empty)
             {
                 case GameplayDragType.Empty:
                     break;

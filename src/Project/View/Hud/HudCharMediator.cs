@@ -56,8 +56,8 @@ namespace Assets.Scripts.Project.View.Hud
 
         private void OnRevive(IEvent payload)
         {
-            // The AdClosed listener removes itself only after a "Rewarded" close. If Show fails,
-            // the listener stays attached and a later rewarded close still runs OnAdClosed.
+            // The AdClosed listener removes itself after a "Rewarded" close, and here if Show
+            // fails, so another card's ad does not revive this trooper.
             dispatcher.AddListener(AdEvent.AdClosed, OnAdClosed);
             gameModel.AdActive = true;
             if (adService.Show("Rewarded", AdShowType.Now))
@@ -70,6 +70,7 @@ namespace Assets.Scripts.Project.View.Hud
             }
             else
             {
+                dispatcher.RemoveListener(AdEvent.AdClosed, OnAdClosed);
                 gameModel.AdActive = false;
             }
         }
@@ -94,9 +95,13 @@ namespace Assets.Scripts.Project.View.Hud
                 dispatcher.Dispatch(GamePlayEvent.UpdateExtratinPoint);
                 dispatcher.Dispatch(HudCharEvent.Update, view.Vo.PlayerTrooper.TrooperKey);
                 dispatcher.Dispatch(TrooperEvent.TeamCreated);
-                // AdActive stays true for 3 more seconds after a rewarded revive. It is reset only
-                // by this coroutine.
+                // AdActive stays true for 3 more seconds after a rewarded revive, and is reset by
+                // this coroutine; an ad with no reward resets it at once.
                 StartCoroutine(AfterAd());
+            }
+            else
+            {
+                gameModel.AdActive = false;
             }
             dispatcher.Dispatch(GamePlayEvent.SetTimescale, 1);
         }

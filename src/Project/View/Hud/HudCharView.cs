@@ -63,12 +63,11 @@ namespace Assets.Scripts.Project.View.Hud
             {
                 ChangeState(true);
                 // The fill shows half of normalized health. Full health (1 gives 0.5) is drawn as
-                // 0.52; at or below 0.1 (health 0.2 or less) the fill shrinks by 0.003 on each
-                // call instead of tracking health.
+                // 0.52; at or below 0.1 (health 0.2 or less) the fill tracks health as well.
                 if(Math.Abs(_vo.NormalizedHealth/2 - 0.5f) < 0.01f)
                     FullBg.fillAmount = 0.52f;
                 else if (_vo.NormalizedHealth/2 <= 0.1f)
-                    FullBg.fillAmount -= 0.003f;
+                    FullBg.fillAmount = _vo.NormalizedHealth/2f;
                 else
                     FullBg.fillAmount = _vo.NormalizedHealth/2f;
             }
