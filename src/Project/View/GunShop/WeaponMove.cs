@@ -18,7 +18,7 @@ namespace Assets.Scripts.Project.View.GunShop
 
         private float _startAngle, _lastAngle, _firstAngle, _stopAngle, _angleStep = 22.5f;
         private int _comingSlot;
-        private List<float> _touchList;
+        private List<float> _touchList = new List<float>();
         private Vector3 _heroPos;
         private float AttackMax = 700;
         private float RangeMax = 1.2f;
@@ -81,9 +81,8 @@ namespace Assets.Scripts.Project.View.GunShop
                     _stopAngle = Single.Parse(Math.Round(Quaternion.LookRotation(_hit.point - gameObject.transform.position).eulerAngles.y, 3).ToString());
                     try
                     {
-                        // _touchList is created by every press, so a press that missed leaves it
-                        // empty; a release before any press would find it null, and the exception
-                        // is logged and then rethrown.
+                        // _touchList is made anew by every press, so a press that missed leaves it
+                        // empty and nothing is thrown.
                         if (_touchList.Count != 0)
                         {
                             Throw(_stopAngle - _touchList[_touchList.Count - 1]);
