@@ -236,9 +236,9 @@ namespace Assets.Scripts.Project.Model.Inventory
 
         public List<ItemVo> GetAllUnused()
         {
-            var typeList = _map.Values.ToList();
+            var inventoryList = _map.Values.ToList();
             var result = new List<ItemVo>();
-            foreach (InventoryVo inventoryVo in typeList)
+            foreach (InventoryVo inventoryVo in inventoryList)
             {
                 if (GetUnusedByKey(inventoryVo.ItemKey) != null && !result.Contains(inventoryVo.Item))
                 {

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Project.Model.Mission
         /// <summary>
         /// Stops any running writer first so two messages never interleave in the label.
         /// </summary>
-        public void SetMessage(QuestMessage guestMessage, GameObject gameO)
+        public void SetMessage(QuestMessage questMessage, GameObject gameO)
         {
             if (_coroutine != null)
             {
@@ -28,9 +28,9 @@ namespace Assets.Scripts.Project.Model.Mission
             }
             MessageLabel.text = string.Empty;
             // Set before StartCoroutine: with an empty message the writer reads them at once.
-            _isCompleted = guestMessage.IsCompleted;
-            _duration = guestMessage.Duration;
-            _coroutine = StartCoroutine(Writer(guestMessage.Message, gameO));
+            _isCompleted = questMessage.IsCompleted;
+            _duration = questMessage.Duration;
+            _coroutine = StartCoroutine(Writer(questMessage.Message, gameO));
         }
 
         private IEnumerator Writer(string value, GameObject gameO)

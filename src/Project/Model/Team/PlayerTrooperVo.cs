@@ -79,9 +79,9 @@ namespace Assets.Scripts.Project.Model.Team
 		/// <summary>
 		/// Example: level 3 of a 5-entry list gives 0.6.
 		/// </summary>
-		public float GetSkillPercent(SkillValueType attack)
+		public float GetSkillPercent(SkillValueType type)
 		{
-			var val = (float) GetSkillLevel(attack) / (float) Trooper.GetSkillMaxLevel(attack);
+			var val = (float) GetSkillLevel(type) / (float) Trooper.GetSkillMaxLevel(type);
 			return val;
 		}
 

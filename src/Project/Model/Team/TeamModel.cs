@@ -199,8 +199,8 @@ namespace Assets.Scripts.Project.Model.Team
 				{
 					if (leaderTrooper.TrooperObject != null)
 					{
-						var trooperObject = leaderTrooper.TrooperObject.GetComponent<DamageTaker>();
-						if (!trooperObject.IsDead)
+						var damageTaker = leaderTrooper.TrooperObject.GetComponent<DamageTaker>();
+						if (!damageTaker.IsDead)
 						{
 							return leaderTrooper.TrooperObject;
 						}

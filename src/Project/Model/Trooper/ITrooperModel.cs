@@ -11,10 +11,7 @@ namespace Assets.Scripts.Project.Model.Trooper
         void Load();
         void Load(TrooperGroupVo vo);
         List<TrooperVo> List { get; }
-        /// <summary>
-        /// The parameter is named id but is a key.
-        /// </summary>
-        TrooperVo GetByKey(string id);
+        TrooperVo GetByKey(string key);
         /// <summary>
         /// Suit data is looked up by style, enemy type or civil type.
         /// </summary>

@@ -62,14 +62,14 @@ namespace Assets.Scripts.Project.Model.Wallet
 			}
 			else
 			{
-				var wallet = new CurrencyVo
+				var currencyVo = new CurrencyVo
 				{
 					Type = type,
 					Amount = amount
 				};
 
-				_map.Add(wallet.Type, wallet);
-				playerModel.Player.Wallet.GroupList.Add(wallet);
+				_map.Add(currencyVo.Type, currencyVo);
+				playerModel.Player.Wallet.GroupList.Add(currencyVo);
 			}
 			
 			dispatcher.Dispatch(WalletEvent.BalanceUpdated, type);
