@@ -18,7 +18,7 @@ namespace Assets.Scripts.Project.Utils
 
 		public static SkillType GetSkillType(SkillType target)
 		{
-			if (target == default(SkillType))
+			if (target == SkillType.Red)
 			{
 				return SkillType.Blue;
 			}

@@ -30,7 +30,7 @@ namespace Assets.Scripts.Project.Utils
 			_designAspect = DesignAspectHeight / DesignAspectWidth;
 			_cam.orthographicSize = (DesignAspectHeight / (PpuScale * Ppu)) * 0.5f;
 			GameConstant.SceneWidth = _cam.orthographicSize / _designAspect;
-			GameConstant.AspectRatio = (float)Screen.width / (float)Screen.height;
+			GameConstant.AspectRatio = (float)Screen.width / Screen.height;
 
 			transform.position = new Vector3(GameConstant.SceneWidth, -_cam.orthographicSize, transform.position.z);
 

@@ -81,8 +81,7 @@ namespace Assets.Scripts.Project.Model.Team
 		/// </summary>
 		public float GetSkillPercent(SkillValueType type)
 		{
-			var val = (float) GetSkillLevel(type) / (float) Trooper.GetSkillMaxLevel(type);
-			return val;
+			return (float) GetSkillLevel(type) / Trooper.GetSkillMaxLevel(type);
 		}
 
 		/// <summary>
