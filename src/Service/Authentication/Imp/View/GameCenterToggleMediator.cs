@@ -92,8 +92,7 @@ namespace Assets.Scripts.Service.Authentication.Imp.View
         {
             Debug.Log("-RESPONSED-: GameCenter link response json: " + JsonConvert.SerializeObject(vo.Response));
 
-            Project.Services.Vo.GenericResponseVo e = vo.Response;
-            if(e.success)
+            if(vo.Response.success)
             {
                 Debug.Log("GameCenter Connected!");
                 view.SetKey("Logout");

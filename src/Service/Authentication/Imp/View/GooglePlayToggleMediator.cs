@@ -92,8 +92,7 @@ namespace Assets.Scripts.Service.Authentication.Imp.View
         {
             Debug.Log("-RESPONSED-: Google Login response json: " + JsonConvert.SerializeObject(vo.Response));
 
-            Project.Services.Vo.GenericResponseVo e = vo.Response;
-            if(e.success)
+            if(vo.Response.success)
             {
                 Debug.Log("Google Connected!");
                 view.SetKey("Logout");
