@@ -17,9 +17,9 @@ namespace Assets.Scripts.Project.Behaviour
         public void Init()
         {
             DOTween.To(SizeGetter,
-                SizeSetter, 0, 8).SetEase(Ease.InQuart).SetDelay(8).SetAutoKill();
+                SizeSetter, 0, Duration).SetEase(Ease.InQuart).SetDelay(Delay).SetAutoKill();
             DOTween.To(OpacityGetter,
-                OpacitySetter, 0, 8).SetEase(Ease.InQuart).SetAutoKill().SetDelay(8).OnComplete(delegate
+                OpacitySetter, 0, Duration).SetEase(Ease.InQuart).SetAutoKill().SetDelay(Delay).OnComplete(delegate
                 {
                     if (gameObject != null)
                     {

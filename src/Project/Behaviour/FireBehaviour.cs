@@ -70,10 +70,10 @@ namespace Assets.Scripts.Project.Behaviour
             RaycastHit hit;
             // The ray starts 3 units above the gun point, so a low obstacle directly in front of
             // the muzzle does not block the check.
-            var a = new Vector3(GunPoint.position.x, GunPoint.position.y + 3f, GunPoint.position.z);
+            var rayOrigin = new Vector3(GunPoint.position.x, GunPoint.position.y + 3f, GunPoint.position.z);
             int layerMask = LayerMask.GetMask("EnemyCollider", "Trooper", "Other", "Ground", "Enemy");
-            Debug.DrawRay(a, target - a, Color.blue, 10f);
-            var ray = new Ray(a, target - a);
+            Debug.DrawRay(rayOrigin, target - rayOrigin, Color.blue, 10f);
+            var ray = new Ray(rayOrigin, target - rayOrigin);
             // A ray that hits nothing leaves active false, so a miss never fires.
             active = false;
             if (Physics.Raycast(ray, out hit, 1000f, layerMask))
