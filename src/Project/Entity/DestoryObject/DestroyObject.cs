@@ -52,11 +52,11 @@ namespace Assets.Scripts.Project.Entity.DestoryObject
                 // 300 and Radius 10, a target 4 units away takes 300 × 0.6 = 180.
                 var decreaseValue = Power * CalculateExplosionValue(this.transform.position, obj.transform.position, Radius);
 
-                var tower = obj.gameObject.GetComponent<DamageTaker>();
+                var damageTaker = obj.gameObject.GetComponent<DamageTaker>();
 
-                if (tower != null)
+                if (damageTaker != null)
                 {
-                    tower.Damage(decreaseValue);
+                    damageTaker.Damage(decreaseValue);
                 }
 
                 var rigidbody = obj.GetComponent<Rigidbody>();

@@ -74,13 +74,13 @@ namespace Assets.Scripts.Project.Entity.Drone
 
             foreach (var overLapColl in overlappedColliders)
             {
-                var tower = overLapColl.gameObject.GetComponent<DamageTaker>();
+                var damageTaker = overLapColl.gameObject.GetComponent<DamageTaker>();
 
-                if (tower != null)
+                if (damageTaker != null)
                 {
                     // With damage 100 and radius 6, a target 3 units away takes 100 × 0.5 = 50.
                     var decreaseValue = this._damage * CalculateExplosionValue(this.transform.position, overLapColl.transform.position, this._radius);
-                    tower.Damage(decreaseValue);
+                    damageTaker.Damage(decreaseValue);
                 }
 
                 // Searched through the parents, so a hit on any child collider triggers the
