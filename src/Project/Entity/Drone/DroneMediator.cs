@@ -21,8 +21,7 @@ namespace Assets.Scripts.Project.Entity.Drone
         /// </summary>
         private void OnAirStrike(IEvent payload)
         {
-            var v = (Vector3)payload.data;
-            this.view.GoToTarget(v);
+            this.view.GoToTarget((Vector3)payload.data);
         }
 
         public override void OnRemove()

@@ -118,21 +118,20 @@ namespace Assets.Scripts.Project.Entity.Gun
         private void AddForceToPoint(Vector3 target)
         {
             var body = GetComponent<Rigidbody>();
-            var targetPosition = target;
             var gravity = Physics.gravity.magnitude;
 
             //angle of force 
             var angle = 45 * Mathf.Deg2Rad;
             
             //positions in the same plane
-            var targetPosSameAsUs = new Vector3(targetPosition.x, 0, targetPosition.z);
+            var targetPosSameAsUs = new Vector3(target.x, 0, target.z);
             var ourPosSameAsTarget = new Vector3(transform.position.x, 0, transform.position.z);
             
             //distance between them
             var range = Vector3.Distance(targetPosSameAsUs, ourPosSameAsTarget);
             
             //difference in heights of positions
-            var heightOffset = transform.position.y - targetPosition.y;
+            var heightOffset = transform.position.y - target.y;
 
             //calculate force value with given angle, range and height difference.
             var calculatedForce =
@@ -145,7 +144,7 @@ namespace Assets.Scripts.Project.Entity.Gun
 
             //angle change in hitpoint.
             var angleP = Vector3.Angle(Vector3.forward, targetPosSameAsUs - ourPosSameAsTarget) *
-                         (targetPosition.x > transform.position.x ? 1 : -1);
+                         (target.x > transform.position.x ? 1 : -1);
 
             //all steps start with 0,0,0, so rotation is must have for calculated point.
             var finalVector = Quaternion.AngleAxis(angleP, Vector3.up) * forceVector;
@@ -187,7 +186,7 @@ namespace Assets.Scripts.Project.Entity.Gun
                     {
                         rb.isKinematic = false;
                     }
-                    rb.AddExplosionForce(300, transform.position, 10f, 3.0f);
+                    rb.AddExplosionForce(300, transform.position, _radius, 3.0f);
                 }
                 
                 Mine mine = col.gameObject.GetComponent<Mine>();
