@@ -87,7 +87,7 @@ namespace Assets.Scripts.Project.Services
 
 			request.Response = JsonConvert.DeserializeObject<GenericResponseVo>(www.downloadHandler.text);
 
-			if (request.Response.responseCode == 1000)
+			if (request.Response.responseCode == Enums.ResponseCodes.ConnectedFromAnotherDevice)
 			{
 				dispatcher.Dispatch(ServerEvent.ResponseCodePanel, request.Response.responseCode);
 				yield break;
