@@ -75,13 +75,13 @@ namespace Assets.Scripts.Project.Manager.Quest
             // Quests are sorted by Order ascending, so processors run in that order whatever order
             // the level data lists them in.
             List<QuestVo> sortedList = missionModel.CurrentLevel.QuestList.OfType<QuestVo>().ToList();
-            sortedList.Sort(delegate(QuestVo vo, QuestVo purchaseVo)
+            sortedList.Sort(delegate(QuestVo vo, QuestVo otherVo)
             {
-                if (vo.Order < purchaseVo.Order)
+                if (vo.Order < otherVo.Order)
                 {
                     return -1;
                 }
-                if (vo.Order > purchaseVo.Order)
+                if (vo.Order > otherVo.Order)
                 {
                     return 1;
                 }

@@ -3,7 +3,7 @@ namespace Assets.Scripts.Project.Manager.Quest.Processors
 	public class DestroyProcessor : AbstractQuestProcessor
 	{
 		private int _fuelTankCount;
-		private int _maskCount;
+		private int _mastCount;
 		
 		public override void Activate()
 		{
@@ -13,7 +13,7 @@ namespace Assets.Scripts.Project.Manager.Quest.Processors
 			// The counters are reset here, so objects reported as born before Activate are
 			// forgotten.
 			_fuelTankCount = 0;
-			_maskCount = 0;
+			_mastCount = 0;
 			Dispatcher.Dispatch(Events.GamePlayEvent.EnebleDestroyObjects);
 			ArrivedLocationId = "DialogDestroy";
 			EnableArrivedAtLocation();
@@ -38,12 +38,12 @@ namespace Assets.Scripts.Project.Manager.Quest.Processors
 			}
 			else if (id == "Mast")
 			{
-				_maskCount--;
+				_mastCount--;
 			}
 
 			// This can also complete with both counts at zero if the destroy events come before
 			// any born events; once completed, later events do not complete it again.
-			if (!Data.Vo.IsCompleted && _fuelTankCount == 0 && _maskCount == 0)
+			if (!Data.Vo.IsCompleted && _fuelTankCount == 0 && _mastCount == 0)
 			{
 				ShowMessage("DestroyFuelTanks", true);
 				HideArrow();
@@ -60,7 +60,7 @@ namespace Assets.Scripts.Project.Manager.Quest.Processors
 			}
 			else if (id == "Mast")
 			{
-				_maskCount++;
+				_mastCount++;
 			}
 		}
 	}
