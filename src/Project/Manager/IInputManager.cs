@@ -12,7 +12,7 @@ namespace Assets.Scripts.Project.Manager
         /// Set-only, so the camera must be assigned before input is read.
         /// </summary>
         Camera Camera { set; }
-        void ShowTrooperCircle(GameObject transform);
+        void ShowTrooperCircle(GameObject trooper);
         /// <summary>
         /// The transform that marks the current input point.
         /// </summary>
