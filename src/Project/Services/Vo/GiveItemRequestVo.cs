@@ -9,9 +9,9 @@ namespace Assets.Scripts.Project.Services.Vo
 		public int ItemId;
 		public string TrooperKey;
 		//***** PUBLIC METHODS ***** //
-		public GiveItemRequestVo(int itemKey, string trooperKey)
+		public GiveItemRequestVo(int itemId, string trooperKey)
 		{
-			ItemId = itemKey;
+			ItemId = itemId;
 			TrooperKey = trooperKey;
 		}
         
