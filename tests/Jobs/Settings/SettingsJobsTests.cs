@@ -1,6 +1,6 @@
-// Tests of issue 13's jobs, driven as a player would through the booted game: the settings screen
-// (volumes, language, quality, account toggles, back), quitting with a confirm, sound and music,
-// and the rate-us panel. The alert panel's tests are the server errors' (tests/Jobs/Server, issue 16).
+// Tests driven as a player would through the booted game: the settings screen (volumes, language,
+// quality, account toggles, back), quitting with a confirm, sound and music, and the rate-us
+// panel. The alert panel's tests are the server errors' (tests/Jobs/Server).
 using System;
 using System.IO;
 using System.Text;
@@ -20,7 +20,8 @@ using Xunit;
 
 namespace Game.Tests.Jobs.Settings
 {
-    internal static class Jobs13
+    // What the settings, quit, audio and rate-us tests share.
+    internal static class SettingsPlay
     {
         internal const string Panels = "/ScreenManager/Panels/";
 
@@ -91,17 +92,17 @@ namespace Game.Tests.Jobs.Settings
         [Fact]
         public void ControlsSetTheSettingsTheMixerAndTheLanguage()
         {
-            var screen = Jobs13.OpenSettings();
+            var screen = SettingsPlay.OpenSettings();
             var settings = Play.Get<IPlayerModel>().Settings;
             Assert.Equal("User: 0", Play.Text(screen + "/UserId"));
             Assert.StartsWith("Version: ", Play.Text(screen + "/Version"));
             Assert.False(Play.Find(screen + "/Debug").activeSelf);
             Assert.Equal(0.8f, Play.At<Slider>(screen + "/Effects").value);
 
-            var mixed = Jobs13.Logged(() =>
+            var mixed = SettingsPlay.Logged(() =>
             {
-                Jobs13.Drag(screen + "/Music", 0.5f);
-                Jobs13.Drag(screen + "/Effects", 0f);
+                SettingsPlay.Drag(screen + "/Music", 0.5f);
+                SettingsPlay.Drag(screen + "/Effects", 0f);
             });
             Assert.Equal(0.5f, settings.Music);
             Assert.Contains("AudioMixer 'GameMixer' sets MusicVolume to -6.0 dB", mixed);
@@ -130,15 +131,15 @@ namespace Game.Tests.Jobs.Settings
         public void OfflineSettingsOutliveARestart()
         {
             var folder = Play.NewFolder();
-            var screen = Jobs13.OpenSettings("Main", folder);
-            Jobs13.Drag(screen + "/Music", 0.25f);
+            var screen = SettingsPlay.OpenSettings("Main", folder);
+            SettingsPlay.Drag(screen + "/Music", 0.25f);
             Play.Tap(screen + "/Language", "OnLanguageClick");
             Play.Tap(screen + "/Quality", "OnPreviousClick");
             var quality = QualitySettings.GetQualityLevel();
             Play.Tap(screen, "OnBackClick");
             Play.Run(10);
 
-            screen = Jobs13.OpenSettings("Main", folder);
+            screen = SettingsPlay.OpenSettings("Main", folder);
             Assert.Equal(0.25f, Play.At<Slider>(screen + "/Music").value);
             Assert.Equal("tr", Play.Text(screen + "/Language/Label"));
             Assert.Equal("Giriş Yap", Play.Get<ILocalizationService>().GetText("Login"));
@@ -149,8 +150,8 @@ namespace Game.Tests.Jobs.Settings
         [Fact]
         public void OnlineBackSendsTheSettingsOnlyWhenChanged()
         {
-            var screen = Jobs13.OpenSettings("Server");
-            var log = Jobs13.Logged(() =>
+            var screen = SettingsPlay.OpenSettings("Server");
+            var log = SettingsPlay.Logged(() =>
             {
                 Play.Tap(screen, "OnBackClick");
                 Play.Run(10);
@@ -158,10 +159,10 @@ namespace Game.Tests.Jobs.Settings
             Assert.DoesNotContain("usersettings", log);
 
             Play.Tap("Server/TopBar", "OnSettingsClicked");
-            Jobs13.Shown(screen);
-            log = Jobs13.Logged(() =>
+            SettingsPlay.Shown(screen);
+            log = SettingsPlay.Logged(() =>
             {
-                Jobs13.Drag(screen + "/Music", 0.5f);
+                SettingsPlay.Drag(screen + "/Music", 0.5f);
                 Play.Tap(screen, "OnBackClick");
                 Play.Run(10);
             });
@@ -173,7 +174,7 @@ namespace Game.Tests.Jobs.Settings
         [Fact]
         public void AccountTogglesEndOnTheirFailurePath()
         {
-            var screen = Jobs13.OpenSettings("Server");
+            var screen = SettingsPlay.OpenSettings("Server");
             foreach (var toggle in new[] { "Facebook", "GameCenter", "GooglePlay" })
             {
                 Play.Tap(screen + "/" + toggle, "OnButtonClick");
@@ -187,7 +188,7 @@ namespace Game.Tests.Jobs.Settings
         [Fact]
         public void GooglePlayToggleShowsLogoutOnceTheServerLinks()
         {
-            var screen = Jobs13.OpenSettings("Server");
+            var screen = SettingsPlay.OpenSettings("Server");
             var linked = Encoding.UTF8.GetBytes("{\"success\":true,\"responseCode\":100,\"entity\":\"{}\"}");
             UnityWebRequest.RegisterHandler(GameServer.Backend.Host, request => (200, linked));
             Play.Tap(screen + "/GooglePlay", "OnButtonClick");
@@ -201,9 +202,9 @@ namespace Game.Tests.Jobs.Settings
         public void EscapeOnTheLobbyAsksBeforeQuitting()
         {
             Play.BootToLobby();
-            var panel = "Main" + Jobs13.Panels + "ConfirmPanel(Clone)";
+            var panel = "Main" + SettingsPlay.Panels + "ConfirmPanel(Clone)";
             Play.Key(KeyCode.Escape);
-            Jobs13.Shown(panel);
+            SettingsPlay.Shown(panel);
             Assert.Equal("Are you sure you want to quit?", Play.Text(panel + "/Description"));
             Assert.Equal(("Ok", "Cancel"), (Play.Text(panel + "/Confirm/Label"), Play.Text(panel + "/Cancel/Label")));
 
@@ -213,7 +214,7 @@ namespace Game.Tests.Jobs.Settings
             Assert.False(Engine.QuitRequested);
 
             Play.Key(KeyCode.Escape);
-            Jobs13.Shown(panel);
+            SettingsPlay.Shown(panel);
             Play.Tap(panel, "OnConfirmClick");
             Assert.True(Engine.QuitRequested);
         }
@@ -224,23 +225,23 @@ namespace Game.Tests.Jobs.Settings
         [Fact]
         public void SoundsAndSongsPlayThroughTheirMixerGroups()
         {
-            var screen = Jobs13.OpenSettings();
+            var screen = SettingsPlay.OpenSettings();
             var audio = Play.At<AudioManager>("Main/AudioManager");
             Assert.Equal("theme", audio.MusicSource.clip.name);
             Assert.Equal("button", audio.Source.clip.name);
 
             foreach (var key in new[] { "boom", "chest", "damage", "giveItem", "locked", "missionComplate", "button" })
             {
-                var log = Jobs13.Logged(() => Jobs13.Dispatch(AudioEvent.Play, key));
+                var log = SettingsPlay.Logged(() => SettingsPlay.Dispatch(AudioEvent.Play, key));
                 Assert.Contains("'" + key + "' through mixer group 'Effects'", log);
             }
 
-            Jobs13.Dispatch(AudioEvent.StartGameplay);
+            SettingsPlay.Dispatch(AudioEvent.StartGameplay);
             Assert.Equal("gameplay", audio.MusicSource.clip.name);
-            Jobs13.Dispatch(GamePlayEvent.PlaySong);
+            SettingsPlay.Dispatch(GamePlayEvent.PlaySong);
             Assert.Equal("theme", audio.MusicSource.clip.name);
             // The lobby's song goes on when the lobby shows again.
-            Assert.DoesNotContain("plays", Jobs13.Logged(() => Jobs13.Dispatch(GamePlayEvent.PlaySong)));
+            Assert.DoesNotContain("plays", SettingsPlay.Logged(() => SettingsPlay.Dispatch(GamePlayEvent.PlaySong)));
 
             // The volume controls set the mixer that the two sources play through.
             var mixer = Play.At<MusicControlView>(screen + "/Music").Mixer;
@@ -256,12 +257,12 @@ namespace Game.Tests.Jobs.Settings
         public void RateUsOpensTheStoreForAGoodRating()
         {
             Play.BootToLobby();
-            var panel = "Main" + Jobs13.Panels + "RateUsPanel(Clone)";
+            var panel = "Main" + SettingsPlay.Panels + "RateUsPanel(Clone)";
             foreach (var rate in new[] { 2, 5 })
             {
-                Jobs13.Dispatch(SystemEvent.RateUsRequest);
-                Jobs13.Shown(panel);
-                var log = Jobs13.Logged(() =>
+                SettingsPlay.Dispatch(SystemEvent.RateUsRequest);
+                SettingsPlay.Shown(panel);
+                var log = SettingsPlay.Logged(() =>
                 {
                     Play.Tap(panel, "OnRateClick", rate);
                     Assert.True(Play.RunUntil(() => Play.Find(panel) == null));
