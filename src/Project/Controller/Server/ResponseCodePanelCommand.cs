@@ -1,6 +1,7 @@
 using Assets.Scripts.Core.Events;
 using Assets.Scripts.Core.Manager.Screen;
 using Assets.Scripts.Core.View.Confirm;
+using Assets.Scripts.Project.Enums;
 using Assets.Scripts.Project.Events;
 using Assets.Scripts.Service.Localization;
 using strange.extensions.command.impl;
@@ -27,7 +28,7 @@ namespace Assets.Scripts.Project.Controller.Server
 
             // Code 1000 means the account is active on another device; the message is not
             // localized.
-            if (responseCode == 1000)
+            if (responseCode == ResponseCodes.ConnectedFromAnotherDevice)
             {
                 message = "This account used from another device. Please close the game";
             }

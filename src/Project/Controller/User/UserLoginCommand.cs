@@ -2,6 +2,7 @@ namespace Assets.Scripts.Project.Controller.User
 {
     using System;
     using Assets.Scripts.Core.Manager.Screen;
+    using Assets.Scripts.Project.Enums;
     using Assets.Scripts.Project.Events;
     using Assets.Scripts.Project.Model.Player;
     using Assets.Scripts.Project.Model.Wallet;
@@ -172,22 +173,22 @@ namespace Assets.Scripts.Project.Controller.User
             Debug.Log("-LOGGEDIN-: OnLogin response json: " + JsonConvert.SerializeObject(vo.Response));
             var data = vo.Response.GetData<LoginResponseVo>();
 
-            if (data.Update && vo.Response.responseCode == 103)
+            if (data.Update && vo.Response.responseCode == ResponseCodes.NeedUpdate)
             {
                 dispatcher.Dispatch(SystemEvent.CheckVersion);
                 this.Fail();
             }
-            else if (vo.Response.responseCode == 100 && vo.Response.success)
+            else if (vo.Response.responseCode == ResponseCodes.SuccessfullyLoggedIn && vo.Response.success)
             {
                 this.dispatcher.Dispatch(BackendServiceEvent.LoggedIn);
                 this.dispatcher.Dispatch(ScreenEvent.ChangeScreen, "LoadingScreen");
                 this.Release();
             }
-            else if (vo.Response.responseCode == 102)
+            else if (vo.Response.responseCode == ResponseCodes.NewUser)
             {
                 this.Register();
             }
-            else if (vo.Response.responseCode == 101)
+            else if (vo.Response.responseCode == ResponseCodes.AlreadyLoggedIn)
             {
                 this.Login();
             }
