@@ -32,14 +32,14 @@ namespace Assets.Scripts.Project.Controller.Level
         public override void Execute()
         {
             dispatcher.Dispatch(InputManagerEvent.Deactivate);
-            // Kept alive for the coroutine; Failed releases it.
+            // Kept alive for the coroutine; RestartApp releases it.
             Retain();
-            ContextView.GetComponent<MonoBehaviour>().StartCoroutine(Failed());
+            ContextView.GetComponent<MonoBehaviour>().StartCoroutine(RestartApp());
 
             trackingService.Event("Tutorial", "Finished");
         }
 
-        IEnumerator Failed()
+        IEnumerator RestartApp()
         {
             yield return new WaitForSeconds(3f);
 

@@ -44,14 +44,14 @@ namespace Assets.Scripts.Project.Controller.Server
             vo.SetData(requstVo);
             vo.Command = "giveitem";
             vo.Type = RequestType.POST.ToString();
-            vo.Callback += OnTrainTrooper;
+            vo.Callback += OnGiveItem;
             backendService.Request(vo);
         }
 
         /// <summary>
         /// The parsed response data is only logged; no local model is updated from it.
         /// </summary>
-        private void OnTrainTrooper(RequestVo vo)
+        private void OnGiveItem(RequestVo vo)
         {
             Debug.Log("-RESPONSED-: Give itemresponse json: " + JsonConvert.SerializeObject(vo.Response));
             // Data is parsed before success is checked, so it may be empty or default on a failed

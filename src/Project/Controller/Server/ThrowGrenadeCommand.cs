@@ -28,14 +28,14 @@ namespace Assets.Scripts.Project.Controller.Server
             // No payload is needed; the command path identifies the action.
             vo.SetData(string.Empty);
             vo.Type = RequestType.POST.ToString();
-            vo.Callback += OnBuyGrenade;
+            vo.Callback += OnThrowGrenade;
             backendService.Request(vo);
         }
 
         /// <summary>
         /// Outcome is only logged; a failure does not restore the grenade locally.
         /// </summary>
-        private void OnBuyGrenade(RequestVo vo)
+        private void OnThrowGrenade(RequestVo vo)
         {
             Debug.Log("-RESPONSED-: Throw grenade response json: " + JsonConvert.SerializeObject(vo.Response));
             if (vo.Response.success)
