@@ -35,10 +35,10 @@ namespace Assets.Scripts.Project.Controller.Server
         {
             // Event data must be the item key string, or the cast throws.
             string itemKey = (string) evt.data;
-            ItemVo itemModel = this.itemModel.GetByKey(itemKey);
+            ItemVo item = itemModel.GetByKey(itemKey);
             // The random number is used as the inventory id, in the range 1000 to 99999998;
             // duplicates are not checked.
-            inventoryModel.Add(itemModel, UnityEngine.Random.Range(1000, 99999999));
+            inventoryModel.Add(item, UnityEngine.Random.Range(1000, 99999999));
 
             dispatcher.Dispatch(ServerEvent.SuccessfullyBought);
         }

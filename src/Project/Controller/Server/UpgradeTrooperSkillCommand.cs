@@ -38,8 +38,8 @@ namespace Assets.Scripts.Project.Controller.Server
             
 
             RequestVo vo = new RequestVo();
-            UpgradeTrooperRequestVo cureVo = new UpgradeTrooperRequestVo(teamModel.Selected.TrooperKey, _type);
-            vo.SetData(cureVo);
+            UpgradeTrooperRequestVo upgradeVo = new UpgradeTrooperRequestVo(teamModel.Selected.TrooperKey, _type);
+            vo.SetData(upgradeVo);
             vo.Command = "trooper/upgrade";
             vo.Type = RequestType.POST.ToString();
             vo.Callback += OnTrainTrooper;
