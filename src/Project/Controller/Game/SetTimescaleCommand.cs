@@ -13,8 +13,7 @@ namespace Assets.Scripts.Project.Controller.Game
 		{
 			// The event data must be a boxed int. Any other type throws an InvalidCastException
 			// here.
-			var t = (int) evt.data;
-			Time.timeScale = t;
+			Time.timeScale = (int) evt.data;
 		}
 	}
 }

@@ -101,7 +101,7 @@ namespace Assets.Scripts.Project.Controller.Init
 			walletModel.Load();
 
 			// Quality is applied only after the settings have loaded from the response.
-			QualitySettings.SetQualityLevel((int)playerModel.Settings.Quality);
+			QualitySettings.SetQualityLevel(playerModel.Settings.Quality);
 
 			dispatcher.Dispatch(SystemEvent.InitGame);
 

@@ -42,7 +42,7 @@ namespace Assets.Scripts.Project.Controller.Init
 			playerModel.Stats = playerModelNew.Stats;
 			playerModel.User = playerModelNew.User;
 			// The saved quality is applied, as the online start does once its settings arrive.
-			QualitySettings.SetQualityLevel((int)playerModel.Settings.Quality);
+			QualitySettings.SetQualityLevel(playerModel.Settings.Quality);
 			dispatcher.Dispatch(SystemEvent.InitGame);
 			Release();
 		}

@@ -20,7 +20,7 @@ namespace Assets.Scripts.Project.Controller.Lobby
         public override void Execute()
         {
             dispatcher.Dispatch(ScreenEvent.ChangeScreen, "LoadingScreen");
-            var monoBehaviour = (MonoBehaviour)contextView.GetComponent<ContextView>();
+            var monoBehaviour = contextView.GetComponent<ContextView>();
             // Kept alive for the coroutine; StartMission releases it.
             Retain();
             monoBehaviour.StartCoroutine(StartMission());
