@@ -208,9 +208,8 @@ namespace Assets.Scripts.Project.View.GunShop
             dispatcher.Dispatch(GamePlayEvent.CloseGunShop);
         }
 
-        private void OnGiveItem(int id)
+        private void OnGiveItem(int inventoryId)
         {
-            int inventoryId = id;
             InventoryVo inventoryVo = inventoryModel.GetById(inventoryId);
             InventoryVo trooperInventoryVo = inventoryModel.GetById(teamModel.Selected.WeaponInventoryId);
             // Re-equipping the item the trooper already holds changes nothing and keeps the shop
@@ -335,16 +334,14 @@ namespace Assets.Scripts.Project.View.GunShop
             // entries as ShowList.
             foreach (ItemVo itemVo in ShowList)
             {
-                ItemVo itemVo1 = itemVo;
-
-                if (itemVo1 != null)
+                if (itemVo != null)
                 {
-                    Transform gameObject = GetChild(itemVo1.MetaKey);
-                    ShopItemView itemView = gameObject.GetComponent<ShopItemView>();
-                    Image image = gameObject.GetComponent<Image>();
-                    gameObject.gameObject.SetActive(true);
+                    Transform child = GetChild(itemVo.MetaKey);
+                    ShopItemView itemView = child.GetComponent<ShopItemView>();
+                    Image image = child.GetComponent<Image>();
+                    child.gameObject.SetActive(true);
                     itemView.SlotId = _listNumber;
-                    itemView.SkillType = itemVo1.SkillType;
+                    itemView.SkillType = itemVo.SkillType;
                     itemView.ListId = _listNumber;
                     // Locked items are tinted dark grey. Unlocked items keep whatever colour the
                     // image already has.
@@ -354,7 +351,7 @@ namespace Assets.Scripts.Project.View.GunShop
                     {
                         image.color = color;
                     }
-                    gameObject.transform.position = view.WeaponSlots[_listNumber].transform.position;
+                    child.transform.position = view.WeaponSlots[_listNumber].transform.position;
                     _listNumber++;
                 }
             }
