@@ -220,7 +220,7 @@ namespace Assets.Scripts.Project.View.GunShop
             // Maps the snapped rotation to a slot index in 0..15; the +1080 keeps the modulo
             // operand positive for rotations down to -1080, and the -2 offset shifts the index by
             // two slots. Example: _finalRot 45 gives floor(45/22.5)=2, then (2+14)%16 = 0.
-            _comingSlot =( (int)(Math.Floor(((_finalRot + 1080) % 360) / 22.5f)) + 16 -2)%16;
+            _comingSlot =( (int)(Math.Floor(((_finalRot + 1080) % 360) / _angleStep)) + 16 -2)%16;
 
         }
 
@@ -249,18 +249,18 @@ namespace Assets.Scripts.Project.View.GunShop
         }
         public void UpdateWeaponSkill(SkillType skillType)
         {
-            Image component = SkillImage.GetComponent<Image>();
-            if ((SkillType.Blue) == skillType)
+            Image image = SkillImage.GetComponent<Image>();
+            if (SkillType.Blue == skillType)
             {
-                component.sprite = this.SkillSprites[0];
+                image.sprite = this.SkillSprites[0];
             }
-            if ((SkillType.Green) == skillType)
+            if (SkillType.Green == skillType)
             {
-                component.sprite = this.SkillSprites[1];
+                image.sprite = this.SkillSprites[1];
             }
-            if ((SkillType.Red) == skillType)
+            if (SkillType.Red == skillType)
             {
-                component.sprite = this.SkillSprites[2];
+                image.sprite = this.SkillSprites[2];
             }
         }
 
