@@ -100,7 +100,7 @@ namespace Assets.Scripts.Project.View.Trooper
             {
 				LobbyWeaponSkill weaponSkill = view.SelectedWeapons [_listNumber].GetComponent<LobbyWeaponSkill> ();
 
-				Image sprite = view.SelectedWeapons [_listNumber].GetComponent<Image> ();
+				Image image = view.SelectedWeapons [_listNumber].GetComponent<Image> ();
 				Image thumbnail = view.SelectedWeapons [_listNumber].transform.GetChild (0).GetComponent<Image> ();
 				thumbnail.sprite = item.Asset.Thumbnail;
                 weaponSkill.SkillType = item.SkillType;
@@ -108,13 +108,13 @@ namespace Assets.Scripts.Project.View.Trooper
 				// SkillSprites is indexed 0 blue, 1 green, 2 red; other skill types keep their
 				// sprite.
 				if (weaponSkill.SkillType == SkillType.Blue) {
-					sprite.sprite = view.SkillSprites [0];
+					image.sprite = view.SkillSprites [0];
 				}
 				if (weaponSkill.SkillType == SkillType.Green) {
-					sprite.sprite = view.SkillSprites [1];
+					image.sprite = view.SkillSprites [1];
 				}
 				if (weaponSkill.SkillType == SkillType.Red) {
-					sprite.sprite = view.SkillSprites [2];
+					image.sprite = view.SkillSprites [2];
 				}
                 weaponSkill.weaponKey = item.MetaKey ;
 				_listNumber++;
@@ -167,7 +167,7 @@ namespace Assets.Scripts.Project.View.Trooper
 
 		void OnTrooperUpdated(){
 			// The medal balance is shown in the dogtag label and is also what upgrades spend.
-			var bulletBalance = walletModel.GetBalance (CurrencyType.Medal);
+			var medalBalance = walletModel.GetBalance (CurrencyType.Medal);
 
 			view.SetTrooperDetails (teamModel.Selected);
 
@@ -184,7 +184,7 @@ namespace Assets.Scripts.Project.View.Trooper
 				view.ActiveSellectTrooper (enabled);
 			}
 
-			view.DogtagText.text = bulletBalance.ToString ();
+			view.DogtagText.text = medalBalance.ToString ();
 
 			dispatcher.Dispatch (TrooperRotateEvent.ShowTrooper);
 		}
@@ -197,12 +197,12 @@ namespace Assets.Scripts.Project.View.Trooper
 			SkillValueType type = (SkillValueType)payload.data;
 
 
-			var bulletBalance = walletModel.GetBalance (CurrencyType.Medal);
+			var medalBalance = walletModel.GetBalance (CurrencyType.Medal);
 			var price = teamModel.Selected.UpgradeAmount (type);
 
 			// Skill level changes before the medals are withdrawn; a false return means max level,
 			// so nothing is charged.
-			if (bulletBalance >= price) {
+			if (medalBalance >= price) {
 				
 				if (teamModel.Selected.UpgradeSkillLevel (type)) {
 					dispatcher.Dispatch (AudioEvent.Play, "button");

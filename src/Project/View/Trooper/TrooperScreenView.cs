@@ -131,12 +131,12 @@ namespace Assets.Scripts.Project.View.Trooper
                 {
                     SkillType TempSkillType = SelectedWeapons[i].GetComponent<LobbyWeaponSkill>().SkillType;
                     SelectedWeapons[i].SetActive(true);
-                    var rarityText = model.GetText("WeaponInfo");
+                    var weaponInfoText = model.GetText("WeaponInfo");
 
-                    rarityText = string.Format(rarityText, _color, _weaponVo.Damage, "\n", _color, _weaponVo.Range, "\n", _color, _weaponVo.AttackSpeed, "\n");
+                    weaponInfoText = string.Format(weaponInfoText, _color, _weaponVo.Damage, "\n", _color, _weaponVo.Range, "\n", _color, _weaponVo.AttackSpeed, "\n");
 
 
-                    WeaponInfoLabel.text = rarityText;
+                    WeaponInfoLabel.text = weaponInfoText;
 
 
                     float attackPower = _weaponVo.Damage;
