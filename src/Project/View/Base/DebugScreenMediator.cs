@@ -70,11 +70,11 @@ namespace Assets.Scripts.Project.View.Base
         private void OnSuccess(IEvent payload)
         {
             var resultVo = resultModel.GetById(missionModel.CurrentLevel.Id);
-            var collectibleManagerTransform = GameObject.Find("CollectibleManager");
+            var collectibleManager = GameObject.Find("CollectibleManager");
 
             // Each Collectible child has a 50% chance to count as a collected medal. Its sibling
             // index is recorded so the result can tell which ones were taken.
-            foreach (Transform collectible in collectibleManagerTransform.transform)
+            foreach (Transform collectible in collectibleManager.transform)
             {
                 var collectibleObject = collectible.GetComponent<Entity.Level.Collectible>();
                 if (collectibleObject != null && Random.Range(0, 2) == 0)
